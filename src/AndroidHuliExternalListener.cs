@@ -1,0 +1,65 @@
+/// <summary>
+/// Uid and token come from their own callbacks; the completion argument is ignored.
+/// </summary>
+public class AndroidHuliExternalListener : AndroidExternalListener
+{
+	private string _uid;
+
+	private string _token;
+
+	public string Uid
+	{
+		get
+		{
+			return this._uid;
+		}
+		set
+		{
+			this._uid = value;
+		}
+	}
+
+	public string Token
+	{
+		get
+		{
+			return this._token;
+		}
+		set
+		{
+			this._token = value;
+		}
+	}
+
+	public void OnGetUid(string uid)
+	{
+		this._uid = uid;
+	}
+
+	public void OnGetToken(string token)
+	{
+		this._token = token;
+	}
+
+	/// <summary>
+	/// Starts the server login and relies on both values already being set.
+	/// </summary>
+	public override void OnPlatformLoginComplate(string s)
+	{
+		Logger.Log("OnPlatformLoginComplate");
+		GameSystem.Instance.GameLoadingManager.BeginGameServerLogin();
+	}
+
+	public override void OnGameServerConnected()
+	{
+		// Leading int 2 followed by Uid then Token.
+		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
+		{
+			int value = 2;
+			cmd.Write(value);
+			cmd.Write(this.Uid);
+			cmd.Write(this.Token);
+		});
+		base.OnGameServerConnected();
+	}
+}

@@ -1,0 +1,39 @@
+/// <summary>
+/// Sends only the token, which arrives as the completion argument.
+/// </summary>
+public class AndroidKuPaiExternalListener : AndroidExternalListener
+{
+	private string _platformToken;
+
+	private int num = 1;
+
+	public string PlatformToken
+	{
+		get
+		{
+			return this._platformToken;
+		}
+	}
+
+	public override void OnGameServerConnected()
+	{
+		// The counter only feeds the log lines and grows by one each time the payload is written.
+		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
+		{
+			this.num++;
+			// Leading int 1 followed by the token.
+			int value = 1;
+			cmd.Write(value);
+			Logger.Log("Login...,num=" + this.num);
+			cmd.Write(this.PlatformToken);
+		});
+		base.OnGameServerConnected();
+	}
+
+	public override void OnPlatformLoginComplate(string platformToken)
+	{
+		this._platformToken = platformToken;
+		Logger.Log("OnPlatformLoginComplate...,num=" + this.num);
+		GameSystem.Instance.GameLoadingManager.BeginGameServerLogin();
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the warehouse grid; drops onto a child or grandchild icon of it count as a warehouse drop.
+/// </summary>
+public class CangKuGridObj : DragDropObj{
+}

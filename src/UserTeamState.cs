@@ -1,0 +1,10 @@
+/// <summary>
+/// The byte backing allows values 0 to 255 only.
+/// </summary>
+public enum UserTeamState : byte
+{
+	None,
+	GetReady,
+	NotReady,
+	Gaming
+}
