@@ -1,0 +1,157 @@
+// Stand-in for NGUI's events: EventDelegate lists, UIEventListener, and UICamera.Notify, which the
+// host and the tests use to press a button (UIClick.Click): the OnClick message reaches the
+// object's components, its listener and its button's onClick.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    private readonly Callback _callback;
+
+    public bool oneShot;
+
+    public EventDelegate(Callback call)
+    {
+        _callback = call;
+    }
+
+    public bool isValid
+    {
+        get { return _callback != null; }
+    }
+
+    public bool Execute()
+    {
+        if (_callback == null) return false;
+        _callback();
+        return true;
+    }
+
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null) return;
+        foreach (EventDelegate del in list.ToArray())
+        {
+            if (del == null) continue;
+            del.Execute();
+            if (del.oneShot) list.Remove(del);
+        }
+    }
+
+    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null) return null;
+        list.Clear();
+        var del = new EventDelegate(callback);
+        list.Add(del);
+        return del;
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    {
+        return Add(list, callback, false);
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    {
+        if (list == null) return null;
+        foreach (EventDelegate del in list)
+        {
+            if (del._callback == callback) return del;
+        }
+        var added = new EventDelegate(callback) { oneShot = oneShot };
+        list.Add(added);
+        return added;
+    }
+
+    public static bool Remove(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null) return false;
+        return list.RemoveAll(d => d._callback == callback) > 0;
+    }
+}
+
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+    public delegate void ObjectDelegate(GameObject go, GameObject obj);
+
+    public object parameter;
+    public VoidDelegate onClick;
+    public VoidDelegate onDoubleClick;
+    public BoolDelegate onHover;
+    public BoolDelegate onPress;
+    public BoolDelegate onSelect;
+    public ObjectDelegate onDrop;
+
+    public static UIEventListener Get(GameObject go)
+    {
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        if (listener == null) listener = go.AddComponent<UIEventListener>();
+        return listener;
+    }
+
+    private void OnClick()
+    {
+        if (onClick != null) onClick(gameObject);
+    }
+
+    private void OnDoubleClick()
+    {
+        if (onDoubleClick != null) onDoubleClick(gameObject);
+    }
+
+    private void OnHover(bool isOver)
+    {
+        if (onHover != null) onHover(gameObject, isOver);
+    }
+
+    private void OnPress(bool isPressed)
+    {
+        if (onPress != null) onPress(gameObject, isPressed);
+    }
+
+    private void OnSelect(bool selected)
+    {
+        if (onSelect != null) onSelect(gameObject, selected);
+    }
+
+    private void OnDrop(GameObject go)
+    {
+        if (onDrop != null) onDrop(gameObject, go);
+    }
+}
+
+public class UICamera : MonoBehaviour
+{
+    public static GameObject currentTouch;
+
+    public static void Notify(GameObject go, string funcName, object obj)
+    {
+        if (go != null && go.activeInHierarchy)
+        {
+            go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
+
+/// <summary>Not an NGUI type: the click helper of the stand-in. A press, a release and a click, as a touch on the object's collider would send them.</summary>
+public static class UIClick
+{
+    public static void Click(GameObject go)
+    {
+        UICamera.currentTouch = go;
+        UICamera.Notify(go, "OnPress", true);
+        UICamera.Notify(go, "OnPress", false);
+        UICamera.Notify(go, "OnClick", null);
+        UICamera.currentTouch = null;
+    }
+
+    public static void Click(Component c)
+    {
+        Click(c.gameObject);
+    }
+}

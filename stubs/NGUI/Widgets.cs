@@ -1,0 +1,241 @@
+// Stand-in for NGUI's widgets: each keeps its state (text, sprite, colour, alpha, depth, size,
+// toggle, input, popup, progress) and fires its change events; nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine;
+
+public abstract class UIRect : MonoBehaviour
+{
+    public abstract float alpha { get; set; }
+
+    /// <summary>The nearest UIRect above this one.</summary>
+    public UIRect parent
+    {
+        get
+        {
+            for (Transform t = transform.parent; t != null; t = t.parent)
+            {
+                UIRect r = t.gameObject.GetComponents<UIRect>().Length > 0 ? t.gameObject.GetComponents<UIRect>()[0] : null;
+                if (r != null) return r;
+            }
+            return null;
+        }
+    }
+}
+
+public class UIWidget : UIRect
+{
+    private Color _color = Color.white;
+
+    public int depth;
+    public int width = 100;
+    public int height = 100;
+
+    public Color color
+    {
+        get { return _color; }
+        set { _color = value; }
+    }
+
+    public override float alpha
+    {
+        get { return _color.a; }
+        set { _color.a = value; }
+    }
+
+    public virtual Texture mainTexture { get; set; }
+
+    public void MarkAsChanged() { }
+}
+
+public class UILabel : UIWidget
+{
+    private string _text = "";
+
+    public Font trueTypeFont;
+    public int fontSize = 20;
+
+    public string text
+    {
+        get { return _text; }
+        set { _text = value ?? ""; }
+    }
+}
+
+public class UISprite : UIWidget
+{
+    public string spriteName;
+}
+
+public class UITexture : UIWidget
+{
+    public override Texture mainTexture { get; set; }
+}
+
+public class UIPanel : UIRect
+{
+    private float _alpha = 1f;
+
+    public int depth;
+
+    public override float alpha
+    {
+        get { return _alpha; }
+        set { _alpha = Mathf.Clamp01(value); }
+    }
+}
+
+public class UIButton : MonoBehaviour
+{
+    public static UIButton current;
+
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+    public string normalSprite;
+    public string hoverSprite;
+    public string pressedSprite;
+    public string disabledSprite;
+    private bool _isEnabled = true;
+
+    public bool isEnabled
+    {
+        get { return _isEnabled && enabled; }
+        set { _isEnabled = value; }
+    }
+
+    private void OnClick()
+    {
+        if (current != null || !isEnabled) return;
+        current = this;
+        try
+        {
+            EventDelegate.Execute(onClick);
+        }
+        finally
+        {
+            current = null;
+        }
+    }
+}
+
+public class UIToggle : MonoBehaviour
+{
+    public static UIToggle current;
+
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    public int group;
+    private bool _value;
+
+    public bool value
+    {
+        get { return _value; }
+        set
+        {
+            if (_value == value) return;
+            _value = value;
+            UIToggle previous = current;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = previous;
+        }
+    }
+
+    private void OnClick()
+    {
+        if (enabled) value = group != 0 || !value;
+    }
+}
+
+public class UIInput : MonoBehaviour
+{
+    public static UIInput current;
+
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    public List<EventDelegate> onSubmit = new List<EventDelegate>();
+    public UILabel label;
+    public string defaultText = "";
+    private string _value = "";
+
+    public string value
+    {
+        get { return _value; }
+        set
+        {
+            if (_value == (value ?? "")) return;
+            _value = value ?? "";
+            if (label != null) label.text = _value;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = null;
+        }
+    }
+
+    public void Submit()
+    {
+        current = this;
+        EventDelegate.Execute(onSubmit);
+        current = null;
+    }
+}
+
+public class UIPopupList : MonoBehaviour
+{
+    public static UIPopupList current;
+
+    public List<string> items = new List<string>();
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    private string _value;
+
+    public string value
+    {
+        get { return _value; }
+        set
+        {
+            if (_value == value) return;
+            _value = value;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = null;
+        }
+    }
+
+    public void AddItem(string text)
+    {
+        items.Add(text);
+    }
+
+    public void Clear()
+    {
+        items.Clear();
+    }
+}
+
+public class UIProgressBar : MonoBehaviour
+{
+    public static UIProgressBar current;
+
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    public UIWidget foregroundWidget;
+    private float _value = 1f;
+
+    public float value
+    {
+        get { return _value; }
+        set
+        {
+            float v = Mathf.Clamp01(value);
+            if (_value == v) return;
+            _value = v;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = null;
+        }
+    }
+}
+
+public class UISlider : UIProgressBar
+{
+}
+
+public class UILocalize : MonoBehaviour
+{
+    public string key;
+}
