@@ -1,4 +1,3 @@
-using Logger;
 using Net.Model;
 using System;
 using System.Collections.Generic;
@@ -129,7 +128,7 @@ public class ActivityCenterWindow : LobbyMenuBase
             ActivityLeftTabController leftTabController = btnActivityTab.AddComponent<ActivityLeftTabController>();
             leftTabController.activityData = activeInfo;
             // Each tab holds every state entry of its group, not only the one for activityData.
-            leftTabController.activityStateList = GameSystem.Instance.PlayerInfo.PlayerActivityInfo.ActivityStateInfoList.FindAll(p => p.ActivityGroup == (ActivityGroup)(activeInfo.BaseData.activity_group));
+            leftTabController.activityStateList = GameSystem.Instance.PlayerInfo.PlayerActivityInfo.ActivityStateInfoList.FindAll(p => p.ActivityGroup == (AvtivityGroupType)(activeInfo.BaseData.activity_group));
             // Index is the position in leftTabList before Add, so it is zero-based and contiguous.
             leftTabController.index = this.leftTabList.Count;
 

@@ -1,4 +1,3 @@
-using Logger;
 using Net.Model;
 using System.Collections.Generic;
 using UnityEngine;

@@ -39,6 +39,12 @@ public abstract class BaseRecord : MonoBehaviour
     protected UILabel _lblReviveImmediately;
 
     protected UILabel _lblContinueCountdown;
+
+    protected UIButton _btnContinue;
+    //复活倒计时
+    protected UILabel _lblDeathCountdown;
+    protected UILabel _lblDeathForcedCountdown;
+    protected UILabel _lblCountdown;
     #endregion
 
     #region 颜色
@@ -48,6 +54,21 @@ public abstract class BaseRecord : MonoBehaviour
     #endregion
 
     public bool IsDeathCountdown;
+
+    /// <summary>
+    /// 复活倒计时的结束时间：本地时间
+    /// </summary>
+    protected DateTime _deathCountdown;
+    protected DateTime _deathForcedCountdown;
+    protected DateTime deathDateTime;
+
+    /// <summary>
+    /// 面板正在播放关闭动画
+    /// </summary>
+    protected bool closeWindowAnimationFlag;
+    protected bool _isCloseAnimation;
+    protected bool _isSetAnim;
+    protected bool isBgClosing;
 
     /// <summary>
     /// 等待复活时间的结算时间：本地时间

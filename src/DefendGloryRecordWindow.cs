@@ -4,7 +4,6 @@ using Common.Utils;
 using Net.Model;
 using UnityEngine.EventSystems;
 using TalkingData;
-using Logger;
 using ObjectScript.Battle.Instantiation;
 using EffectTools;
 using Common.Structs;

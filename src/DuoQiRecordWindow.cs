@@ -206,7 +206,7 @@ public class DuoQiRecordWindow : BaseRecord
             // The countdown target is pushed one second later so the label counts down to 1 rather
             // than 0; once less than a second remains, auto-revival is requested once and the flag
             // is cleared so it is not sent again on the next frame.
-            TimeSpan span = _deathCountdowm.AddSeconds(1) - DateTime.Now;
+            TimeSpan span = _deathCountdown.AddSeconds(1) - DateTime.Now;
             if (span.TotalSeconds >= 1)
             {
                 _lblDeathCountdown.text = span.Seconds.ToString();
@@ -314,7 +314,7 @@ public class DuoQiRecordWindow : BaseRecord
             RecordState = OpenRecordState.Death;
             // The death countdown must be set before the window opens, because OnUpdate reads it
             // as soon as IsDeathCountdown is true.
-            _deathCountdowm = GetCanReliveLocalTime();
+            _deathCountdown = GetCanReliveLocalTime();
             _lblDeathCountdown.gameObject.SetActive(true);
             IsDeathCountdown = true;     // 倒计时开始
             OpenWindow();

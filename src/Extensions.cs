@@ -818,7 +818,7 @@ public static class Extensions
 	
 	#region UI控件扩展
 
-	public static void AddTankUIPlaySound(this MonoBehaviour source, TankUIPlaySound.PlayTrigger trigger = TankUIPlaySound.PlayTrigger.Click)
+	public static void AddTankUIPlaySound(this MonoBehaviour source, TankUIPlaySound.PlayTrigger trigger = TankUIPlaySound.PlayTrigger.OnClick)
 	{
 		if (source)
 		{
@@ -835,7 +835,7 @@ public static class Extensions
 		}
 	}
 
-	public static void AddTankUIPlaySound(this GameObject source, TankUIPlaySound.PlayTrigger trigger = TankUIPlaySound.PlayTrigger.Click)
+	public static void AddTankUIPlaySound(this GameObject source, TankUIPlaySound.PlayTrigger trigger = TankUIPlaySound.PlayTrigger.OnClick)
 	{
 		if (source)
 		{

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Core;
-using Logger = Debug.Logger;
+using Net.Model;
 /// <summary>
 /// Scoreboard for the free-for-all mode. Only the ZiYouHunZhan panel is used; the DuoQi and ShaLu
 /// panels are looked up only so they can be hidden.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Common.LitJson;
-using Logger;
 using Net.Model;
 using System;
 using UnityEngine;
@@ -302,7 +301,7 @@ public class NetworkProxy
 
     public void CreateRole(string name, int serverArea = 1)
     {
-        Logger.Logger.Log("开始创建角色：" + name);
+        Logger.Log("开始创建角色：" + name);
         var command = RequestCommand.Create(102);
         command.Write(name);
         command.Write(serverArea);
@@ -352,7 +351,7 @@ public class NetworkProxy
         }
         catch (Exception ex)
         {
-            Logger.Logger.LogError("获取国家码发生了意外的错误：" + ex.Message);
+            Logger.LogError("获取国家码发生了意外的错误：" + ex.Message);
         }
         command.Write(countryCode);
         int platform = 0;
@@ -1614,9 +1613,9 @@ public class NetworkProxy
 
     public void YingYongBaoPaySuccessed(string uuid, string platformType, string sessionid, string sessiontype, string openid, string openkey, string payToken, string pf, string pfkey, string zoneid, int shopid, int payChannel)
     {
-        Logger.Logger.Log("YingYongBaoPaySuccessed");
+        Logger.Log("YingYongBaoPaySuccessed");
         // openkey is masked in this log line, and payToken's value is left out.
-        Logger.Logger.Log("uuid:" + uuid + ",platformType:" + platformType
+        Logger.Log("uuid:" + uuid + ",platformType:" + platformType
         + ",sessionid:" + sessionid + ",sessiontype:" + sessiontype + ",openid:" + openid + ",openkey:***" + ",payToken:"
         + ",pf:" + pf + ",pfkey:" + pfkey + ",zoneid:" + zoneid + ",shopid:" + shopid + ",payChannel:" + payChannel);
 
@@ -1657,7 +1656,7 @@ public class NetworkProxy
             // because they are sent far more often than the rest.
             if (cmdType != 900 && cmdType != 609)
             {
-                Logger.Logger.Log("发送 [" + cmdType + "] 协议");
+                Logger.Log("发送 [" + cmdType + "] 协议");
             }
 
 
@@ -1675,7 +1674,7 @@ public class NetworkProxy
         {
             if (cmdType != 900 && cmdType != 609)
             {
-                Logger.Logger.Log("发送 [" + cmdType + "] 协议");
+                Logger.Log("发送 [" + cmdType + "] 协议");
             }
 
             RequestCommand command = new RequestCommand();
@@ -1875,7 +1874,7 @@ public class NetworkProxy
             // null instead of a packet.
             if (_stream.Length > 65535)
             {
-                Logger.Logger.LogError("发送给服务器的一条消息长度 〉 65535,这按照约定不支持,当前数据长度：" + _stream.Length);
+                Logger.LogError("发送给服务器的一条消息长度 〉 65535,这按照约定不支持,当前数据长度：" + _stream.Length);
                 return null;
             }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Core;
+using Net.Model;
 using System;
 
 /// <summary>

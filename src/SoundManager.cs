@@ -246,7 +246,7 @@ public class SoundManager : MonoBehaviour
     /// <summary>
     /// 播放声音
     /// </summary>
-    public void Play(SoundMode soundMode, Transform emmiter, Vector3 playPos, System.Action<AudioSource> onComplate = null)
+    public void Play(SoundMode soundMode, Transform emmiter = null, Vector3 playPos = default(Vector3), System.Action<AudioSource> onComplate = null)
     {
         Play(soundMode, emmiter, playPos, false, onComplate);
     }

@@ -347,7 +347,7 @@ public class TaskItemDailyController : MonoBehaviour
         {
             // A window with no complete match or play mode is not a battle mode, so it is opened
             // directly without lock checks.
-            if (curTaskRelateWindowMode.matchMode == MatchModeType.Null || curTaskRelateWindowMode.playMode == PlayModeType.Null ||
+            if (curTaskRelateWindowMode.matchMode == MatchMode.None || curTaskRelateWindowMode.playMode == PlayModeType.None ||
                 curTaskRelateWindowMode.modeTemp == null)
             {
                 _btnReceive.gameObject.SetActive(true);

@@ -115,7 +115,7 @@ public class UIPropDragDropItem : UIDragDropItem
                 else//技能道具
                 {
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.WaitLoadingTask.BeginLoading();
-                    GameSystem.Instance.NetworkProxy.SendPropEquipment(propInfo.PropID, (byte)CurPropEquipType.SysDefine);
+                    GameSystem.Instance.NetworkProxy.SendPropEquipment(propInfo.PropID, (byte)EquiptPropIndex.skill);
                 }
             }
             //如果是藏”装备_道具‘缓冲箱‘图标”->”放技能“
@@ -144,7 +144,7 @@ public class UIPropDragDropItem : UIDragDropItem
                 else//技能道具
                 {
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.WaitLoadingTask.BeginLoading();
-                    GameSystem.Instance.NetworkProxy.SendPropEquipment(propInfo.PropID, (byte)CurPropEquipType.SysDefine);
+                    GameSystem.Instance.NetworkProxy.SendPropEquipment(propInfo.PropID, (byte)EquiptPropIndex.skill);
                 }
             }
             //如果放到”军需官“
@@ -174,7 +174,7 @@ public class UIPropDragDropItem : UIDragDropItem
                     if (isCurTankSkillProp)
                     {
                         GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.WaitLoadingTask.BeginLoading();
-                        GameSystem.Instance.NetworkProxy.SendPropEquipment(propInfo.PropID, (byte)CurPropEquipType.SysDefine);
+                        GameSystem.Instance.NetworkProxy.SendPropEquipment(propInfo.PropID, (byte)EquiptPropIndex.skill);
                     }
                     else//不是当前坦克的技能道具发出提示
                     {

@@ -17,7 +17,7 @@ public class ZengfuInfoController : MonoBehaviour
 
     ItemTipsData tipsData = new ItemTipsData();
 
-    public static TipsType tipsType = TipsType.MainMenu;
+    public static TipsType tipsType = TipsType.ZengFu;
 
     UISprite _spIcon;
 

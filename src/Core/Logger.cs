@@ -5,13 +5,20 @@ using UnityEngine;
 /// </summary>
 public static class Logger
 {
+    /// <summary>
+    /// 关闭时跳过 Log 和 LogWarning，LogError 总是输出（UserSettingManager.SetEnableLog）
+    /// </summary>
+    public static bool IsEnableLog { get; set; } = true;
+
     public static void Log(object message)
     {
+        if (!IsEnableLog) return;
         Debug.Log(message);
     }
 
     public static void LogWarning(object message)
     {
+        if (!IsEnableLog) return;
         Debug.LogWarning(message);
     }
 

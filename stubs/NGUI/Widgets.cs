@@ -49,6 +49,9 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
+    /// <summary>The game's font hook: asked for a font when a label wakes.</summary>
+    public static System.Func<UILabel, Font> OnInitFont;
+
     private string _text = "";
 
     public Font trueTypeFont;
@@ -58,6 +61,12 @@ public class UILabel : UIWidget
     {
         get { return _text; }
         set { _text = value ?? ""; }
+    }
+
+    protected virtual void Awake()
+    {
+        Font font = OnInitFont != null ? OnInitFont(this) : null;
+        if (font != null) trueTypeFont = font;
     }
 }
 
@@ -81,6 +90,12 @@ public class UIPanel : UIRect
     {
         get { return _alpha; }
         set { _alpha = Mathf.Clamp01(value); }
+    }
+
+    /// <summary>The size of the panel's view: the stand-in clips nothing, so the screen's.</summary>
+    public Vector2 GetViewSize()
+    {
+        return new Vector2(Screen.width, Screen.height);
     }
 }
 

@@ -48,9 +48,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A blank placeholder: one second of silence.</summary>
     public class AudioClip : Object
     {
-        public float length { get; set; }
+        public float length { get; set; } = 1f;
     }
 
     public class Font : Object
@@ -59,6 +60,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
+        public int renderQueue { get; set; }
     }
 
     public static class Resources
@@ -144,6 +146,7 @@ namespace UnityEngine
             var go = new GameObject(name);
             go._isAsset = true;
             go._isPrefabNode = true;
+            PrefabData.Apply(go);
             return go;
         }
 

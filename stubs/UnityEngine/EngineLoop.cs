@@ -75,6 +75,7 @@ namespace UnityEngine
             RunInvokes(live);
             Each(live, "LateUpdate");
             Each(live, "OnGUI");
+            GUI.EndFrame();
             RunCoroutines(live, Phase.EndOfFrame);
             RunDestroyQueue();
         }

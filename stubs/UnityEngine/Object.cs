@@ -192,6 +192,18 @@ namespace UnityEngine
 
         public bool isStatic { get; set; }
 
+        /// <summary>Unity 4 shortcut to the AudioSource on this object.</summary>
+        public AudioSource audio
+        {
+            get { return GetComponent<AudioSource>(); }
+        }
+
+        /// <summary>Unity 4 shortcut to the Collider2D on this object.</summary>
+        public Collider2D collider2D
+        {
+            get { return GetComponent<Collider2D>(); }
+        }
+
         public bool activeSelf
         {
             get { return _activeSelf; }
@@ -218,7 +230,15 @@ namespace UnityEngine
         public bool isPrefabNode
         {
             get { return _isPrefabNode; }
-            set { _isPrefabNode = value; }
+            set
+            {
+                if (value && !_isPrefabNode)
+                {
+                    _isPrefabNode = true;
+                    PrefabData.Apply(this);
+                }
+                _isPrefabNode = value;
+            }
         }
 
         public void SetActive(bool value)
@@ -243,8 +263,15 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            return AddComponent(componentType, null);
+        }
+
+        /// <summary>Adds a component whose values are set before it wakes, as a deserialized prefab's are.</summary>
+        internal Component AddComponent(Type componentType, Action<Component> init)
+        {
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.Attach(this);
+            if (init != null) init(c);
             _components.Add(c);
             EngineLoop.OnComponentAdded(c);
             return c;
@@ -499,6 +526,18 @@ namespace UnityEngine
                 if (_gameObject != null) _gameObject.name = value;
                 else base.name = value;
             }
+        }
+
+        /// <summary>Unity 4 shortcut to the AudioSource on the same object.</summary>
+        public AudioSource audio
+        {
+            get { return _gameObject.GetComponent<AudioSource>(); }
+        }
+
+        /// <summary>Unity 4 shortcut to the Camera on the same object.</summary>
+        public Camera camera
+        {
+            get { return _gameObject.GetComponent<Camera>(); }
         }
 
         public string tag

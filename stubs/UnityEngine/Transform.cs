@@ -122,6 +122,7 @@ namespace UnityEngine
                     go._isPrefabNode = true;
                     go.transform.SetParentQuiet(t);
                     go._activeSelf = true;
+                    PrefabData.Apply(go);
                     next = go.transform;
                 }
                 t = next;

@@ -1,0 +1,71 @@
+using UnityEngine;
+
+/// <summary>
+/// 一场战斗的流程：加载战场、玩家退出、结束后回到大厅
+/// </summary>
+public class GameLevelInfo : GameLevelBaseInfo
+{
+    #region method
+
+    /// <summary>
+    /// 隐藏大厅，打开带对战名单的加载界面，建立战斗控制器，然后告诉服务器本地已加载完成，
+    /// 服务器随后推送 ScUserJoinBattle
+    /// </summary>
+    public override void BeginLoadBattle()
+    {
+        GameSystem.Instance.CurrentGameState = GameState.Battle;
+        GameSystem.Instance.UIController.LobbyController.gameObject.SetActive(false);
+        GameSystem.Instance.UIController.UILoadingController.UIBattleLoadingController.BeginLoading(TeamMatchedUserItemList);
+
+        BattleController = new GameObject("BattleController").AddComponent<BattleController>();
+
+        byte teamID = 0;
+        TeamMatchedUserItem self = TeamMatchedUserItemList.Find(p => p.UserID == GameSystem.Instance.PlayerInfo.PlayerBaseInfo.UID);
+        if (self != null)
+        {
+            teamID = self.UserTeam;
+        }
+        GameSystem.Instance.NetworkProxy.CsLodingSpeed(100, MapID);
+        GameSystem.Instance.NetworkProxy.CompleteLoadBattle(MapID, GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.CurRoomID, BattleID, teamID);
+    }
+
+    public override void OnUserExitGame(long uid, ScApplyExitGame.GameExitMode exitMode)
+    {
+        Logger.Log("玩家退出战斗：" + uid + "，方式：" + exitMode);
+        if (uid == GameSystem.Instance.PlayerInfo.PlayerBaseInfo.UID)
+        {
+            DestroyBattleAndGotoLobby();
+        }
+        else if (BattleController)
+        {
+            BattleController.RemovePlayer(uid);
+        }
+    }
+
+    /// <summary>
+    /// 销毁战斗界面和战场里的所有对象，清掉本场关卡信息，重新显示大厅
+    /// </summary>
+    public override void DestroyBattleAndGotoLobby()
+    {
+        // 先隐藏再销毁：销毁要到帧末，本帧剩下的 Update 不能再用已经清掉的关卡信息
+        if (GameBattleHubController)
+        {
+            GameBattleHubController.gameObject.SetActive(false);
+            Object.Destroy(GameBattleHubController.gameObject);
+        }
+        if (BattleController)
+        {
+            BattleController.gameObject.SetActive(false);
+            Object.Destroy(BattleController.gameObject);
+        }
+        GameSystem.Instance.UIController.UILoadingController.UIBattleLoadingController.EndLoading();
+
+        GameSystem.Instance.CurGameLevelInfo = null;
+        GameSystem.Instance.CurrentGameState = GameState.Lobby;
+        GameSystem.Instance.UIController.LobbyController.gameObject.SetActive(true);
+        // 回到大厅后执行战斗中排下的回调（天梯晋级的对话框等）
+        GameSystem.Instance.BattleCallbackLobbyManager.Execute();
+    }
+
+    #endregion
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// 第一步：转动炮塔。 The hand shows the gesture; the step ends once the player has turned the
+/// turret.
+/// </summary>
+public class RotatingTurretGuide : NewbieGuideBase
+{
+    #region field attribute
+
+    /// <summary>
+    /// How far, in degrees, the player must turn the turret.
+    /// </summary>
+    private const float TurnAngle = 30f;
+
+    private bool _hasStartRotation;
+    private Quaternion _startRotation;
+
+    protected override int StepIndex
+    {
+        get { return 1; }
+    }
+
+    #endregion
+
+    #region method
+
+    public override void Begining()
+    {
+        base.Begining();
+        BattleController.SetPrograssDes("Newbie_ProgressBar1".Translate());
+        BattleController.Hand.gameObject.SetActive(true);
+        EndWhen(isTurretTurned);
+    }
+
+    /// <summary>
+    /// The turret is measured from where it stood when the player's tank was first seen.
+    /// </summary>
+    private bool isTurretTurned()
+    {
+        if (!CurrentPlayer)
+        {
+            return false;
+        }
+        if (!_hasStartRotation)
+        {
+            _hasStartRotation = true;
+            _startRotation = CurrentPlayer.TankTurretContainer.rotation;
+        }
+        return Quaternion.Angle(_startRotation, CurrentPlayer.TankTurretContainer.rotation) >= TurnAngle;
+    }
+
+    public override void End()
+    {
+        BattleController.Hand.gameObject.SetActive(false);
+        base.End();
+    }
+
+    #endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 小地图
+/// </summary>
+public class MinimapController : MonoBehaviour
+{
+}

@@ -1,0 +1,64 @@
+/// <summary>
+/// 取玩家信息（107）的应答：玩家的基本信息、钻石和战斗场次
+/// </summary>
+public class ScGetPlayerInfo : NetMessageCommand
+{
+    private string _nickname;
+    private int _level;
+    private int _vipLevel;
+    private int _vipScore;
+    private long _vipOverTime;
+    private int _honor;
+    private int _experience;
+    private int _coin;
+    private int _oil;
+    private int _diamond;
+    private int _serverZoneID;
+    private int _nationalFlag;
+    private int _countryID;
+    private int _winCount;
+    private int _joinBattleCount;
+
+    /// <summary>
+    /// string 昵称，int 等级、VIP等级、VIP点数，long VIP结束时间（毫秒），int 荣誉、经验、金币、石油、钻石、
+    /// 服务器区号、国旗、国家，int 胜场、参战场次
+    /// </summary>
+    public override void ReadData()
+    {
+        _nickname = ReadString();
+        _level = ReadInt();
+        _vipLevel = ReadInt();
+        _vipScore = ReadInt();
+        _vipOverTime = ReadLong();
+        _honor = ReadInt();
+        _experience = ReadInt();
+        _coin = ReadInt();
+        _oil = ReadInt();
+        _diamond = ReadInt();
+        _serverZoneID = ReadInt();
+        _nationalFlag = ReadInt();
+        _countryID = ReadInt();
+        _winCount = ReadInt();
+        _joinBattleCount = ReadInt();
+    }
+
+    public override bool Execut()
+    {
+        PlayerBaseInfo baseInfo = GameSystem.Instance.PlayerInfo.PlayerBaseInfo;
+        baseInfo.Nickname = _nickname;
+        baseInfo.Level = _level;
+        baseInfo.VIPLevel = _vipLevel;
+        baseInfo.VipScore = _vipScore;
+        baseInfo.VipOverTime = _vipOverTime.MillisecondsToDateTime();
+        baseInfo.Honor = _honor;
+        baseInfo.Experience = _experience;
+        baseInfo.Coin = _coin;
+        baseInfo.Oil = _oil;
+        baseInfo.ServerZoneID = _serverZoneID;
+        baseInfo.NationalFlag = _nationalFlag;
+        baseInfo.CountryID = _countryID;
+        GameSystem.Instance.PlayerInfo.Diamond = _diamond;
+        GameSystem.Instance.PlayerInfo.PlayerBattleDataInfo.OnRecivePlayerWinCount(_winCount, _joinBattleCount);
+        return true;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 爱游戏
+/// </summary>
+public class AndroidAiYouXiExternalListener : AndroidExternalListener
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 重重
+/// </summary>
+public class AndroidChongChongExternalListener : AndroidExternalListener
+{
+}

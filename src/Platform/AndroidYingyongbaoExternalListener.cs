@@ -1,0 +1,6 @@
+/// <summary>
+/// 应用宝
+/// </summary>
+public class AndroidYingyongbaoExternalListener : AndroidExternalListener
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 应用汇
+/// </summary>
+public class AndroidYingyonghuiExternalListener : AndroidExternalListener
+{
+}

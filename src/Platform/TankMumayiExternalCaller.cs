@@ -1,0 +1,6 @@
+/// <summary>
+/// 木蚂蚁
+/// </summary>
+public class TankMumayiExternalCaller : AndroidExternalCaller
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// OPPO
+/// </summary>
+public class TankOPPOExternalCaller : AndroidExternalCaller
+{
+}

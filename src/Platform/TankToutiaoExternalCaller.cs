@@ -1,0 +1,6 @@
+/// <summary>
+/// 九妖（头条）
+/// </summary>
+public class TankToutiaoExternalCaller : AndroidExternalCaller
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// UC
+/// </summary>
+public class TankUCExternalCaller : AndroidExternalCaller
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// vivo
+/// </summary>
+public class TankVivoExternalCaller : AndroidExternalCaller
+{
+}

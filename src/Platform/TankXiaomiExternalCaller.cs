@@ -1,0 +1,6 @@
+/// <summary>
+/// 小米
+/// </summary>
+public class TankXiaomiExternalCaller : AndroidExternalCaller
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 掌上公司
+/// </summary>
+public class TankZhangShangExternalCaller : AndroidExternalCaller
+{
+}

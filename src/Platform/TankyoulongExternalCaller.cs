@@ -1,0 +1,6 @@
+/// <summary>
+/// 优龙
+/// </summary>
+public class TankyoulongExternalCaller : AndroidExternalCaller
+{
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// 按资源路径判断是否同一资源
+/// </summary>
+public class ResourseItemInfoEqualityComparer : IEqualityComparer<ResourseItemInfo>
+{
+    public bool Equals(ResourseItemInfo x, ResourseItemInfo y)
+    {
+        if (x == null || y == null)
+        {
+            return x == y;
+        }
+        return x.ResoursePath == y.ResoursePath;
+    }
+
+    public int GetHashCode(ResourseItemInfo obj)
+    {
+        return obj.ResoursePath == null ? 0 : obj.ResoursePath.GetHashCode();
+    }
+}

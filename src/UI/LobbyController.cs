@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// 大厅界面的根（UILobby 预设上的脚本），持有主菜单
+/// </summary>
+public class LobbyController : MonoBehaviour
+{
+    #region field attribute
+
+    private MainMenuController _mainMenuController;
+
+    public MainMenuController MainMenuController
+    {
+        get { return _mainMenuController; }
+    }
+
+    #endregion
+
+    #region method
+
+    /// <summary>
+    /// 进入大厅：实例化大厅界面（UILobby 资源包的主资源），记到 UIController 上，
+    /// 初始化主菜单（找到并初始化各个界面，显示开始菜单）
+    /// </summary>
+    public static LobbyController Create(Object uiLobbyAsset)
+    {
+        GameObject lobbyRoot = (GameObject)Instantiate(uiLobbyAsset);
+        LobbyController lobbyController = lobbyRoot.GetComponent<LobbyController>();
+        // 先记到 UIController 上，各界面初始化时已能通过 UIController 找到主菜单
+        GameSystem.Instance.UIController.LobbyController = lobbyController;
+        lobbyController._mainMenuController = lobbyRoot.transform.Find("MainMenu").GetComponent<MainMenuController>();
+        GameSystem.Instance.CurrentGameState = GameState.Lobby;
+        lobbyController._mainMenuController.Init();
+        Logger.Log("LobbyController: 进入大厅");
+        return lobbyController;
+    }
+
+    #endregion
+}

@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+public class GuideTests
+{
+    static GameSystem G => GameSystem.Instance;
+    static BattleController BC => G.CurGameLevelInfo.BattleController;
+    static CurrentPlayerBattleController Me => BC.CurrentPlayerBattleController;
+    static int MyHP => Me.FighterStatus.UserPropsInfo.CurrentHP;
+    static RobotPlayerBattleController Robot => (RobotPlayerBattleController)BC.GetPlayer(6);
+    static NewbieGuideBattleController Guide => G.NewbieGuideManager.NewbieGuideBattleController;
+    static int Step => G.NewbieGuideManager.LogController.CurStep;
+    static Transform Dialog => G.UIController.GlobalUIWindowController.WindowController.transform.Find("Dialog");
+    static void Click(Component c) => UIClick.Click(c.gameObject);
+    static ushort Id<T>() => NetMessagePool.CommandTable.First(p => p.Value == typeof(T)).Key;
+
+    /// <summary>Battle teaching through the match and join messages: player 5 at (48, -40), robot 6 at (48, -100).</summary>
+    static GameHarness EnterTeaching()
+    {
+        var h = new GameHarness();
+        h.Connect();
+        var list = new ResourseListInfo();
+        Directory.CreateDirectory(Path.Combine(h.DataPath, "ResourseManager/Config"));
+        foreach (string name in new[] { "GameBattleHub", "NewbieGuideBattle", "Tank_T34", "Tank_Tiger" })
+        {
+            File.WriteAllBytes(Path.Combine(h.DataPath, "ResourseManager", name + ".unity3d"), Encoding.UTF8.GetBytes(name));
+            list.ResourceItemList.Add(new ResourceItem { ID = name, ResourceName = name, Path = name + ".unity3d" });
+        }
+        File.WriteAllText(Path.Combine(h.DataPath, "ResourseManager/Config/ResourseListInfo.json"), SerializeUtil.JsonSerialize(list));
+        LobbyController.Create(new GameObject("UILobby") { isPrefabNode = true });
+        G.PlayerInfo.PlayerBaseInfo.UID = 5;
+        G.NewbieGuideManager.IsOpenBattleTeaching = true;
+        // 机器人的坦克预设带一个开火点
+        G.ResourseManager.WWWResourceManager.LoadResource("Tank_Tiger", null, (ok, tank) => ((GameObject)tank).transform.Find("TurretContainer/TankTurret/FirePositions/Fire1"), true);
+
+        var match = new List<object> { 1, 70, (byte)MatchMode.VirtualNewMatch, 0, (byte)2 };
+        var join = new List<object> { 1700000000000L, (byte)2 };
+        foreach (long uid in new long[] { 5, 6 })
+        {
+            match.AddRange(new object[] { uid, (int)uid - 4, 1001, "P" + uid, 1, 0, "", (byte)0, uid == 6, (byte)(uid - 4), 40, (byte)0, "", (byte)1, 3001, (byte)3, (byte)0 });
+            join.AddRange(new object[] { uid, (byte)1, (int)uid - 4, 1001, 0f, 48f, uid == 5 ? -40f : -100f, 0f, 1f, 0f, 1f, 0f, 0f, 600, 600, 100 });
+        }
+        match.Add((byte)0);
+        h.Server.Send(Id<ScTeamMatchComplete>(), match.ToArray());
+        Assert.NotNull(h.WaitRequest(603));
+        h.Server.Send(Id<ScUserJoinBattle>(), join.ToArray());
+        Assert.True(h.TickUntil(() => Me && BC.GetPlayer(6) && Guide && Guide.CurrentGuideStep != null));
+        return h;
+    }
+
+    /// <summary>The first tip shows; the player turns the turret, then drives off.</summary>
+    static void TurnAndWalk(GameHarness h)
+    {
+        Assert.True(h.TickUntil(() => Guide.ProgressBarDes.text == "Newbie_ProgressBar1".Translate()));
+        Me.TankTurretContainer.rotation = Quaternion.Euler(0, 90, 0);
+        Assert.True(h.TickUntil(() => Step == 2));
+        Me.PlayerContainer.position += new Vector3(0, 0, 6);
+        Assert.True(h.TickUntil(() => Step == 3));
+    }
+
+    [Fact]
+    public void RobotDrivesItsPathStopsWithinReachAimsAndFiresAtThePlayer()
+    {
+        using (var h = EnterTeaching())
+        {
+            TurnAndWalk(h);
+            Assert.True(h.TickUntil(() => Robot.RobotAIManager.RobotMoving is RobotMoveList));
+            Assert.True(h.TickUntil(() => Robot.PlayerContainer.position.z > -90));
+            Assert.Equal(48f, Robot.PlayerContainer.position.x, 3);
+            Assert.True(h.TickUntil(() => Step == 4));
+
+            // 4 秒后停下，1 秒后炮塔转向玩家，2 秒后开火，再 1 秒玩家掉 1 点生命
+            Assert.True(h.TickUntil(() => Robot.RobotAIManager.RobotMoving is RobotFollowAimUser));
+            Vector3 stop = Robot.PlayerContainer.position;
+            Assert.InRange(Vector3.Distance(stop, Me.PlayerContainer.position), 30f, 50f);
+            Assert.True(h.TickUntil(() => MyHP == 599));
+            Assert.Equal(stop, Robot.PlayerContainer.position);
+            Assert.True(Robot.GetTurretAimRemainAngle(Me.PlayerContainer.position) <= 1f);
+            Assert.Single(G.CurGameLevelInfo.GameBattleHubController.transform.Find("WindowAttackEffect").Cast<Transform>(), t => t.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
+    [Fact]
+    public void TeachingStepsRunFromTheFirstTipToTheEndAndTheItemHeals()
+    {
+        using (var h = EnterTeaching())
+        {
+            TurnAndWalk(h);
+            Assert.True(h.TickUntil(() => Step == 4, 30000));
+            Click(Guide.BtnAttack);
+            Assert.True(h.TickUntil(() => Guide.TipsWindow.gameObject.activeSelf));
+            Assert.Equal("Newbie_TipsWindow10".Translate(), Guide.TipWindowDes.text);
+            Assert.InRange(MyHP, 99, 100);
+            Click(Guide.TipsWindowNextStep);
+            Click(Guide.DaoJvContainer.Find("DaojvItem"));
+            Assert.True(h.TickUntil(() => MyHP >= 399));
+            Assert.True(h.TickUntil(() => Step == 6));
+            for (int i = 0; i < 3; i++) Click(Guide.BtnSkillAttack);
+            Assert.Equal(7, Step);
+            Assert.True(h.TickUntil(() => MyHP == 600));
+
+            Click(G.CurGameLevelInfo.GameBattleHubController.transform.Find("BtnControlMode"));
+            foreach (string side in new[] { "ModeOperationLeft", "ModeOperationRight" })
+            {
+                Transform point = G.NewbieGuideManager.NewbieGuideBattleMapController.transform.Find(side);
+                Assert.True(h.TickUntil(() => point.gameObject.activeSelf));
+                Vector3 to = point.position - Me.TankTurretContainer.position;
+                Me.TankTurretContainer.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z));
+            }
+            Assert.True(h.TickUntil(() => Guide.BattleComplete.gameObject.activeSelf));
+            Assert.Empty(Guide.NewbieGuideStepList);
+            Click(Guide.transform.Find("BattleNewbie3"));
+            Assert.Equal(GameState.Lobby, G.CurrentGameState);
+            Assert.False(G.NewbieGuideManager.IsOpenBattleTeaching);
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
+    [Fact]
+    public void LadderPromotionRunsOnReturnToTheLobbyAndAsksForTheLadderInfo()
+    {
+        using (var h = new GameHarness())
+        {
+            h.Connect();
+            LobbyController.Create(new GameObject("UILobby") { isPrefabNode = true });
+            G.PlayerInfo.PlayerBaseInfo.UID = 5;
+            h.Server.Send(Id<ScTiantiPromotionInfo>(), (byte)TiantiPromotionState.CanPromotion, 0);
+            h.Server.Send(Id<ScTiantiPromotionInfo>(), (byte)TiantiPromotionState.PromotionFaield, 2);
+            h.TickUntil(() => false, 500);
+            Assert.False(Dialog.gameObject.activeSelf);
+
+            G.CurGameLevelInfo.DestroyBattleAndGotoLobby();
+            Assert.Equal("activateTips".Translate(), Dialog.Find("LabelContent").GetComponent<UILabel>().text);
+            Click(Dialog.Find("BtnOK"));
+            Assert.Equal(5L, h.WaitRequest(3303).BodyReader().ReadLong());
+            // 排在后面的晋级失败在前一个关闭后才显示
+            Assert.Equal(string.Format("JinShengErrorTips".Translate(), 10), Dialog.Find("LabelContent").GetComponent<UILabel>().text);
+        }
+    }
+}

@@ -1,0 +1,169 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class NetTests
+{
+    static ushort Id<T>() => NetMessagePool.CommandTable.First(p => p.Value == typeof(T)).Key;
+    static GameSystem G => GameSystem.Instance;
+    static PlayerTeamBaseInfo Team => G.PlayerInfo.PlayerTeamBaseInfo;
+    static MainMenuController Menu => G.UIController.LobbyController.MainMenuController;
+    static readonly int ZaoYu = (int)MatchMode.ZaoYuMatch;
+
+    static GameHarness EnterLobby()
+    {
+        var h = new GameHarness();
+        h.Connect();
+        LobbyController.Create(new GameObject("UILobby") { isPrefabNode = true });
+        return h;
+    }
+
+    // ZaoYu mode: one title int per player; negative uids are robots
+    static void SendMatchComplete(GameHarness h, params long[] uids)
+    {
+        var fields = new List<object> { 5, 70, (byte)ZaoYu, 0, (byte)uids.Length };
+        foreach (long uid in uids)
+        {
+            fields.AddRange(new object[] { uid, 11, 21, "P" + uid, 9, 3, 0, "", (byte)0, uid < 0, (byte)1, 40, (byte)1, "QQ", (byte)1, 101, (byte)2, (byte)1, 301 });
+        }
+        fields.Add((byte)0);
+        h.Server.Send(Id<ScTeamMatchComplete>(), fields.ToArray());
+    }
+
+    [Fact]
+    public void CreateRoomHoldsTheRoomAndTheRefreshListsTheMembers()
+    {
+        using (var h = EnterLobby())
+        {
+            h.Server.AddScriptLine("on 301 send " + Id<ScCreateRoom>() + " int:1 int:7 int:" + ZaoYu + " byte:2 byte:1");
+            h.Server.AddScriptLine("on 301 send " + Id<ScRefreshTeamInfo>() + " int:7 int:2 long:5 int:11 byte:1 string:Ann int:9 byte:1 int:0 long:6 int:12 byte:0 string:Bob int:8 byte:2 int:1");
+            G.NetworkProxy.CreateRoom(MatchMode.ZaoYuMatch, PlayModeType.PVEPlayMode, PVEDifficultyLevel.Simple);
+
+            Assert.Equal(ZaoYu, h.WaitRequest(301).BodyReader().ReadInt());
+            Assert.True(h.TickUntil(() => Team.TeamUserList.Count == 2));
+            Assert.True(Team.CurRoomID == 7 && Team.CurDifficultyLevel == PVEDifficultyLevel.Simple);
+            TeamUserItem ann = Team.TeamUserList[0], bob = Team.TeamUserList[1];
+            Assert.True(ann.IsTeamLeader && ann.UserNickName == "Ann" && ann.State == UserTeamState.GetReady);
+            Assert.True(!bob.IsTeamLeader && bob.TeamIndex == 1 && bob.State == UserTeamState.NotReady);
+            Assert.Same(Team.TeamUserList, Menu.TeamBaseController.TeamUserList);
+        }
+    }
+
+    [Fact]
+    public void FailedJoinEndsTheWaitingAndReportsIt()
+    {
+        using (var h = EnterLobby())
+        {
+            h.Server.AddScriptLine("on 307 send " + Id<ScJoinTeam>() + " int:0");
+            GameObject waiting = G.UIController.GlobalUIWindowController.UIWaitLoadingController.gameObject;
+            Team.CheckJoinTeam(9);
+            Assert.True(waiting.activeSelf);
+
+            Assert.Equal(9, h.WaitRequest(307).BodyReader().ReadInt());
+            Assert.True(h.TickUntil(() => !waiting.activeSelf));
+            Transform dialog = G.UIController.GlobalUIWindowController.WindowController.transform.Find("Dialog");
+            Assert.Equal("JoinTeamFailed".Translate(), dialog.Find("LabelContent").GetComponent<UILabel>().text);
+            Assert.False(Team.IsInTeam);
+        }
+    }
+
+    [Fact]
+    public void MatchBeginsAndItsCompletionHandsTheRosterToTheBattle()
+    {
+        using (var h = EnterLobby())
+        {
+            h.Server.AddScriptLine("on 601 send " + Id<ScBeginTeamMatch>() + " bool:true int:" + ZaoYu + " int:30");
+            G.NetworkProxy.BeginTeamMatch(-1, MatchMode.ZaoYuMatch, PlayModeType.PVPPlayMode, PVEDifficultyLevel.None);
+            Assert.True(h.TickUntil(() => Menu.TeamMatchingController.IsMatching));
+            Assert.Equal(30, Menu.TeamMatchingController.MatchWaitTime);
+
+            SendMatchComplete(h, 5, -6);
+            Assert.True(h.TickUntil(() => Team.TeamMatchedUserItemList.Count == 2));
+            var robot = Team.TeamMatchedUserItemList[1];
+            Assert.True(robot.PlayerType == PlayerType.Monster && robot.UserNickName == "P-6" && robot.MilitrayTemplateID == 3);
+            Assert.True(robot.StrPlatformName == "QQ" && robot.MatchedUserSkillInfoList.Single().CanUsedCount == 2 && robot.TechIDList.Single() == 301);
+            Assert.False(Menu.TeamMatchingController.IsMatching);
+            Assert.Same(Team.TeamMatchedUserItemList, G.CurGameLevelInfo.TeamMatchedUserItemList);
+            Assert.Equal(5, h.WaitRequest(603).BodyReader().ReadInt());
+        }
+    }
+
+    [Fact]
+    public void BattleEntryUpdatesLoadingSortsTheWavesAndReadsTheSyncAction()
+    {
+        using (var h = EnterLobby())
+        {
+            SendMatchComplete(h, 5, 6);
+            Assert.True(h.TickUntil(() => Team.TeamMatchedUserItemList.Count == 2));
+            h.Server.Send(Id<ScLoadingComplate>(), 6L, (byte)100);
+            h.Server.Send(Id<ScDefenseWaveTimeInfo>(), 3, 3, 90, 1, 10, 2, 50);
+
+            DefenseWaveManager waves = G.CurGameLevelInfo.DefenseWaveManager;
+            Assert.True(h.TickUntil(() => waves.DefenseWaveTimeInfoList.Count == 3));
+            Assert.Equal(new[] { 10, 50, 90 }, waves.DefenseWaveTimeInfoList.Select(w => w.WaveBeginTimeSeccond));
+            Assert.Equal(new[] { PlayerLoadingState.Loading, PlayerLoadingState.Complate }, Team.TeamMatchedUserItemList.Select(u => u.LoadingState));
+
+            var sync = (ScSyncTankAction)new NetMessagePool().CreateCommand(Id<ScSyncTankAction>());
+            sync.SetData(0, TcpGameServer.BuildFrame(1, 0, 0, 8L, (byte)2, 1f, 2f, 3f, 4f, 5f, 6f, 7f, 8f, 9f).Skip(13).ToArray());
+            sync.ReadData();
+            UserActionInfo a = sync.UserActionInfo;
+            Assert.Equal(new[] { 1f, 2f, 3f, 4f, 5f, 6f, 7f, 8f, 9f }, new[] { a.MoveSpeed, a.PosX, a.PosZ, a.BottomForwardPosX,
+                a.BottomForwardPosZ, a.TurretForwardPosX, a.TurretForwardPosZ, a.BottomRotateSpeed, a.TurretYRotateSpeedTo });
+        }
+    }
+
+    [Fact]
+    public void GarageAndTechRepliesKeepThePlayersData()
+    {
+        using (var h = EnterLobby())
+        {
+            TechDataInfo tech = G.PlayerInfo.TechDataInfo;
+            h.Server.Send(Id<ScTankChange>(), 1, 1001, 1, 31, (byte)TankPartStateType.EnableUpdate, 0L);
+            h.Server.Send(Id<ScGetTechInfoList>(), 1, 1, (int)TechItemType.Shield, 1, 501, (byte)TechEquipState.Equiped);
+            h.Server.AddScriptLine("on 801 send " + Id<ScUnlockTechCell>() + " int:1 int:1 int:" + (int)TechItemType.Accelerate + " int:601 byte:1");
+            h.Server.AddScriptLine("on 805 send " + Id<ScUpgradeTech>() + " int:1 int:501 int:502 bool:true int:503");
+            Assert.True(h.TickUntil(() => tech.isUnlockTech()));
+            Assert.Equal(31, G.PlayerInfo.TankPartList[1001].Single().ID);
+            G.NetworkProxy.UnlockTechCell(new List<TechItemType> { TechItemType.Accelerate });
+            G.NetworkProxy.UpgradeTechItem(501);
+
+            Assert.True(h.TickUntil(() => tech.TechDataItemList.Count == 2 && tech.TechDataItemList[0].TechItemEquipInfoList.Count == 2));
+            var shield = tech.TechDataItemList[0].TechItemEquipInfoList;
+            Assert.Equal(new[] { 502, 503 }, shield.Select(t => t.TechID));
+            Assert.Equal(new[] { TechEquipState.Equiped, TechEquipState.NotEquiped }, shield.Select(t => t.TechEquipState));
+            Assert.Equal(601, tech.TechDataItemList[1].TechItemEquipInfoList.Single().TechID);
+        }
+    }
+
+    [Fact]
+    public void ClientSplitsFramesAcrossReadsAndDropsUnknownIds()
+    {
+        using (var h = new GameHarness())
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            bool connected = false;
+            G.NetworkProxy.ConnectServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, () => connected = true);
+            using (TcpClient server = listener.AcceptTcpClient())
+            {
+                Assert.True(h.TickUntil(() => connected) && G.NetworkProxy.IsConnected);
+                byte[] frames = TcpGameServer.BuildFrame(1, 9999, 0, 1)
+                    .Concat(TcpGameServer.BuildFrame(1, Id<ScDefenseWaveTimeInfo>(), 0, 2, 2, 20, 1, 10)).ToArray();
+                server.GetStream().Write(frames, 0, frames.Length - 5);
+                System.Threading.Thread.Sleep(100);
+                EngineLoop.Tick();
+                DefenseWaveManager waves = G.CurGameLevelInfo.DefenseWaveManager;
+                Assert.Empty(waves.DefenseWaveTimeInfoList);
+
+                server.GetStream().Write(frames, frames.Length - 5, 5);
+                Assert.True(h.TickUntil(() => waves.DefenseWaveTimeInfoList.Count == 2));
+                Assert.Equal(new[] { 1, 2 }, waves.DefenseWaveTimeInfoList.Select(w => w.WaveIndex));
+            }
+            listener.Stop();
+        }
+    }
+}
