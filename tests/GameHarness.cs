@@ -22,6 +22,8 @@ public sealed class GameHarness : IDisposable
         Application.persistentDataPath = DataPath;
         Application.platform = RuntimePlatform.Android;
         Server.Start(0);
+        // Nothing answers on port 1: the start's server-state request fails unless a test serves one.
+        GameSystem.Instance.UserSettingManager.ServerStateBaseUrl = "http://127.0.0.1:1/ServerState.json";
         if (start) Start();
     }
 

@@ -96,7 +96,7 @@ public class GameBaseController : MonoBehaviour
 
     private void Start()
     {
-        new GameStartLoader().BeginLoadGame();
+        GameSystem.Instance.GameLoadingManager.BeginLoadGame();
     }
 
     private void Update()
