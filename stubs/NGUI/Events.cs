@@ -17,11 +17,6 @@ public class EventDelegate
         _callback = call;
     }
 
-    public bool isValid
-    {
-        get { return _callback != null; }
-    }
-
     public bool Execute()
     {
         if (_callback == null) return false;

@@ -22,20 +22,9 @@ public abstract class UITweener : MonoBehaviour
     private float _direction = 1f;
     private float _startAt = -1f;
 
-    public float tweenFactor
-    {
-        get { return _factor; }
-        set { _factor = Mathf.Clamp01(value); }
-    }
-
     public void PlayForward()
     {
         Play(true);
-    }
-
-    public void PlayReverse()
-    {
-        Play(false);
     }
 
     public void Play(bool forward)

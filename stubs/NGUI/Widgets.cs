@@ -44,7 +44,6 @@ public class UIWidget : UIRect
 
     public virtual Texture mainTexture { get; set; }
 
-    public void MarkAsChanged() { }
 }
 
 public class UILabel : UIWidget
@@ -183,12 +182,6 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    public void Submit()
-    {
-        current = this;
-        EventDelegate.Execute(onSubmit);
-        current = null;
-    }
 }
 
 public class UIPopupList : MonoBehaviour
@@ -210,11 +203,6 @@ public class UIPopupList : MonoBehaviour
             EventDelegate.Execute(onChange);
             current = null;
         }
-    }
-
-    public void AddItem(string text)
-    {
-        items.Add(text);
     }
 
     public void Clear()

@@ -44,8 +44,7 @@ namespace UnityEngine
         private static string _persistentDataPath;
         private static readonly List<string> _openedUrls = new List<string>();
 
-        public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
+        private static LogCallback _logCallbackThreaded;
 
         /// <summary>Set by the host; Android by default, so that the channel-SDK path runs.</summary>
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
@@ -70,11 +69,6 @@ namespace UnityEngine
 
         public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
-
         public static string version { get; set; } = "1.0.0";
 
         public static bool isPlaying
@@ -82,14 +76,7 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
         public static int targetFrameRate { get; set; } = 30;
-
-        public static bool runInBackground { get; set; }
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Chinese;
 
@@ -110,20 +97,16 @@ namespace UnityEngine
             EngineLoop.QuitRequested = true;
         }
 
-        public static void RegisterLogCallback(LogCallback handler)
-        {
-            logMessageReceived += handler;
-        }
-
+        /// <summary>Sets the one log callback, as Unity 4 does; null removes it.</summary>
         public static void RegisterLogCallbackThreaded(LogCallback handler)
         {
-            logMessageReceivedThreaded += handler;
+            _logCallbackThreaded = handler;
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
-            logMessageReceived?.Invoke(condition, stackTrace, type);
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+            LogCallback callback = _logCallbackThreaded;
+            if (callback != null) callback(condition, stackTrace, type);
         }
     }
 
@@ -131,11 +114,6 @@ namespace UnityEngine
     {
         /// <summary>Whether logs are printed on the console as well as handed to the log callbacks.</summary>
         public static bool WriteToConsole { get; set; } = true;
-
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
 
         public static void Log(object message)
         {
@@ -150,16 +128,6 @@ namespace UnityEngine
         public static void LogError(object message)
         {
             Write(message, LogType.Error);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write(string.Format(format, args), LogType.Log);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write(string.Format(format, args), LogType.Error);
         }
 
         public static void LogException(Exception exception)
@@ -185,10 +153,6 @@ namespace UnityEngine
             return exception is Exception e ? e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace : "";
         }
 
-        public static string ExtractStackTrace()
-        {
-            return Environment.StackTrace;
-        }
     }
 
     /// <summary>Kept as JSON in PlayerPrefs.json under persistentDataPath, written on every change.</summary>
@@ -244,29 +208,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key)
-        {
-            return Get(key) != null;
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (_lock)
-            {
-                Values.Remove(key);
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (_lock)
-            {
-                Values.Clear();
-                Save();
-            }
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             string v = Get(key);
@@ -276,17 +217,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value)
         {
             Set(key, value.ToString());
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string v = Get(key);
-            return v != null && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -307,30 +237,6 @@ namespace UnityEngine
             get { return Environment.MachineName + "-" + Environment.UserName; }
         }
 
-        public static string deviceModel
-        {
-            get { return Environment.OSVersion.Platform.ToString(); }
-        }
-
-        public static string deviceName
-        {
-            get { return Environment.MachineName; }
-        }
-
-        public static string operatingSystem
-        {
-            get { return Environment.OSVersion.VersionString; }
-        }
-
-        public static int systemMemorySize
-        {
-            get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); }
-        }
-
-        public static int processorCount
-        {
-            get { return Environment.ProcessorCount; }
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -343,26 +249,9 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type requiredComponent) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip) { }
-    }
 }

@@ -155,7 +155,6 @@ namespace UnityEngine
             return new AsyncOperation();
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     /// <summary>A bundle file's bytes are its main asset's name in UTF-8; the main asset is a prefab node of that name.</summary>
@@ -169,11 +168,6 @@ namespace UnityEngine
             var bundle = new AssetBundle { name = text };
             bundle._mainAsset = Resources.PrefabNode(text);
             return bundle;
-        }
-
-        public static AssetBundle CreateFromFile(string path)
-        {
-            return File.Exists(path) ? CreateFromMemoryImmediate(File.ReadAllBytes(path)) : null;
         }
 
         public Object mainAsset
@@ -223,11 +217,6 @@ namespace UnityEngine
         public byte[] bytes
         {
             get { return _bytes ?? new byte[0]; }
-        }
-
-        public int bytesDownloaded
-        {
-            get { return bytes.Length; }
         }
 
         public string text

@@ -80,10 +80,6 @@ namespace UnityEngine
 
         public static void EndVertical() { }
 
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-
-        public static void EndHorizontal() { }
-
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
         {
             return scrollPosition;

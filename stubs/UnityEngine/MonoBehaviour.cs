@@ -20,8 +20,6 @@ namespace UnityEngine
             _invokes = new List<EngineLoop.InvokeItem>();
         }
 
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var co = new Coroutine(this, routine);
@@ -100,10 +98,6 @@ namespace UnityEngine
             return _invokes.Exists(i => i.MethodName == methodName);
         }
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public class YieldInstruction
@@ -242,30 +236,9 @@ namespace UnityEngine
 
         public static float deltaTime { get; internal set; } = 1f / 30f;
 
-        public static float unscaledDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
         public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static float timeScale { get; set; } = 1f;
 
         public static int frameCount { get; internal set; }
 
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return time; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)EngineLoop.Clock.Elapsed.TotalSeconds; }
-        }
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
             set { _name = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return _instanceId;
-        }
-
         public static implicit operator bool(Object obj)
         {
             return (object)obj != null && !obj._destroyed;
@@ -80,8 +75,6 @@ namespace UnityEngine
         {
             DestroyImmediate(obj);
         }
-
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -140,16 +133,6 @@ namespace UnityEngine
         DontRequireReceiver
     }
 
-    public enum PrimitiveType
-    {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> _components = new List<Component>();
@@ -189,8 +172,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }
-
-        public bool isStatic { get; set; }
 
         /// <summary>Unity 4 shortcut to the AudioSource on this object.</summary>
         public AudioSource audio
@@ -424,11 +405,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            return new GameObject(type.ToString());
         }
 
         /// <summary>Clones a tree as Instantiate does: components are copied and references inside the tree point at the copies.</summary>

@@ -37,26 +37,11 @@ namespace UnityEngine
             return _children[index];
         }
 
-        public int GetSiblingIndex()
-        {
-            return _parent == null ? 0 : _parent._children.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (_parent == null) return;
             _parent._children.Remove(this);
             _parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         public IEnumerator GetEnumerator()
@@ -91,20 +76,6 @@ namespace UnityEngine
             if (_parent != null) _parent._children.Remove(this);
             _parent = p;
             if (p != null) p._children.Add(this);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in _children.ToArray()) child.parent = null;
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t._parent)
-            {
-                if (t == p) return true;
-            }
-            return false;
         }
 
         /// <summary>Finds a descendant by a path of names; on a prefab node a missing one is made.</summary>
@@ -245,16 +216,6 @@ namespace UnityEngine
             Vector3 local = _parent == null ? p : _parent.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(_localRotation) * (local - _localPosition);
             return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
         }
 
         private static float Div(float a, float b)
