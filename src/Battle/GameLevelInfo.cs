@@ -15,6 +15,7 @@ public class GameLevelInfo : GameLevelBaseInfo
     {
         GameSystem.Instance.CurrentGameState = GameState.Battle;
         GameSystem.Instance.UIController.LobbyController.gameObject.SetActive(false);
+        GameSystem.Instance.ExternalInteractionController.ExternalCaller.OnExitLobby();
         GameSystem.Instance.UIController.UILoadingController.UIBattleLoadingController.BeginLoading(TeamMatchedUserItemList);
 
         BattleController = new GameObject("BattleController").AddComponent<BattleController>();
@@ -63,6 +64,7 @@ public class GameLevelInfo : GameLevelBaseInfo
         GameSystem.Instance.CurGameLevelInfo = null;
         GameSystem.Instance.CurrentGameState = GameState.Lobby;
         GameSystem.Instance.UIController.LobbyController.gameObject.SetActive(true);
+        GameSystem.Instance.ExternalInteractionController.ExternalCaller.OnEnterLobby();
         // 回到大厅后执行战斗中排下的回调（天梯晋级的对话框等）
         GameSystem.Instance.BattleCallbackLobbyManager.Execute();
     }

@@ -160,7 +160,6 @@ public class GameLoadingManager
         {
             GameSystem.Instance.NetworkProxy.GetPlayerInfo();
             externalCaller.BeginGetAndReportUserDeviceInfo();
-            externalCaller.OnGameLoginComplate();
             GameSystem.Instance.CurrentGameState = GameState.Lobby;
             enterLobby();
         }

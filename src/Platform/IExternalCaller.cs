@@ -23,6 +23,10 @@ public interface IExternalCaller
 
     void BeginGetAndReportUserDeviceInfo();
 
+    void OnEnterLobby();
+
+    void OnExitLobby();
+
     void ChangePlatformAccount();
 
     void OnUserBuyInShopPage(int shopTemplateID, int price);

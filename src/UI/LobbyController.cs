@@ -31,6 +31,7 @@ public class LobbyController : MonoBehaviour
         lobbyController._mainMenuController = lobbyRoot.transform.Find("MainMenu").GetComponent<MainMenuController>();
         GameSystem.Instance.CurrentGameState = GameState.Lobby;
         lobbyController._mainMenuController.Init();
+        GameSystem.Instance.ExternalInteractionController.ExternalCaller.OnEnterLobby();
         Logger.Log("LobbyController: 进入大厅");
         return lobbyController;
     }

@@ -59,6 +59,8 @@ public class ScGetPlayerInfo : NetMessageCommand
         baseInfo.CountryID = _countryID;
         GameSystem.Instance.PlayerInfo.Diamond = _diamond;
         GameSystem.Instance.PlayerInfo.PlayerBattleDataInfo.OnRecivePlayerWinCount(_winCount, _joinBattleCount);
+        // 角色信息齐了，渠道 SDK 才能上报角色数据
+        GameSystem.Instance.ExternalInteractionController.ExternalCaller.OnGameLoginComplate();
         return true;
     }
 }
