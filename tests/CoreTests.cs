@@ -162,10 +162,12 @@ public class CoreTests
             h.Connect();
             PlayerInfo before = GameSystem.Instance.PlayerInfo;
             GameSystem.Instance.CurrentGameState = GameState.Lobby;
-            GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ShowDialog<string>("x", DialogButtons.OK, null, true);
+            WindowController windows = GameSystem.Instance.UIController.GlobalUIWindowController.WindowController;
+            windows.ShowDialog<string>("x", DialogButtons.OK, null, true);
 
             GameSystem.Instance.Reset();
 
+            Assert.False(windows.transform.Find("Dialog").gameObject.activeSelf);
             Assert.False(GameSystem.Instance.NetworkProxy.IsConnected);
             Assert.Equal(GameState.Login, GameSystem.Instance.CurrentGameState);
             Assert.NotSame(before, GameSystem.Instance.PlayerInfo);
