@@ -98,6 +98,12 @@ public class BattleTests
             SetHp(h, 6, 300, 5);
             Assert.True(h.TickUntil(() => hp.text == "300/600"));
             Assert.Equal("600 / 600", HpLabel.text);
+
+            // 移动同步：九个浮点数 速度、位置、车身朝向、炮塔朝向、两个转速
+            h.Server.Send(Id<ScSyncTankAction>(), 6L, (byte)0, 0f, 20f, 30f, 1f, 0f, 0f, 1f, 0f, 0f);
+            Transform tank = Battle.OtherPlayerBattleControllerList[0].PlayerContainer;
+            Assert.True(h.TickUntil(() => tank.position == new Vector3(20f, 0f, 30f)));
+            Assert.Equal(Vector3.right, tank.forward);
         }
     }
 

@@ -93,7 +93,7 @@ public class NetTests
     }
 
     [Fact]
-    public void BattleEntryUpdatesLoadingSortsTheWavesAndReadsTheSyncAction()
+    public void BattleEntryUpdatesLoadingAndSortsTheWaves()
     {
         using (var h = EnterLobby())
         {
@@ -106,13 +106,6 @@ public class NetTests
             Assert.True(h.TickUntil(() => waves.DefenseWaveTimeInfoList.Count == 3));
             Assert.Equal(new[] { 10, 50, 90 }, waves.DefenseWaveTimeInfoList.Select(w => w.WaveBeginTimeSeccond));
             Assert.Equal(new[] { PlayerLoadingState.Loading, PlayerLoadingState.Complate }, Team.TeamMatchedUserItemList.Select(u => u.LoadingState));
-
-            var sync = (ScSyncTankAction)new NetMessagePool().CreateCommand(Id<ScSyncTankAction>());
-            sync.SetData(0, TcpGameServer.BuildFrame(1, 0, 0, 8L, (byte)2, 1f, 2f, 3f, 4f, 5f, 6f, 7f, 8f, 9f).Skip(13).ToArray());
-            sync.ReadData();
-            UserActionInfo a = sync.UserActionInfo;
-            Assert.Equal(new[] { 1f, 2f, 3f, 4f, 5f, 6f, 7f, 8f, 9f }, new[] { a.MoveSpeed, a.PosX, a.PosZ, a.BottomForwardPosX,
-                a.BottomForwardPosZ, a.TurretForwardPosX, a.TurretForwardPosZ, a.BottomRotateSpeed, a.TurretYRotateSpeedTo });
         }
     }
 

@@ -317,7 +317,7 @@ public class BattleController : MonoBehaviour
 
     #endregion
 
-    #region 机器人与新手引导（ai 区域在这里插入 OnRobotMove、OnRobotStopMove、OnRobotAimUser、OnUserFire 等）
+    #region 机器人与新手引导
 
     /// <summary>
     /// 新手战场（新手引导或战斗教学）里的机器人由客户端的 AI 驱动

@@ -111,5 +111,4 @@ public enum OccupyState : byte
 /// </summary>
 public enum PropertyStateChange
 {
-    None
 }

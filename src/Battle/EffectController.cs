@@ -10,9 +10,9 @@ public class EffectController : MonoBehaviour
     #region field attribute
 
     /// <summary>
-    /// 特效播放的时长（秒），在预设里设置
+    /// 特效播放的时长（秒）
     /// </summary>
-    public float EffectTime = 1f;
+    private const float EffectTime = 1f;
 
     private bool _isPlayOnStart;
     private bool _isAutoDestroy = true;

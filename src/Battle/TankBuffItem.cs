@@ -6,7 +6,6 @@ using Net.Model;
 /// </summary>
 public enum TankBuffType
 {
-    None = 0,
     /// <summary>
     /// 电磁干扰：小地图失效
     /// </summary>
@@ -24,11 +23,6 @@ public class TankBuffItem
     /// 身上有这个 buff 的玩家
     /// </summary>
     public long UserID { get; set; }
-
-    /// <summary>
-    /// 给出这个 buff 的玩家
-    /// </summary>
-    public long BuffSourceUID { get; set; }
 
     public t_buff_templete BuffTemplate { get; set; }
 

@@ -21,7 +21,6 @@ public class TankMoveController : MonoBehaviour
     public TankControlMode CurTankControlMode
     {
         get { return _curTankControlMode; }
-        set { _curTankControlMode = value; }
     }
 
     /// <summary>

@@ -152,7 +152,7 @@ public class UserBattleBaseInfo : MonoBehaviour
             PlayerContainer.rotation = Quaternion.FromToRotation(Vector3.forward, bottomForward.normalized);
         }
         Vector3 turretForward = new Vector3(userActionInfo.TurretForwardPosX, 0, userActionInfo.TurretForwardPosZ);
-        if (_tankTurretContainer && turretForward != Vector3.zero)
+        if (turretForward != Vector3.zero)
         {
             _tankTurretContainer.rotation = Quaternion.FromToRotation(Vector3.forward, turretForward.normalized);
         }
@@ -171,7 +171,7 @@ public class UserBattleBaseInfo : MonoBehaviour
     /// </summary>
     public virtual void FixedUpdate()
     {
-        if (FighterStatus != null && FighterStatus.IsLive && FighterStatus.CurrentTankStatusInfo.MoveSpeedTo != 0)
+        if (FighterStatus.IsLive && FighterStatus.CurrentTankStatusInfo.MoveSpeedTo != 0)
         {
             PlayerContainer.position += PlayerContainer.forward * (FighterStatus.CurrentTankStatusInfo.MoveSpeedTo / 100f * Time.fixedDeltaTime);
         }
@@ -350,7 +350,6 @@ public class UserBattleBaseInfo : MonoBehaviour
         t_buff_templete buffTemplate = GameSystem.Instance.ResourseManager.BaseData.t_buff_templete_List.Find(p => p.id == buffTemplateID);
         TankBuffItem buffItem = TankBuffItem.Create(buffTemplate);
         buffItem.UserID = UserID;
-        buffItem.BuffSourceUID = buffSourceUID;
         buffItem.BuffEndTime = buffEndTime;
         _tankBuffItemList.Add(buffItem);
         buffItem.BeginShowBuff();

@@ -41,30 +41,22 @@ public class ClientNet
         Logger.Log("连接服务器 " + ip + ":" + port);
         _socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         _socket.NoDelay = true;
-        try
+        _socket.BeginConnect(ip, port, (result) =>
         {
-            _socket.BeginConnect(ip, port, (result) =>
+            try
             {
-                try
-                {
-                    _socket.EndConnect(result);
-                    _receiveThread = new Thread(receiveLoop);
-                    _receiveThread.IsBackground = true;
-                    _receiveThread.Name = "ClientNet receive";
-                    _receiveThread.Start();
-                }
-                catch (Exception ex)
-                {
-                    Logger.LogError("连接服务器失败：" + ex.Message);
-                }
-                _netMessagePool.ConnectCallbackQueue.Enqueue(onComplete);
-            }, null);
-        }
-        catch (Exception ex)
-        {
-            Logger.LogError("连接服务器失败：" + ex.Message);
+                _socket.EndConnect(result);
+                _receiveThread = new Thread(receiveLoop);
+                _receiveThread.IsBackground = true;
+                _receiveThread.Name = "ClientNet receive";
+                _receiveThread.Start();
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError("连接服务器失败：" + ex.Message);
+            }
             _netMessagePool.ConnectCallbackQueue.Enqueue(onComplete);
-        }
+        }, null);
     }
 
     public bool IsConnected()
@@ -156,12 +148,6 @@ public class ClientNet
         while (count - offset >= 3)
         {
             int length = (buffer[offset + 1] << 8) | buffer[offset + 2];
-            if (length < HeadLength)
-            {
-                // 长度不可能小于帧头，之后的数据已无法分帧
-                CloseSocket("服务器消息帧长度错误：" + length, true);
-                return count;
-            }
             if (count - offset < length)
             {
                 break;

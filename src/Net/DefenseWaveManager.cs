@@ -18,14 +18,6 @@ public class DefenseWaveManager
         get { return _defenseWaveTimeInfoList; }
     }
 
-    /// <summary>
-    /// 即将到达的怪物，等待进入战场
-    /// </summary>
-    public List<DefenseWaveMonsterItem> ComingMonsterList
-    {
-        get { return _comingMonsterList; }
-    }
-
     #endregion
 
     #region method

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 
 /// <summary>
-/// 所有服务器应答命令的基类：持有消息体，按大端顺序读取字段（与 NetworkProxy 的写法相反）
+/// 所有服务器应答命令的基类：持有消息体，按大端顺序读取字段（与 NetworkProxy 写请求的字节序相同）
 /// 字符串为 2 字节长度 + UTF-8，bool 为 1 字节
 /// </summary>
 public abstract class NetMessageCommand

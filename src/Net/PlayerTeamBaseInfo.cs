@@ -64,14 +64,6 @@ public class PlayerTeamBaseInfo
     }
 
     /// <summary>
-    /// 加入的房间的类型
-    /// </summary>
-    public byte CurRoomType
-    {
-        get { return _curRoomType; }
-    }
-
-    /// <summary>
     /// 队员列表（包括队长）
     /// </summary>
     public List<TeamUserItem> TeamUserList
@@ -98,37 +90,11 @@ public class PlayerTeamBaseInfo
     }
 
     /// <summary>
-    /// 邀请人
-    /// </summary>
-    public long InvitorUserID
-    {
-        get { return _invitorUserID; }
-    }
-
-    public int MapID
-    {
-        get { return _mapID; }
-    }
-
-    public int BattleID
-    {
-        get { return _battleID; }
-    }
-
-    /// <summary>
     /// 匹配完成后的对战名单
     /// </summary>
     public List<TeamMatchedUserItem> TeamMatchedUserItemList
     {
         get { return _teamMatchedUserItemList; }
-    }
-
-    /// <summary>
-    /// 匹配完成后战场中的场景物件
-    /// </summary>
-    public List<int> SceneItemList
-    {
-        get { return _sceneItemList; }
     }
 
     private MainMenuController MainMenuController

@@ -25,7 +25,7 @@ public class TechDataInfo
     /// </summary>
     public bool isUnlockTech()
     {
-        return _techDataItemList.Exists(p => p.TechItemEquipInfoList != null && p.TechItemEquipInfoList.Count > 0);
+        return _techDataItemList.Exists(p => p.TechItemEquipInfoList.Count > 0);
     }
 
     /// <summary>
@@ -103,7 +103,7 @@ public class TechDataInfo
     /// </summary>
     public void OnUpgradeTech(int upgradeTechID, int upgradeToTechID, bool isUnlockNextPeriodTech, int unlockNextPeriodTechID)
     {
-        TechDataItem techDataItem = _techDataItemList.Find(p => p.TechItemEquipInfoList != null && p.TechItemEquipInfoList.Exists(t => t.TechID == upgradeTechID));
+        TechDataItem techDataItem = _techDataItemList.Find(p => p.TechItemEquipInfoList.Exists(t => t.TechID == upgradeTechID));
         if (techDataItem == null)
         {
             Logger.LogWarning("升级的科技不在科技数据中：" + upgradeTechID);
@@ -126,20 +126,15 @@ public class TechDataInfo
         {
             techDataItem = new TechDataItem();
             techDataItem.TechItemType = techItemType;
-            _techDataItemList.Add(techDataItem);
-        }
-        if (techDataItem.TechItemEquipInfoList == null)
-        {
             techDataItem.TechItemEquipInfoList = new List<TechItemEquipInfo>();
+            _techDataItemList.Add(techDataItem);
         }
         return techDataItem;
     }
 
     private TechItemEquipInfo findTech(int techID)
     {
-        return _techDataItemList.Where(p => p.TechItemEquipInfoList != null)
-            .SelectMany(p => p.TechItemEquipInfoList)
-            .FirstOrDefault(t => t.TechID == techID);
+        return _techDataItemList.SelectMany(p => p.TechItemEquipInfoList).FirstOrDefault(t => t.TechID == techID);
     }
 
     #endregion

@@ -7,15 +7,11 @@ public class ResourseItemInfoEqualityComparer : IEqualityComparer<ResourseItemIn
 {
     public bool Equals(ResourseItemInfo x, ResourseItemInfo y)
     {
-        if (x == null || y == null)
-        {
-            return x == y;
-        }
         return x.ResoursePath == y.ResoursePath;
     }
 
     public int GetHashCode(ResourseItemInfo obj)
     {
-        return obj.ResoursePath == null ? 0 : obj.ResoursePath.GetHashCode();
+        return obj.ResoursePath.GetHashCode();
     }
 }

@@ -17,10 +17,10 @@ public class UserSettingManager
 
     private readonly UserSettingInfo _userSettingInfo;
     private readonly Version _curAppVersion;
-    private bool _isDebugMode;
+    private readonly bool _isDebugMode;
     private string _serverStateBaseUrl;
     private string _resourseServerBaseAddress;
-    private string _gameServerIP;
+    private readonly string _gameServerIP;
     private int _gameServerPort;
     private float _turretRotateSpeed2Scale = 1f;
 
@@ -35,7 +35,6 @@ public class UserSettingManager
     public bool IsDebugMode
     {
         get { return _isDebugMode; }
-        set { _isDebugMode = value; }
     }
 
     public string ServerStateBaseUrl
@@ -56,7 +55,6 @@ public class UserSettingManager
     public string GameServerIP
     {
         get { return _gameServerIP; }
-        set { _gameServerIP = value; }
     }
 
     public int GameServerPort

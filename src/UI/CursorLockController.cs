@@ -1,14 +1,12 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 锁定输入：遮罩挡住全部点击，只放过指定的对象
+/// 锁定输入：显示挡住点击的遮罩
 /// </summary>
 public class CursorLockController : MonoBehaviour
 {
     #region field attribute
 
-    private readonly List<GameObject> _allowedObjectList = new List<GameObject>();
     private GameObject _mask;
 
     #endregion
@@ -26,12 +24,10 @@ public class CursorLockController : MonoBehaviour
     #region method
 
     /// <summary>
-    /// 锁定输入，只有给出的对象还能点击；不给对象时全部锁定
+    /// 锁定输入：显示遮罩（allowedObjects 是新手引导要玩家去点的对象，这里不记）
     /// </summary>
     public void LockInput(params GameObject[] allowedObjects)
     {
-        _allowedObjectList.Clear();
-        _allowedObjectList.AddRange(allowedObjects);
         _mask.SetActive(true);
     }
 

@@ -7,15 +7,10 @@ public class TankUpgradeMenuController : MonoBehaviour
 {
     #region field attribute
 
-    private int _evolvedTankTemplateID;
-
     /// <summary>
     /// 最近一次进化成功得到的坦克
     /// </summary>
-    public int EvolvedTankTemplateID
-    {
-        get { return _evolvedTankTemplateID; }
-    }
+    private int _evolvedTankTemplateID;
 
     #endregion
 

@@ -19,58 +19,9 @@ public class TeamBaseController : MonoBehaviour
     private List<InviteableUserItem> _inviteableUserItemList = new List<InviteableUserItem>();
     private MatchModeInfo _matchModeInfo;
 
-    public PlayModeType PlayModeType
-    {
-        get { return _playModeType; }
-    }
-
-    public MatchMode MatchMode
-    {
-        get { return _matchMode; }
-    }
-
-    public int RoomID
-    {
-        get { return _roomID; }
-    }
-
     public List<TeamUserItem> TeamUserList
     {
         get { return _teamUserList; }
-    }
-
-    /// <summary>
-    /// 自己是否已准备
-    /// </summary>
-    public bool IsReady
-    {
-        get { return _isReady; }
-    }
-
-    /// <summary>
-    /// 自己在队伍中换上的坦克
-    /// </summary>
-    public int EquippedTankID
-    {
-        get { return _equippedTankID; }
-    }
-
-    public InviteListMode InviteListMode
-    {
-        get { return _inviteListMode; }
-    }
-
-    public List<InviteableUserItem> InviteableUserItemList
-    {
-        get { return _inviteableUserItemList; }
-    }
-
-    /// <summary>
-    /// 最近一次开始匹配的模式信息
-    /// </summary>
-    public MatchModeInfo MatchModeInfo
-    {
-        get { return _matchModeInfo; }
     }
 
     private MainMenuController MainMenuController

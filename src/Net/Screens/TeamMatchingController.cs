@@ -18,22 +18,12 @@ public class TeamMatchingController : MonoBehaviour
         get { return _isMatching; }
     }
 
-    public MatchMode MatchMode
-    {
-        get { return _matchMode; }
-    }
-
     /// <summary>
     /// 预计等待时间（秒）
     /// </summary>
     public int MatchWaitTime
     {
         get { return _matchWaitTime; }
-    }
-
-    public List<MatchingUserInfo> MatchingUsersList
-    {
-        get { return _matchingUsersList; }
     }
 
     #endregion

@@ -19,19 +19,42 @@ public abstract class FriendMessageCommand : NetMessageCommand
         return player;
     }
 
-    /// <summary>
-    /// 人数（int）和每个玩家
-    /// </summary>
-    protected List<PlayerModel> ReadPlayerModelList()
+    #endregion
+}
+
+/// <summary>
+/// 玩家列表的应答（搜索、申请、好友、屏蔽）：人数（int）和每个玩家
+/// </summary>
+public abstract class FriendListMessageCommand : FriendMessageCommand
+{
+    protected List<PlayerModel> PlayerList { get; private set; }
+
+    public override void ReadData()
     {
         int count = ReadInt();
-        var playerList = new List<PlayerModel>(count);
+        PlayerList = new List<PlayerModel>(count);
         for (int i = 0; i < count; i++)
         {
-            playerList.Add(ReadPlayerModel());
+            PlayerList.Add(ReadPlayerModel());
         }
-        return playerList;
     }
+}
 
-    #endregion
+/// <summary>
+/// 对一个玩家操作的应答（删除、解除屏蔽、处理申请）：结果为 1 时带玩家 UID
+/// </summary>
+public abstract class FriendResultMessageCommand : FriendMessageCommand
+{
+    protected bool IsSuccess { get; private set; }
+
+    protected long UID { get; private set; }
+
+    public override void ReadData()
+    {
+        IsSuccess = ReadInt() == 1;
+        if (IsSuccess)
+        {
+            UID = ReadLong();
+        }
+    }
 }

@@ -1,23 +1,11 @@
 /// <summary>
 /// 删除好友（210）的应答：结果为 1 时带玩家 UID
 /// </summary>
-public class ScDeleteFriend : FriendMessageCommand
+public class ScDeleteFriend : FriendResultMessageCommand
 {
-    private bool _isSuccess;
-    private long _uid;
-
-    public override void ReadData()
-    {
-        _isSuccess = ReadInt() == 1;
-        if (_isSuccess)
-        {
-            _uid = ReadLong();
-        }
-    }
-
     public override bool Execut()
     {
-        GameSystem.Instance.PlayerInfo.PlayerFriendInfo.OnDeleteFriend(_isSuccess, _uid);
+        GameSystem.Instance.PlayerInfo.PlayerFriendInfo.OnDeleteFriend(IsSuccess, UID);
         return true;
     }
 }

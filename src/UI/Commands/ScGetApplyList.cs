@@ -1,20 +1,11 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// 好友申请列表（204）的应答：人数和每个玩家
 /// </summary>
-public class ScGetApplyList : FriendMessageCommand
+public class ScGetApplyList : FriendListMessageCommand
 {
-    private List<PlayerModel> _playerList;
-
-    public override void ReadData()
-    {
-        _playerList = ReadPlayerModelList();
-    }
-
     public override bool Execut()
     {
-        GameSystem.Instance.PlayerInfo.PlayerFriendInfo.OnReceiveApplyList(_playerList);
+        GameSystem.Instance.PlayerInfo.PlayerFriendInfo.OnReceiveApplyList(PlayerList);
         return true;
     }
 }
