@@ -3,4 +3,11 @@
 /// </summary>
 public class AndroidEmptyExternalCaller : AndroidExternalCaller
 {
+    /// <summary>
+    /// 没有平台 SDK 的登录，平台登录即刻完成，直接登录游戏服务器
+    /// </summary>
+    public override void BeginLoginPlatform()
+    {
+        GameSystem.Instance.GameLoadingManager.BeginGameServerLogin();
+    }
 }

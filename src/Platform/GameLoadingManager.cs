@@ -86,7 +86,7 @@ public class GameLoadingManager
     }
 
     /// <summary>
-    /// 加载大厅资源包，完成后登录游戏服务器
+    /// 加载大厅资源包，完成后开始平台登录（平台登录完成时登录游戏服务器）
     /// </summary>
     private void loadLobbyResource()
     {
@@ -95,7 +95,7 @@ public class GameLoadingManager
             List<ResourseItemInfo> lobbyResourceList = resourseItemInfoList.FindAll(p => Array.IndexOf(LobbyResourceNames, p.ResourceName) >= 0);
             if (lobbyResourceList.Count == 0)
             {
-                BeginGameServerLogin();
+                GameSystem.Instance.ExternalInteractionController.ExternalCaller.BeginLoginPlatform();
                 return;
             }
 
@@ -104,7 +104,7 @@ public class GameLoadingManager
                 Logger.Log("大厅资源加载进度:" + progress);
             }, (isLoadSuccess) =>
             {
-                BeginGameServerLogin();
+                GameSystem.Instance.ExternalInteractionController.ExternalCaller.BeginLoginPlatform();
             });
         });
     }
