@@ -81,7 +81,7 @@ public class BattleTests
             BloodMessage number = null;
             Assert.True(h.TickUntil(() => (number = HubUI("OwnBloodBar").GetComponentInChildren<BloodMessage>()) != null));
             Assert.Equal("-150", Label(number.transform, "lblValue").text);
-            Assert.Equal("450 / 600", HpLabel.text);
+            Assert.True(h.TickUntil(() => HpLabel.text == "450 / 600"));
             Assert.Equal(0.75f, HubUI("OwnBloodBar/PorgressBlood").GetComponent<UIProgressBar>().value, 3);
         }
     }
