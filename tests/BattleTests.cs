@@ -31,7 +31,7 @@ public class BattleTests
     }
 
     /// <summary>Player 5 (tank 1) against player 6 (tank 2) in an encounter match: match, loading, join.</summary>
-    static GameHarness EnterBattle()
+    internal static GameHarness EnterBattle(MatchMode mode = MatchMode.ZaoYuMatch)
     {
         var h = new GameHarness(false);
         PlayerPrefs.SetString("CurrentLocalResourceVersion", GameSystem.Instance.UserSettingManager.CurAppVersion.ToString());
@@ -43,9 +43,9 @@ public class BattleTests
         p.PlayerBaseInfo.UID = 5;
         p.PlayerBaseInfo.Nickname = "Ann";
         p.CurrentEqquipmentTankId = 1;
-        p.PlayerTeamBaseInfo.CurTeamMatchMode = MatchMode.ZaoYuMatch;
+        p.PlayerTeamBaseInfo.CurTeamMatchMode = mode;
 
-        var match = new List<object> { 1, 70, (byte)MatchMode.ZaoYuMatch, 0, (byte)2 };
+        var match = new List<object> { 1, 70, (byte)mode, 0, (byte)2 };
         var join = new List<object> { 1700000000000L, (byte)2 };
         foreach (long uid in new long[] { 5, 6 })
         {

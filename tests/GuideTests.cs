@@ -122,24 +122,23 @@ public class GuideTests
     }
 
     [Fact]
-    public void LadderPromotionRunsOnReturnToTheLobbyAndAsksForTheLadderInfo()
+    public void LadderAwardsQueueThePromotionThatRunsOnReturnToTheLobbyAndAsksForTheLadderInfo()
     {
-        using (var h = new GameHarness())
+        using (var h = BattleTests.EnterBattle(MatchMode.TianTiMatch))
         {
-            h.Connect();
-            LobbyController.Create(new GameObject("UILobby") { isPrefabNode = true });
-            G.PlayerInfo.PlayerBaseInfo.UID = 5;
-            h.Server.Send(Id<ScTiantiPromotionInfo>(), (byte)TiantiPromotionState.CanPromotion, 0);
-            h.Server.Send(Id<ScTiantiPromotionInfo>(), (byte)TiantiPromotionState.PromotionFaield, 2);
-            h.TickUntil(() => false, 500);
+            h.Server.Send(Id<ScBattleEndRank>(), true, (byte)2,
+                5L, (byte)1, "Ann", 9, "QQ", 900, 100, 3, 1,
+                6L, (byte)2, "Bob", 8, "QQ", 400, 500, 1, 3);
+            h.Server.Send(Id<ScBattleAwards>(), true, true, (byte)0, (byte)TiantiPromotionState.CanPromotion, 0);
+            Assert.True(h.TickUntil(() => G.CurGameLevelInfo.GameBattleHubController.RecordWindow.RecordState == OpenRecordState.Awards));
+            EngineLoop.Tick(10);
             Assert.False(Dialog.gameObject.activeSelf);
 
             G.CurGameLevelInfo.DestroyBattleAndGotoLobby();
             Assert.Equal("activateTips".Translate(), Dialog.Find("LabelContent").GetComponent<UILabel>().text);
             Click(Dialog.Find("BtnOK"));
             Assert.Equal(5L, h.WaitRequest(3303).BodyReader().ReadLong());
-            // 排在后面的晋级失败在前一个关闭后才显示
-            Assert.Equal(string.Format("JinShengErrorTips".Translate(), 10), Dialog.Find("LabelContent").GetComponent<UILabel>().text);
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 }

@@ -112,3 +112,22 @@ public enum OccupyState : byte
 public enum PropertyStateChange
 {
 }
+
+/// <summary>
+/// 天梯战斗后的晋级状态（天梯的战斗奖励带回）
+/// </summary>
+public enum TiantiPromotionState : byte
+{
+    /// <summary>
+    /// 可以开始晋级赛
+    /// </summary>
+    CanPromotion = 1,
+    /// <summary>
+    /// 晋级成功
+    /// </summary>
+    PromotionSuccess = 2,
+    /// <summary>
+    /// 晋级失败
+    /// </summary>
+    PromotionFaield = 3
+}

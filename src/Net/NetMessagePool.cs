@@ -100,7 +100,6 @@ public class NetMessagePool
         { 3202, typeof(ScReceiveActiveReward) },        // 3201 CsReceiveActiveReward 领取活动奖励
         { 3203, typeof(ScSyncActivityState) },          // 推送：活动状态
         { 3204, typeof(ScUpdateActivityTimeData) },     // 推送：活动模板更新
-        { 3305, typeof(ScTiantiPromotionInfo) },        // 推送（天梯）：战斗后的晋级结果
         { 3308, typeof(ScViewTankInfo) },               // 3307 CsViewTankInfo 查看玩家坦克
         { 3601, typeof(ScSevenLoginAwardInfo) },        // 推送：七日登录进度
         { 3604, typeof(ScGetSevenLoginAward) },         // 3603 GetSevenLoginAward 领取七日登录奖励
