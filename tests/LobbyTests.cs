@@ -154,6 +154,11 @@ public class LobbyTests
             router.RelateWindow(5);
             var room = h.WaitRequest(301).BodyReader();
             Assert.Equal(new[] { (int)MatchMode.ZaoYuMatch, (int)PlayModeType.PVEPlayMode, (int)PVEDifficultyLevel.Simple }, new[] { room.ReadInt(), room.ReadByte(), room.ReadByte() });
+
+            router.RelateWindow(13);
+            Assert.NotNull(h.WaitRequest(329));
+            h.Server.Send(330, false);
+            Assert.True(h.TickUntil(() => Menu.GuardGloryResetController.gameObject.activeSelf));
         }
     }
 

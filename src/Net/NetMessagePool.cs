@@ -40,6 +40,7 @@ public class NetMessagePool
         { 316, typeof(ScGotoLobbyTeamComplate) },       // 315 GotoLobbyTeamComplate 回到队伍大厅
         { 318, typeof(ScExitTeamLobby) },               // 317 ExitTeamLobby 退出队伍
         { 320, typeof(ScChangeEquippedTank) },          // 319 ChangeEquippedTank 队伍内换坦克
+        { 330, typeof(ScResetCountsForGuardGlory) },    // 329 ResetCountsForGuardGlory 守卫荣耀进入条件
         { 331, typeof(ScDefenseWaveTimeInfo) },         // 推送（守卫荣耀）：各波次开始时间
         { 332, typeof(ScDefenseWaveWillComming) },      // 推送（守卫荣耀）：本波怪物即将到达
 
