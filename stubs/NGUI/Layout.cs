@@ -17,6 +17,20 @@ public class BetterList<T> : List<T>
     }
 }
 
+/// <summary>Not an NGUI type: the children a grid or table lays out, in their order.</summary>
+internal static class LayoutChildren
+{
+    internal static void Collect(List<Transform> list, Transform parent, bool hideInactive, bool alphabetic, Comparison<Transform> custom)
+    {
+        foreach (Transform child in parent)
+        {
+            if (!hideInactive || child.gameObject.activeSelf) list.Add(child);
+        }
+        if (alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+        else if (custom != null) list.Sort(custom);
+    }
+}
+
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement
@@ -46,12 +60,7 @@ public class UIGrid : MonoBehaviour
     public BetterList<Transform> GetChildList()
     {
         var list = new BetterList<Transform>();
-        foreach (Transform child in transform)
-        {
-            if (!hideInactive || child.gameObject.activeSelf) list.Add(child);
-        }
-        if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
+        LayoutChildren.Collect(list, transform, hideInactive, sorting == Sorting.Alphabetic, sorting == Sorting.Custom ? onCustomSort : null);
         return list;
     }
 
@@ -104,12 +113,7 @@ public class UITable : MonoBehaviour
     public List<Transform> GetChildList()
     {
         var list = new List<Transform>();
-        foreach (Transform child in transform)
-        {
-            if (!hideInactive || child.gameObject.activeSelf) list.Add(child);
-        }
-        if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
+        LayoutChildren.Collect(list, transform, hideInactive, sorting == Sorting.Alphabetic, sorting == Sorting.Custom ? onCustomSort : null);
         return list;
     }
 
