@@ -57,7 +57,7 @@ public class ScreensTests
         using (var h = new GameHarness())
         {
             var menu = Lobby(h);
-            Send(h, 108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 10, 10);
+            Send(h, 108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 10, 10, 1, (ushort)40, (byte)0);
             Send(h, 1901, true, 0, 1, 5001, 2, (byte)DailyTaskState.Unfinished);
             h.TickUntil(() => P.PlayerTaskInfo.ListDailyTaskInfo.Count == 1);
             menu.DailyTaskController.NavigateTo();

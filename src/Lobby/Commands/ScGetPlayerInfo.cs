@@ -18,10 +18,14 @@ public class ScGetPlayerInfo : NetMessageCommand
     private int _countryID;
     private int _winCount;
     private int _joinBattleCount;
+    private int _equippedTankID;
+    private int _guideStatus;
+    private int[] _guidedSteps;
 
     /// <summary>
     /// string 昵称，int 等级、VIP等级、VIP点数，long VIP结束时间（毫秒），int 荣誉、经验、金币、石油、钻石、
-    /// 服务器区号、国旗、国家，int 胜场、参战场次
+    /// 服务器区号、国旗、国家，int 胜场、参战场次，int 当前装备的坦克，
+    /// ushort 已完成的引导状态，byte 已触发的引导步骤数 + 每步 ushort（与 CsNewbieGuideNumber、CsNewbieGuideTigger 所发相同）
     /// </summary>
     public override void ReadData()
     {
@@ -40,6 +44,13 @@ public class ScGetPlayerInfo : NetMessageCommand
         _countryID = ReadInt();
         _winCount = ReadInt();
         _joinBattleCount = ReadInt();
+        _equippedTankID = ReadInt();
+        _guideStatus = (ushort)ReadShort();
+        _guidedSteps = new int[ReadByte()];
+        for (int i = 0; i < _guidedSteps.Length; i++)
+        {
+            _guidedSteps[i] = (ushort)ReadShort();
+        }
     }
 
     public override bool Execut()
@@ -58,6 +69,11 @@ public class ScGetPlayerInfo : NetMessageCommand
         baseInfo.NationalFlag = _nationalFlag;
         baseInfo.CountryID = _countryID;
         GameSystem.Instance.PlayerInfo.Diamond = _diamond;
+        GameSystem.Instance.PlayerInfo.CurrentEqquipmentTankId = _equippedTankID;
+        NewbieGuideManager guide = GameSystem.Instance.NewbieGuideManager;
+        guide.HasCompletedStatus = _guideStatus;
+        guide.GuidedIndexList.Clear();
+        guide.GuidedIndexList.AddRange(_guidedSteps);
         GameSystem.Instance.PlayerInfo.PlayerBattleDataInfo.OnRecivePlayerWinCount(_winCount, _joinBattleCount);
         // 角色信息齐了，渠道 SDK 才能上报角色数据
         GameSystem.Instance.ExternalInteractionController.ExternalCaller.OnGameLoginComplate();
