@@ -5,12 +5,12 @@ using Xunit;
 public class LobbyTests
 {
     static GameSystem G => GameSystem.Instance;
-    static MainMenuController Menu => G.UIController.LobbyController.MainMenuController;
+    internal static MainMenuController Menu => G.UIController.LobbyController.MainMenuController;
     static Transform Dialog => G.UIController.GlobalUIWindowController.WindowController.transform.Find("Dialog");
 
-    const string FriendGrid = "TabWindow/TabContent/FriendList/ScrollView/Grid";
+    internal const string FriendGrid = "TabWindow/TabContent/FriendList/ScrollView/Grid";
 
-    static GameHarness EnterLobby()
+    internal static GameHarness EnterLobby()
     {
         var h = new GameHarness();
         h.Connect();
@@ -18,15 +18,15 @@ public class LobbyTests
         return h;
     }
 
-    static void Click(Component root, string path) => UIClick.Click(root.transform.Find(path).gameObject);
+    internal static void Click(Component root, string path) => UIClick.Click(root.transform.Find(path).gameObject);
 
-    static string Text(Component root, string path) => root.transform.Find(path).GetComponent<UILabel>().text;
+    internal static string Text(Component root, string path) => root.transform.Find(path).GetComponent<UILabel>().text;
 
     // 人数；每人 UID、名字、等级、状态、军团、坦克
     static object[] Players(params object[] rows) => new object[] { rows.Length / 3 }
         .Concat(Enumerable.Range(0, rows.Length / 3).SelectMany(i => new[] { rows[i * 3], rows[i * 3 + 1], 5, rows[i * 3 + 2], "", 1 })).ToArray();
 
-    static FriendWindowController OpenFriends(GameHarness h, params object[] friends)
+    internal static FriendWindowController OpenFriends(GameHarness h, params object[] friends)
     {
         Click(Menu.StartMenuController, "LeftMenu/Grid/BtnFriend");
         Assert.NotNull(h.WaitRequest(208));
@@ -93,27 +93,6 @@ public class LobbyTests
             Assert.Equal(11L, h.WaitRequest(210).BodyReader().ReadLong());
             h.Server.Send(211, 1, 11L);
             Assert.True(h.TickUntil(() => grid.childCount == 0));
-        }
-    }
-
-    [Fact]
-    public void ChatLineShowsChannelNameAndTextAndItsMenuAsksForTheProfile()
-    {
-        using (var h = EnterLobby())
-        {
-            var line = ((GameObject)Object.Instantiate(Resources.Load("UI/ChatItem"))).AddComponent<ChatItemInfo>();
-            line.Model = new ChatModel { Channel = ChatChannelType.World, Sender = new ChatActor { UID = 42, Name = "Zed" }, Content = "hi all" };
-            line.Channel = ChatChannelType.World;
-            line.InitData();
-            h.TickUntil(() => false, 100);
-
-            Assert.Contains("Label_World".Translate(), Text(line, "Layout/InTable/SpriteType"));
-            Assert.Equal("Zed：", Text(line, "Layout/InTable/LabelName"));
-            Assert.Equal("hi all", Text(line, "Layout/LableContent"));
-
-            Click(line, "PopupOption");
-            Click(Menu.PopupListMenuContoller, "Window/Grid/PersonalInfo");
-            Assert.Equal(42L, h.WaitRequest(2001).BodyReader().ReadLong());
         }
     }
 

@@ -312,5 +312,39 @@ public class PlayerInfo
     /// </summary>
     public bool isAdmitPushLocalNotification = true;
 
+    #region chat: messages per channel
+
+    private System.Collections.Generic.Dictionary<ChatChannelType, System.Collections.Generic.List<ChatModel>> _chatList = new System.Collections.Generic.Dictionary<ChatChannelType, System.Collections.Generic.List<ChatModel>>();
+
+    /// <summary>
+    /// 收到聊天消息后（聊天界面刷新）
+    /// </summary>
+    public System.Action<ChatModel> ReceiveChatCallBack;
+
+    /// <summary>
+    /// 这个频道收到的聊天消息
+    /// </summary>
+    public System.Collections.Generic.List<ChatModel> GetChatList(ChatChannelType channel)
+    {
+        System.Collections.Generic.List<ChatModel> chatList;
+        if (!_chatList.TryGetValue(channel, out chatList))
+        {
+            chatList = new System.Collections.Generic.List<ChatModel>();
+            _chatList.Add(channel, chatList);
+        }
+        return chatList;
+    }
+
+    /// <summary>
+    /// 聊天消息（1703）：记入它的频道
+    /// </summary>
+    public void OnReceiveChat(ChatModel chatModel)
+    {
+        GetChatList(chatModel.Channel).Add(chatModel);
+        ReceiveChatCallBack.Execute(chatModel);
+    }
+
+    #endregion
+
     #endregion
 }

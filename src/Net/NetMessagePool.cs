@@ -29,6 +29,9 @@ public class NetMessagePool
         { 215, typeof(ScGetShieldList) },               // 214 GetShieldList 屏蔽列表
         { 217, typeof(ScCancelShieldFriend) },          // 216 CancelShieldFriend 解除屏蔽
 
+        // 聊天
+        { 1703, typeof(ScChat) },                       // 1702 SendChat 聊天消息（含自己的发言）
+
         // 队伍
         { 302, typeof(ScCreateRoom) },                  // 301 CreateRoom 创建房间的应答
         { 304, typeof(ScGetInviteFriendList) },         // 303 GetInviteFriendList 可邀请玩家列表
