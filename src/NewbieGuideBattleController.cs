@@ -509,7 +509,7 @@ public class NewbieGuideBattleController : MonoBehaviour {
         model.SourceUID = GameSystem.Instance.PlayerInfo.PlayerBaseInfo.UID;
         propsDic.Add(fighterPropsType, model);
         FighterPropsDic.Add(userID, propsDic);
-        GameSystem.Instance.CurGameLevelInfo.BattleController.OnUpdateFighterInfo(FighterPropsDic);
+        GameSystem.Instance.CurGameLevelInfo.BattleController.OnUpdateFighterInfoNewbieGuide(FighterPropsDic);
         // After 2 s the player is topped up to full HP, whatever the heal above reached.
         yield return new WaitForSeconds(2f);
         // Both dictionaries are cleared before they are refilled, because Dictionary.Add throws on
@@ -521,7 +521,7 @@ public class NewbieGuideBattleController : MonoBehaviour {
         model.SourceUID = GameSystem.Instance.PlayerInfo.PlayerBaseInfo.UID;
         propsDic.Add(fighterPropsType, model);
         FighterPropsDic.Add(userID, propsDic);
-        GameSystem.Instance.CurGameLevelInfo.BattleController.OnUpdateFighterInfo(FighterPropsDic);
+        GameSystem.Instance.CurGameLevelInfo.BattleController.OnUpdateFighterInfoNewbieGuide(FighterPropsDic);
 
         #endregion
 

@@ -136,13 +136,13 @@ public class ScTeamMatchComplete : NetMessageCommand
         // 300 ms apart still show the matching screen for a second.
         if ((LastTime - ScBeginTeamMatch.LastTime).TotalMilliseconds > 1000)
         {
-            GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.OnTeamMatchSuccess(MapID, PVEDifficultyLevel,  BattleID, UserList,SceneItemList);
+            GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.OnTeamMatchSuccess(MapID, MatchMode, PVEDifficultyLevel,  BattleID, UserList,SceneItemList);
         }
         else
         {
             GameSystem.Instance.GameBaseController.WaitCallBack(1f, () =>
             {
-                GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.OnTeamMatchSuccess(MapID, PVEDifficultyLevel, BattleID, UserList,SceneItemList); 
+                GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.OnTeamMatchSuccess(MapID, MatchMode, PVEDifficultyLevel, BattleID, UserList,SceneItemList); 
             });
         }
 

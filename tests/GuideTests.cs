@@ -2,10 +2,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using GameServer;
+using Net.Model;
 using UnityEngine;
 using Xunit;
 
-public class GuideTests
+public class GuideTests : System.IDisposable
 {
     static GameSystem G => GameSystem.Instance;
     static BattleController BC => G.CurGameLevelInfo.BattleController;
@@ -18,24 +20,52 @@ public class GuideTests
     static void Click(Component c) => UIClick.Click(c.gameObject);
     static ushort Id<T>() => NetMessagePool.CommandTable.First(p => p.Value == typeof(T)).Key;
 
-    /// <summary>Battle teaching through the match and join messages: player 5 at (48, -40), robot 6 at (48, -100).</summary>
-    static GameHarness EnterTeaching()
+    readonly string _site = Path.Combine(Path.GetTempPath(), "guide-site-" + System.Guid.NewGuid().ToString("N"));
+    readonly HttpFileServer _http = new HttpFileServer();
+
+    public GuideTests()
     {
-        var h = new GameHarness();
-        h.Connect();
+        Directory.CreateDirectory(_site);
+        _http.Start(_site, 0);
+    }
+
+    public void Dispose()
+    {
+        _http.Stop();
+        Directory.Delete(_site, true);
+    }
+
+    /// <summary>
+    /// The game's start for player 5 with this guide status: the served server state names the server
+    /// stand-in, whose script answers the sign-in (100) and the player info (107).
+    /// </summary>
+    GameHarness SignIn(int guideStatus)
+    {
+        var h = new GameHarness(false);
+        string version = G.UserSettingManager.CurAppVersion.ToString();
+        PlayerPrefs.SetString("CurrentLocalResourceVersion", version);
         var list = new ResourseListInfo();
         Directory.CreateDirectory(Path.Combine(h.DataPath, "ResourseManager/Config"));
-        foreach (string name in new[] { "GameBattleHub", "NewbieGuideBattle", "Tank_T34", "Tank_Tiger" })
+        foreach (string name in new[] { "UILobby", "GameBattleHub", "NewbieGuideBattle", "Tank_T34", "Tank_Tiger" })
         {
             File.WriteAllBytes(Path.Combine(h.DataPath, "ResourseManager", name + ".unity3d"), Encoding.UTF8.GetBytes(name));
             list.ResourceItemList.Add(new ResourceItem { ID = name, ResourceName = name, Path = name + ".unity3d" });
         }
         File.WriteAllText(Path.Combine(h.DataPath, "ResourseManager/Config/ResourseListInfo.json"), SerializeUtil.JsonSerialize(list));
-        LobbyController.Create(new GameObject("UILobby") { isPrefabNode = true });
-        G.PlayerInfo.PlayerBaseInfo.UID = 5;
-        G.NewbieGuideManager.IsOpenBattleTeaching = true;
-        // 机器人的坦克预设带一个开火点
-        G.ResourseManager.WWWResourceManager.LoadResource("Tank_Tiger", null, (ok, tank) => ((GameObject)tank).transform.Find("TurretContainer/TankTurret/FirePositions/Fire1"), true);
+        File.WriteAllText(Path.Combine(_site, "ServerState.json"), "{\"resourceVersion\":\"" + version + "\",\"gameAddress\":\"127.0.0.1\",\"gamePort\":" + h.Server.Port + "}");
+        G.UserSettingManager.ServerStateBaseUrl = _http.BaseUrl + "ServerState.json";
+        h.Server.AddScriptLine("on 100 send 101 int:1 long:5 bool:true");
+        h.Server.AddScriptLine("on 107 send 108 string:P5 int:1 int:0 int:0 long:0 int:0 int:0 int:0 int:0 int:0 int:1 int:0 int:0 int:0 int:0 int:1 ushort:" + guideStatus + " byte:0");
+        h.Start();
+        return h;
+    }
+
+    /// <summary>A new player is matched into the guide battle: player 5 at (48, -40), robot 6 at (48, -100).</summary>
+    GameHarness EnterGuide()
+    {
+        var h = SignIn(0);
+        FrameReader request = h.WaitRequest(601).BodyReader();
+        Assert.Equal(new[] { -1, (int)MatchMode.VirtualNewMatch }, new[] { request.ReadInt(), request.ReadInt() });
 
         var match = new List<object> { 1, 70, (byte)MatchMode.VirtualNewMatch, 0, (byte)2 };
         var join = new List<object> { 1700000000000L, (byte)2 };
@@ -65,7 +95,7 @@ public class GuideTests
     [Fact]
     public void RobotDrivesItsPathStopsWithinReachAimsAndFiresAtThePlayer()
     {
-        using (var h = EnterTeaching())
+        using (var h = EnterGuide())
         {
             TurnAndWalk(h);
             Assert.True(h.TickUntil(() => Robot.RobotAIManager.RobotMoving is RobotMoveList));
@@ -86,9 +116,9 @@ public class GuideTests
     }
 
     [Fact]
-    public void TeachingStepsRunFromTheFirstTipToTheEndAndTheItemHeals()
+    public void ANewPlayerGoesThroughTheGuideStepsReportsThemDoneAndIsNotTakenThereAgain()
     {
-        using (var h = EnterTeaching())
+        using (var h = EnterGuide())
         {
             TurnAndWalk(h);
             Assert.True(h.TickUntil(() => Step == 4, 30000));
@@ -116,8 +146,14 @@ public class GuideTests
             Assert.Empty(Guide.NewbieGuideStepList);
             Click(Guide.transform.Find("BattleNewbie3"));
             Assert.Equal(GameState.Lobby, G.CurrentGameState);
-            Assert.False(G.NewbieGuideManager.IsOpenBattleTeaching);
+            FrameReader done = h.WaitRequest(2009).BodyReader();
+            Assert.Equal(new[] { (int)GuideState.Complate, (int)GuideStatus.BattleGuideComplated }, new int[] { done.ReadByte(), done.ReadUShort() });
             Assert.Empty(EngineLoop.Errors);
+        }
+        using (var h = SignIn((int)GuideStatus.BattleGuideComplated))
+        {
+            Assert.True(h.TickUntil(() => G.NewbieGuideManager.HasCompletedStatus == (int)GuideStatus.BattleGuideComplated));
+            Assert.Null(h.Server.WaitForRequest(601, 500));
         }
     }
 
@@ -138,6 +174,10 @@ public class GuideTests
             Assert.Equal("activateTips".Translate(), Dialog.Find("LabelContent").GetComponent<UILabel>().text);
             Click(Dialog.Find("BtnOK"));
             Assert.Equal(5L, h.WaitRequest(3303).BodyReader().ReadLong());
+            GameObject overlay = G.UIController.GlobalUIWindowController.UIWaitLoadingController.gameObject;
+            Assert.True(overlay.activeSelf);
+            h.Server.Send(Id<ScShowLadderInfo>());
+            Assert.True(h.TickUntil(() => !overlay.activeSelf));
             Assert.Empty(EngineLoop.Errors);
         }
     }

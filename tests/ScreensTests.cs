@@ -108,7 +108,8 @@ public class ScreensTests
         using (var h = new GameHarness())
         {
             var menu = Lobby(h);
-            G.NewbieGuideManager.GuidedIndexList.Add(120);
+            // 玩家信息里已完成仓库道具引导（120）
+            Send(h, 108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 10, 10, 1, (ushort)40, (byte)1, (ushort)120);
             Send(h, 1600, 3, 1, 2002, 2, false, (byte)255);
             h.TickUntil(() => P.PlayerPropInfo.PlayerOwnedPropList.Count == 1);
             var daoJv = menu.DaoJvWindowController;

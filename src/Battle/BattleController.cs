@@ -266,9 +266,9 @@ public class BattleController : MonoBehaviour
     }
 
     /// <summary>
-    /// 玩家属性变化（生命等）
+    /// 玩家属性变化（生命等）：服务器推送的，以及新手引导里客户端自己给出的
     /// </summary>
-    public void OnUpdateFighterInfo(Dictionary<long, Dictionary<FighterPropsType, FighterInfoModel>> fighterPropsDic)
+    public void OnUpdateFighterInfoNewbieGuide(Dictionary<long, Dictionary<FighterPropsType, FighterInfoModel>> fighterPropsDic)
     {
         foreach (KeyValuePair<long, Dictionary<FighterPropsType, FighterInfoModel>> item in fighterPropsDic)
         {

@@ -104,6 +104,7 @@ public class NetMessagePool
         { 3202, typeof(ScReceiveActiveReward) },        // 3201 CsReceiveActiveReward 领取活动奖励
         { 3203, typeof(ScSyncActivityState) },          // 推送：活动状态
         { 3204, typeof(ScUpdateActivityTimeData) },     // 推送：活动模板更新
+        { 3304, typeof(ScShowLadderInfo) },             // 3303 SendShowLadderInfo 查看天梯信息
         { 3308, typeof(ScViewTankInfo) },               // 3307 CsViewTankInfo 查看玩家坦克
         { 3601, typeof(ScSevenLoginAwardInfo) },        // 推送：七日登录进度
         { 3604, typeof(ScGetSevenLoginAward) },         // 3603 GetSevenLoginAward 领取七日登录奖励

@@ -228,9 +228,9 @@ public class PlayerTeamBaseInfo
     }
 
     /// <summary>
-    /// 匹配完成：记下对战名单，结束匹配界面，交给战斗开始加载
+    /// 匹配完成：记下对战名单，结束匹配界面，按服务器给的匹配模式交给战斗开始加载
     /// </summary>
-    public void OnTeamMatchSuccess(int mapID, int difficultyLevel, int battleID, List<TeamMatchedUserItem> userList, List<int> sceneItemList)
+    public void OnTeamMatchSuccess(int mapID, MatchMode matchMode, int difficultyLevel, int battleID, List<TeamMatchedUserItem> userList, List<int> sceneItemList)
     {
         _mapID = mapID;
         _battleID = battleID;
@@ -242,7 +242,7 @@ public class PlayerTeamBaseInfo
         GameLevelBaseInfo gameLevelInfo = GameSystem.Instance.CurGameLevelInfo;
         gameLevelInfo.MapID = mapID;
         gameLevelInfo.BattleID = battleID;
-        gameLevelInfo.MatchMode = _curTeamMatchMode;
+        gameLevelInfo.MatchMode = matchMode;
         gameLevelInfo.PVEDifficultyLevel = _curDifficultyLevel;
         gameLevelInfo.TeamMatchedUserItemList = userList;
         gameLevelInfo.BeginLoadBattle();

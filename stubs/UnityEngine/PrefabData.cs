@@ -2,7 +2,8 @@
 // component values a script reads from its prefab (the parameter components that name other
 // prefabs) are listed in Resources/Prefabs.json by node name, and a prefab node of that name gets
 // them when it is made. A value "@path" is Resources.Load(path) of the field's type ("@AudioClip:path"
-// names the type where the field is a plain Object).
+// names the type where the field is a plain Object). An entry { "child": "name" } gives the node a
+// child of that name, for the children that scripts list rather than find by name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +41,11 @@ namespace UnityEngine
             if (go.name == null || !Nodes.TryGetValue(go.name, out List<Dictionary<string, JsonElement>> components)) return;
             foreach (Dictionary<string, JsonElement> values in components)
             {
+                if (values.TryGetValue("child", out JsonElement child))
+                {
+                    go.transform.Find(child.GetString());
+                    continue;
+                }
                 Type type = FindType(values["type"].GetString());
                 go.AddComponent(type, c =>
                 {

@@ -30,7 +30,7 @@ public class ScUpdateFighterInfo : NetMessageCommand
 
     public override bool Execut()
     {
-        GameSystem.Instance.CurGameLevelInfo.BattleController.OnUpdateFighterInfo(FighterPropsDic);
+        GameSystem.Instance.CurGameLevelInfo.BattleController.OnUpdateFighterInfoNewbieGuide(FighterPropsDic);
         return true;
     }
 }

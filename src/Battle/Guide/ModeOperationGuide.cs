@@ -1,10 +1,12 @@
 using System.Collections;
+using Net.Model;
 using UnityEngine;
 
 /// <summary>
 /// 第七步：遥控模式。 The control-mode button is shown with its tip circle; once the player has
 /// pressed it, the player aims at the left and then the right aim point. This last step then
-/// shows the battle complete, and its continue button goes back to the lobby.
+/// shows the battle complete, and its continue button reports a first completion and goes back to
+/// the lobby.
 /// </summary>
 public class ModeOperationGuide : NewbieGuideBase
 {
@@ -96,6 +98,11 @@ public class ModeOperationGuide : NewbieGuideBase
     private void onContinue(GameObject go)
     {
         UIEventListener.Get(go).onClick -= onContinue;
+        // 新手战斗引导第一次完成时报给服务器，下次登录不再进入引导战斗
+        if (GameSystem.Instance.NewbieGuideManager.HasCompletedStatus < (int)GuideStatus.BattleGuideComplated)
+        {
+            GameSystem.Instance.NetworkProxy.CsNewbieGuideNumber((int)GuideState.Complate, (int)GuideStatus.BattleGuideComplated);
+        }
         GameSystem.Instance.NewbieGuideManager.IsOpenBattleTeaching = false;
         GameSystem.Instance.CurGameLevelInfo.DestroyBattleAndGotoLobby();
     }

@@ -77,6 +77,11 @@ public class ScGetPlayerInfo : NetMessageCommand
         GameSystem.Instance.PlayerInfo.PlayerBattleDataInfo.OnRecivePlayerWinCount(_winCount, _joinBattleCount);
         // 角色信息齐了，渠道 SDK 才能上报角色数据
         GameSystem.Instance.ExternalInteractionController.ExternalCaller.OnGameLoginComplate();
+        // 新手战斗引导还没完成：向服务器要新手引导的虚拟匹配，匹配完成（605）后进入引导战斗
+        if (_guideStatus < (int)Net.Model.GuideStatus.BattleGuideComplated)
+        {
+            GameSystem.Instance.NetworkProxy.BeginTeamMatch(-1, MatchMode.VirtualNewMatch, PlayModeType.PVPPlayMode, PVEDifficultyLevel.None);
+        }
         return true;
     }
 }
