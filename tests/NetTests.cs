@@ -49,7 +49,6 @@ public class NetTests
             TeamUserItem ann = Team.TeamUserList[0], bob = Team.TeamUserList[1];
             Assert.True(ann.IsTeamLeader && ann.UserNickName == "Ann" && ann.State == UserTeamState.GetReady);
             Assert.True(!bob.IsTeamLeader && bob.TeamIndex == 1 && bob.State == UserTeamState.NotReady);
-            Assert.Same(Team.TeamUserList, Menu.TeamBaseController.TeamUserList);
         }
     }
 

@@ -44,7 +44,7 @@ public class GameLevelInfo : GameLevelBaseInfo
     }
 
     /// <summary>
-    /// 销毁战斗界面和战场里的所有对象，清掉本场关卡信息，重新显示大厅
+    /// 销毁战斗界面和战场里的所有对象，清掉本场关卡信息，重新显示大厅；战斗结束后服务器已把玩家移出房间，本地也离开房间
     /// </summary>
     public override void DestroyBattleAndGotoLobby()
     {
@@ -63,6 +63,7 @@ public class GameLevelInfo : GameLevelBaseInfo
 
         GameSystem.Instance.CurGameLevelInfo = null;
         GameSystem.Instance.CurrentGameState = GameState.Lobby;
+        GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.LeaveTeam();
         GameSystem.Instance.UIController.LobbyController.gameObject.SetActive(true);
         GameSystem.Instance.ExternalInteractionController.ExternalCaller.OnEnterLobby();
         // 回到大厅后执行战斗中排下的回调（天梯晋级的对话框等）

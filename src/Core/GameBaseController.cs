@@ -165,12 +165,7 @@ public class GameBaseController : MonoBehaviour
     public void OnReceiveBattleLoadingTimeOut(int battleID)
     {
         Logger.Log("battle " + battleID + " loading timed out");
-        GameSystem.Instance.CurGameLevelInfo = null;
-        GameSystem.Instance.CurrentGameState = GameState.Lobby;
-        if (GameSystem.Instance.UIController.UILoadingController)
-        {
-            GameSystem.Instance.UIController.UILoadingController.DestroyLoadingUI();
-        }
+        GameSystem.Instance.CurGameLevelInfo.DestroyBattleAndGotoLobby();
     }
 
     /// <summary>

@@ -162,6 +162,8 @@ public class PlayerTeamBaseInfo
         _curRoomID = roomID;
         _curRoomType = roomType;
         _teamUserList = new List<TeamUserItem>();
+        // 房间的模式来自邀请
+        InitTeamBaseController();
         MainMenuController.TeamBaseController.OnEnterTeam(roomID);
     }
 
@@ -249,12 +251,13 @@ public class PlayerTeamBaseInfo
     }
 
     /// <summary>
-    /// 离开房间（退出或被踢出）
+    /// 离开房间（退出、被踢出或战斗结束），队伍界面随之关闭
     /// </summary>
     public void LeaveTeam()
     {
         _curRoomID = 0;
         _teamUserList = new List<TeamUserItem>();
+        MainMenuController.TeamBaseController.OnLeaveTeam();
     }
 
     private void showFailedDialog(string wordKey, int result)
