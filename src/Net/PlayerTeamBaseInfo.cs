@@ -13,15 +13,10 @@ public class PlayerTeamBaseInfo
     private MatchMode _curTeamMatchMode;
     private PlayModeType _curTeamPlayerModeType;
     private PVEDifficultyLevel _curDifficultyLevel;
-    private byte _curRoomType;
     private List<TeamUserItem> _teamUserList = new List<TeamUserItem>();
     private InviteListMode _joinType;
     private int _invitingRoomID;
-    private long _invitorUserID;
-    private int _mapID;
-    private int _battleID;
     private List<TeamMatchedUserItem> _teamMatchedUserItemList = new List<TeamMatchedUserItem>();
-    private List<int> _sceneItemList = new List<int>();
 
     /// <summary>
     /// 是否快速开始
@@ -160,7 +155,6 @@ public class PlayerTeamBaseInfo
             return;
         }
         _curRoomID = roomID;
-        _curRoomType = roomType;
         _teamUserList = new List<TeamUserItem>();
         // 房间的模式来自邀请
         InitTeamBaseController();
@@ -183,7 +177,6 @@ public class PlayerTeamBaseInfo
     public void OnInvitedToJoinTeam(int roomID, long invitorUserID, string invitorUserName, MatchMode matchMode, PlayModeType playModeType, int vipLevel, int tankTemplateID)
     {
         _invitingRoomID = roomID;
-        _invitorUserID = invitorUserID;
         string text = string.Format("InvitedToJoinTeam".Translate(), invitorUserName);
         GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ShowDialog<string>(text, "TiShi".Translate(), DialogButtons.YesNo, (dlgResult) =>
         {
@@ -234,11 +227,8 @@ public class PlayerTeamBaseInfo
     /// </summary>
     public void OnTeamMatchSuccess(int mapID, MatchMode matchMode, int difficultyLevel, int battleID, List<TeamMatchedUserItem> userList, List<int> sceneItemList)
     {
-        _mapID = mapID;
-        _battleID = battleID;
         _curDifficultyLevel = (PVEDifficultyLevel)difficultyLevel;
         _teamMatchedUserItemList = userList;
-        _sceneItemList = sceneItemList;
         MainMenuController.TeamMatchingController.OnTeamMatchSuccess();
 
         GameLevelBaseInfo gameLevelInfo = GameSystem.Instance.CurGameLevelInfo;

@@ -53,16 +53,6 @@ namespace GameServer
             return Take(1)[0];
         }
 
-        public bool ReadBool()
-        {
-            return ReadByte() != 0;
-        }
-
-        public short ReadShort()
-        {
-            return (short)ReadUShort();
-        }
-
         public ushort ReadUShort()
         {
             byte[] b = Take(2);
@@ -80,11 +70,6 @@ namespace GameServer
             long high = (uint)ReadInt();
             long low = (uint)ReadInt();
             return (high << 32) | low;
-        }
-
-        public float ReadFloat()
-        {
-            return BitConverter.Int32BitsToSingle(ReadInt());
         }
 
         public string ReadString()

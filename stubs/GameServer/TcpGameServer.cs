@@ -121,15 +121,6 @@ namespace GameServer
             }
         }
 
-        public void ClearRequests()
-        {
-            lock (_lock)
-            {
-                _requests.Clear();
-                _cursors.Clear();
-            }
-        }
-
         /// <summary>
         /// Sends a frame to the current client. Fields are written by type: int, long, byte, bool,
         /// float, short, ushort, string (2-byte length + UTF-8), byte[] (raw).

@@ -60,27 +60,14 @@ public class EventDelegate
         list.Add(added);
         return added;
     }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        return list.RemoveAll(d => d._callback == callback) > 0;
-    }
 }
 
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
-    public delegate void ObjectDelegate(GameObject go, GameObject obj);
-
-    public object parameter;
     public VoidDelegate onClick;
-    public VoidDelegate onDoubleClick;
-    public BoolDelegate onHover;
     public BoolDelegate onPress;
-    public BoolDelegate onSelect;
-    public ObjectDelegate onDrop;
 
     public static UIEventListener Get(GameObject go)
     {
@@ -94,29 +81,9 @@ public class UIEventListener : MonoBehaviour
         if (onClick != null) onClick(gameObject);
     }
 
-    private void OnDoubleClick()
-    {
-        if (onDoubleClick != null) onDoubleClick(gameObject);
-    }
-
-    private void OnHover(bool isOver)
-    {
-        if (onHover != null) onHover(gameObject, isOver);
-    }
-
     private void OnPress(bool isPressed)
     {
         if (onPress != null) onPress(gameObject, isPressed);
-    }
-
-    private void OnSelect(bool selected)
-    {
-        if (onSelect != null) onSelect(gameObject, selected);
-    }
-
-    private void OnDrop(GameObject go)
-    {
-        if (onDrop != null) onDrop(gameObject, go);
     }
 }
 
@@ -143,10 +110,5 @@ public static class UIClick
         UICamera.Notify(go, "OnPress", false);
         UICamera.Notify(go, "OnClick", null);
         UICamera.currentTouch = null;
-    }
-
-    public static void Click(Component c)
-    {
-        Click(c.gameObject);
     }
 }

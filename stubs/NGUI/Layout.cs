@@ -6,10 +6,6 @@ using UnityEngine;
 
 public class BetterList<T> : List<T>
 {
-    public int size
-    {
-        get { return Count; }
-    }
 
     public void Release()
     {

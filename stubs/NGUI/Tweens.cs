@@ -16,7 +16,6 @@ public abstract class UITweener : MonoBehaviour
     public Style style = Style.Once;
     public float duration = 1f;
     public float delay;
-    public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     private float _factor;
     private float _direction = 1f;
@@ -67,16 +66,6 @@ public abstract class UITweener : MonoBehaviour
         current = this;
         EventDelegate.Execute(onFinished);
         current = null;
-    }
-
-    public static T Begin<T>(GameObject go, float duration) where T : UITweener
-    {
-        T tween = go.GetComponent<T>();
-        if (tween == null) tween = go.AddComponent<T>();
-        tween.duration = duration;
-        tween._factor = 0f;
-        tween.Play(true);
-        return tween;
     }
 }
 

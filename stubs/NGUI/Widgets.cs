@@ -28,7 +28,6 @@ public class UIWidget : UIRect
 
     public int depth;
     public int width = 100;
-    public int height = 100;
 
     public Color color
     {
@@ -54,7 +53,6 @@ public class UILabel : UIWidget
     private string _text = "";
 
     public Font trueTypeFont;
-    public int fontSize = 20;
 
     public string text
     {
@@ -163,9 +161,7 @@ public class UIInput : MonoBehaviour
     public static UIInput current;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public UILabel label;
-    public string defaultText = "";
     private string _value = "";
 
     public string value
@@ -204,11 +200,6 @@ public class UIPopupList : MonoBehaviour
             current = null;
         }
     }
-
-    public void Clear()
-    {
-        items.Clear();
-    }
 }
 
 public class UIProgressBar : MonoBehaviour
@@ -240,5 +231,4 @@ public class UISlider : UIProgressBar
 
 public class UILocalize : MonoBehaviour
 {
-    public string key;
 }

@@ -66,11 +66,6 @@ namespace UnityEngine
             return Calls.FindAll(c => c.Method == method);
         }
 
-        public string ClassName
-        {
-            get { return _className; }
-        }
-
         protected void Record(string method, object[] args)
         {
             lock (_calls) _calls.Add(new AndroidJavaCall(_className, method, args));

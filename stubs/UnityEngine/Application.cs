@@ -69,13 +69,6 @@ namespace UnityEngine
 
         public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
-        public static string version { get; set; } = "1.0.0";
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         public static int targetFrameRate { get; set; } = 30;
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Chinese;

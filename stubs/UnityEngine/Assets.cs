@@ -20,11 +20,6 @@ namespace UnityEngine
             _bytes = bytes;
         }
 
-        public byte[] bytes
-        {
-            get { return _bytes; }
-        }
-
         public string text
         {
             get { return new UTF8Encoding(false).GetString(_bytes).TrimStart('\uFEFF'); }
@@ -33,19 +28,10 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; set; }
-        public int height { get; set; }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D() { }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     /// <summary>A blank placeholder: one second of silence.</summary>

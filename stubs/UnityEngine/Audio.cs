@@ -18,10 +18,5 @@ namespace UnityEngine
             isPlaying = clip != null;
             PlayCount++;
         }
-
-        public void Stop()
-        {
-            isPlaying = false;
-        }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout): nothing is drawn. What each frame shows
-// is recorded (window titles, labels, button captions), and a button returns true when a click on
-// its caption was queued with GUI.QueueClick.
+// is recorded (window titles, labels, button captions); no button is ever pressed.
 using System;
 using System.Collections.Generic;
 
@@ -15,19 +14,11 @@ namespace UnityEngine
         public delegate void WindowFunction(int id);
 
         private static List<string> _shown = new List<string>();
-        private static readonly List<string> _clicks = new List<string>();
 
         public static Color contentColor { get; set; } = Color.white;
-        public static Color color { get; set; } = Color.white;
 
         /// <summary>What the last finished frame showed.</summary>
         public static List<string> LastFrame { get; private set; } = new List<string>();
-
-        /// <summary>Queues a click on the button with this caption; the next frame that draws it gets true.</summary>
-        public static void QueueClick(string caption)
-        {
-            _clicks.Add(caption);
-        }
 
         internal static void Show(string text)
         {
@@ -37,7 +28,7 @@ namespace UnityEngine
         internal static bool Pressed(string caption)
         {
             Show(caption);
-            return _clicks.Remove(caption);
+            return false;
         }
 
         internal static void EndFrame()
@@ -79,11 +70,6 @@ namespace UnityEngine
         public static void BeginVertical(params GUILayoutOption[] options) { }
 
         public static void EndVertical() { }
-
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
-        {
-            return scrollPosition;
-        }
 
         public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options)
         {

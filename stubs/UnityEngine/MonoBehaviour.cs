@@ -28,41 +28,6 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var method = EngineLoop.FindMethod(GetType(), methodName, value != null ? 1 : 0);
-            var routine = (IEnumerator)method.Invoke(this, value != null ? new[] { value } : null);
-            Coroutine co = StartCoroutine(routine);
-            co.methodName = methodName;
-            return co;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in _coroutines)
-            {
-                if (co.Routine == routine) co.Stop();
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.Stop();
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in _coroutines)
-            {
-                if (co.methodName == methodName) co.Stop();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in _coroutines) co.Stop();
@@ -78,24 +43,9 @@ namespace UnityEngine
             _invokes.Add(new EngineLoop.InvokeItem { MethodName = methodName, At = Time.time + time, Rate = repeatRate });
         }
 
-        public void CancelInvoke()
-        {
-            _invokes.Clear();
-        }
-
         public void CancelInvoke(string methodName)
         {
             _invokes.RemoveAll(i => i.MethodName == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return _invokes.Count > 0;
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return _invokes.Exists(i => i.MethodName == methodName);
         }
 
     }
@@ -142,11 +92,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
     }
 
     /// <summary>A running coroutine: a stack of enumerators, resumed by the player loop when what it waits for is done.</summary>
@@ -155,7 +100,6 @@ namespace UnityEngine
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal readonly MonoBehaviour Owner;
         internal readonly IEnumerator Routine;
-        internal string methodName;
         internal object Waiting;
         internal float ResumeAt;
         internal int YieldFrame;

@@ -71,36 +71,9 @@ namespace UnityEngine
             EngineLoop.DestroyNow(obj);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            DestroyImmediate(obj);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in EngineLoop.SceneRoots())
-            {
-                T found = go.GetComponentInChildren<T>(true);
-                if (found) return found;
-            }
-            return null;
-        }
-
         public static Object Instantiate(Object original)
         {
             return Instantiate<Object>(original);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object clone = Instantiate<Object>(original);
-            Transform t = clone is GameObject g ? g.transform : (clone as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return clone;
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -141,14 +114,7 @@ namespace UnityEngine
         internal bool _isPrefabNode;
         private readonly Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool noTransform)
         {
@@ -198,13 +164,6 @@ namespace UnityEngine
                 Transform p = _transform.parent;
                 return _activeSelf && (p == null || p.gameObject.activeInHierarchy);
             }
-        }
-
-        /// <summary>Unity 4 name of activeSelf.</summary>
-        public bool active
-        {
-            get { return activeSelf; }
-            set { SetActive(value); }
         }
 
         /// <summary>True on prefab nodes: the boot root, asset objects and what is found or cloned under them.</summary>
@@ -276,15 +235,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in _components)
-            {
-                if (!c._destroyed && c.GetType().Name == type) return c;
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -340,21 +290,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -369,16 +304,6 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
         public void BroadcastMessage(string methodName, SendMessageOptions options)
         {
             BroadcastMessage(methodName, null, options);
@@ -389,22 +314,6 @@ namespace UnityEngine
             if (!activeInHierarchy) return;
             SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
             foreach (Transform child in _transform) child.gameObject.BroadcastMessage(methodName, parameter, options);
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject root in EngineLoop.SceneRoots())
-            {
-                if (!root.activeInHierarchy) continue;
-                if (root.name == name) return root;
-                Transform t = root.transform.FindExisting(name);
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                foreach (Transform d in root.GetComponentsInChildren<Transform>())
-                {
-                    if (d.name == name) return d.gameObject;
-                }
-            }
-            return null;
         }
 
         /// <summary>Clones a tree as Instantiate does: components are copied and references inside the tree point at the copies.</summary>
@@ -516,20 +425,9 @@ namespace UnityEngine
             get { return _gameObject.GetComponent<Camera>(); }
         }
 
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return _gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -540,11 +438,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return _gameObject.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return _gameObject.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -560,31 +453,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return _gameObject.GetComponentInParent<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            _gameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            _gameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            _gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            _gameObject.BroadcastMessage(methodName);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            _gameObject.BroadcastMessage(methodName, parameter);
         }
     }
 

@@ -49,11 +49,6 @@ namespace UnityEngine
             return _children.ToArray().GetEnumerator();
         }
 
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
-        }
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == _parent) return;
@@ -195,11 +190,6 @@ namespace UnityEngine
             get { return rotation * Vector3.right; }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = _localRotation * Vector3.Scale(_localScale, p) + _localPosition;
@@ -221,26 +211,6 @@ namespace UnityEngine
         private static float Div(float a, float b)
         {
             return b == 0f ? 0f : a / b;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position += rotation * translation;
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z));
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            _localRotation = _localRotation * Quaternion.Euler(eulers);
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z));
         }
 
         public void LookAt(Vector3 worldPosition)

@@ -9,7 +9,6 @@ public class ScKillCount : NetMessageCommand
     public byte IsSuccess;
     public byte TeamID1;
     public int TeamID1KillCount;
-    public byte TeamID2;
     public int TeamID2KillCount;
 
     public override void ReadData()
@@ -17,7 +16,7 @@ public class ScKillCount : NetMessageCommand
         IsSuccess = ReadByte();
         TeamID1 = ReadByte();
         TeamID1KillCount = ReadInt();
-        TeamID2 = ReadByte();
+        ReadByte(); // 第二队的队伍号
         TeamID2KillCount = ReadInt();
     }
 
