@@ -195,7 +195,10 @@ public class DefenseBaseBattleController : UserBattleBaseInfo
                             }
                         }
                         FighterStatus.UserPropsInfo.CurrentHP = item.Value.Value;
-
+                        if (FighterStatus.IsLive && item.Value.Value <= 0)
+                        {
+                            OnDead();
+                        }
                     }
                     UpdateHPInfo();
                     break;

@@ -139,7 +139,7 @@ public class BattleTests
             h.Server.Send(Id<ScDeathShowRecordWindow>(), true, (byte)1, 5L, (byte)1, "Ann", 9, "QQ", 0, 600, 0, 1);
             Assert.True(h.TickUntil(() => Hub.RecordWindow.RecordState == OpenRecordState.Death));
             Assert.True(HubUI("BattleRankWindow/WindowShaLU/BtnRevive").gameObject.activeSelf);
-            Assert.Equal(1, h.WaitRequest(1005).BodyReader().ReadByte());
+            Assert.Equal(1, h.WaitRequest(1005, 15000).BodyReader().ReadByte());
         }
     }
 

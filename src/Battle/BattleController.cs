@@ -18,6 +18,10 @@ public class BattleController : MonoBehaviour
     /// 守卫荣耀基地的资源名
     /// </summary>
     private const string DefenseBaseResName = "DefenseBase";
+    /// <summary>
+    /// 战斗界面上配置战斗音乐的参数名
+    /// </summary>
+    private const string BattleBGMParamName = "BattleBGM";
 
     private CurrentPlayerBattleController _currentPlayerBattleController;
     private DefenseBaseBattleController _defenseBaseBattleController;
@@ -128,6 +132,7 @@ public class BattleController : MonoBehaviour
                     hubObj.name = GameBattleHubResName;
                     hubObj.AddComponent<GameBattleHubController>().Init();
                     GameSystem.Instance.UIController.UILoadingController.UIBattleLoadingController.EndLoading();
+                    onBattleBegin();
                     createWaitJoinPlayers();
                 }
                 else
@@ -136,6 +141,33 @@ public class BattleController : MonoBehaviour
                 }
             }, true);
         }
+    }
+
+    /// <summary>
+    /// 战斗开始（战斗界面已建立）：播放战斗界面上配置的战斗音乐（挂在战斗界面上，随它销毁），
+    /// 帧率一直过低时提示降低画质，同意则降到不再提示的画质，每次提示都记进本机设置
+    /// </summary>
+    private void onBattleBegin()
+    {
+        GameBattleHubController hub = GameSystem.Instance.CurGameLevelInfo.GameBattleHubController;
+        GameSystem.Instance.SoundManager.PlayBattleBGM(hub.GetGameParam(BattleBGMParamName) as AudioClip, hub.transform, Vector3.zero, true);
+        GameSystem.Instance.GameBaseController.FrameRateController.CheckIsShowTipsToReduceGameQuality(isShowTips =>
+        {
+            if (!isShowTips)
+            {
+                return;
+            }
+            UserSettingManager userSettingManager = GameSystem.Instance.UserSettingManager;
+            userSettingManager.UserSettingInfo.TipsCountToReduceQuality++;
+            userSettingManager.SaveUserSettingInfo();
+            GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ShowDialog<string>("ReduceGameQualityTips".Translate(), DialogButtons.YesNo, (dlgResult) =>
+            {
+                if (dlgResult == DialogResult.Yes)
+                {
+                    QualitySettings.SetQualityLevel((int)GameQualityLevel.Fast);
+                }
+            }, true);
+        });
     }
 
     public void OnAllPlayerJoinBattleComplate()

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// 守卫荣耀的统计面板：基地的生命和基地被攻击的提示
+/// 守卫荣耀的统计面板：基地的生命、基地被攻击的提示和下一波怪物的倒计时
 /// </summary>
 public class DefendGloryStatsUIController : BattleStatsUIBase
 {
@@ -16,6 +16,7 @@ public class DefendGloryStatsUIController : BattleStatsUIBase
     private UIProgressBar _pbBasementHealth;
     private UILabel _lblBasementHealth;
     private Transform _tfBasementAttacked;
+    private UILabel _lblNextWave;
 
     #endregion
 
@@ -29,6 +30,22 @@ public class DefendGloryStatsUIController : BattleStatsUIBase
         _lblBasementHealth = _pbBasementHealth.transform.Find("value").GetComponent<UILabel>();
         _tfBasementAttacked = transform.Find("Basement/SpriteAttacked");
         _tfBasementAttacked.gameObject.SetActive(false);
+        _lblNextWave = transform.Find("LblNextWave").GetComponent<UILabel>();
+    }
+
+    /// <summary>
+    /// 战斗剩余时间之外，显示下一波怪物到达的倒计时，没有下一波时隐藏
+    /// </summary>
+    public override void UpdateGameRemainTime()
+    {
+        base.UpdateGameRemainTime();
+        int remainSeconds;
+        DefenseWaveTimeInfo nextWave = GameSystem.Instance.CurGameLevelInfo.DefenseWaveManager.GetNextWave(out remainSeconds);
+        _lblNextWave.gameObject.SetActive(nextWave != null);
+        if (nextWave != null)
+        {
+            _lblNextWave.text = string.Format("DefenseNextWave".Translate(), nextWave.WaveIndex, remainSeconds);
+        }
     }
 
     public void SetBasementHealthProgress(int curHP, int maxHP)

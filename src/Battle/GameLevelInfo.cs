@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,7 +9,7 @@ public class GameLevelInfo : GameLevelBaseInfo
     #region method
 
     /// <summary>
-    /// 隐藏大厅，打开带对战名单的加载界面，建立战斗控制器，然后告诉服务器本地已加载完成，
+    /// 隐藏大厅，打开带对战名单的加载界面，建立战斗控制器，加载地图后告诉服务器本地已加载完成，
     /// 服务器随后推送 ScUserJoinBattle
     /// </summary>
     public override void BeginLoadBattle()
@@ -26,6 +27,24 @@ public class GameLevelInfo : GameLevelBaseInfo
         {
             teamID = self.UserTeam;
         }
+        // 读本关已下载、还没读入的地图资源包（资源列表里的 "Map" + 地图 ID），进度报给服务器，读完再告诉服务器加载完成
+        GameSystem.Instance.ResourseManager.LoadLocalResourceList((isSuccess, errorText, resourseItemInfoList) =>
+        {
+            List<ResourseItemInfo> mapList = resourseItemInfoList.FindAll(p => p.ResourceName == "Map" + MapID && p.CurAssetLoadState != AssetLoadState.Loaded && p.IsLocalExist());
+            if (mapList.Count == 0)
+            {
+                completeLoadBattle(teamID);
+                return;
+            }
+            GameSystem.Instance.ResourseManager.WWWResourceManager.BeginLoadResource(mapList, (progress, resItemInfo) =>
+            {
+                GameSystem.Instance.NetworkProxy.CsLodingSpeed((byte)(progress * 100), MapID);
+            }, (isLoadSuccess) => completeLoadBattle(teamID));
+        });
+    }
+
+    private void completeLoadBattle(byte teamID)
+    {
         GameSystem.Instance.NetworkProxy.CsLodingSpeed(100, MapID);
         GameSystem.Instance.NetworkProxy.CompleteLoadBattle(MapID, GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.CurRoomID, BattleID, teamID);
     }

@@ -141,15 +141,16 @@ public class UserBattleBaseInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// 按服务器的动作放置坦克：位置、车身朝向、炮塔朝向和速度
+    /// 按服务器的动作放置坦克：位置、车身朝向、炮塔朝向和速度。放的是单位的根节点
+    /// （基地的 PlayerContainer 要到 OnPlayerBuildAllComplate 才在旗子的位置建立）
     /// </summary>
     private void setTankAction(UserActionInfo userActionInfo)
     {
-        PlayerContainer.position = new Vector3(userActionInfo.PosX, 0, userActionInfo.PosZ);
+        transform.position = new Vector3(userActionInfo.PosX, 0, userActionInfo.PosZ);
         Vector3 bottomForward = new Vector3(userActionInfo.BottomForwardPosX, 0, userActionInfo.BottomForwardPosZ);
         if (bottomForward != Vector3.zero)
         {
-            PlayerContainer.rotation = Quaternion.FromToRotation(Vector3.forward, bottomForward.normalized);
+            transform.rotation = Quaternion.FromToRotation(Vector3.forward, bottomForward.normalized);
         }
         Vector3 turretForward = new Vector3(userActionInfo.TurretForwardPosX, 0, userActionInfo.TurretForwardPosZ);
         if (turretForward != Vector3.zero)
@@ -297,6 +298,8 @@ public class UserBattleBaseInfo : MonoBehaviour
                     if (FighterStatus.IsLive && item.Value.Value <= 0)
                     {
                         FighterStatus.LastKiller = GameSystem.Instance.CurGameLevelInfo.BattleController.GetPlayer(item.Value.SourceUID);
+                        // 击杀者头上的骷髅随当前玩家的击杀者更新
+                        GameSystem.Instance.CurGameLevelInfo.BattleController.OtherPlayerBattleControllerList.ForEach(p => p.BloodState3D.UpdateSpriteSkull());
                         OnDead();
                     }
                     else

@@ -86,6 +86,7 @@ public class NetMessagePool
         { 1013, typeof(ScUpdateFighterInfo) },          // 推送：玩家属性（生命）变化
         { 1014, typeof(ScUserGetBuff) },                // 推送：得到 buff
         { 1015, typeof(ScUserRemoveBuff) },             // 推送：移除 buff
+        { 1016, typeof(ScOccupyFlagInfo) },             // 推送（夺旗）：各方的占旗进度
 
         // 玩家信息、道具、每日任务、成就、活动、七日登录、查看坦克、芯片（大厅界面）
         { 108, typeof(ScGetPlayerInfo) },               // 107 GetPlayerInfo 玩家信息

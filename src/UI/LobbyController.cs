@@ -16,6 +16,26 @@ public class LobbyController : MonoBehaviour
 
     #endregion
 
+    #region unity
+
+    /// <summary>
+    /// 进入（或战斗后回到）大厅时循环播放大厅音乐
+    /// </summary>
+    private void OnEnable()
+    {
+        GameSystem.Instance.SoundManager.Play(SoundManager.SoundMode.LobbyBGM, null, Vector3.zero, true);
+    }
+
+    /// <summary>
+    /// 离开大厅时停掉大厅音乐（没有挂在发声对象上的声音）
+    /// </summary>
+    private void OnDisable()
+    {
+        GameSystem.Instance.SoundManager.ClearSound();
+    }
+
+    #endregion
+
     #region method
 
     /// <summary>

@@ -15,7 +15,6 @@ public class TeamBaseController : LobbyMenuBase
     private int _roomID;
     private List<TeamUserItem> _teamUserList = new List<TeamUserItem>();
     private bool _isReady;
-    private int _equippedTankID;
     private InviteListMode _inviteListMode;
     private List<InviteableUserItem> _inviteableUserItemList = new List<InviteableUserItem>();
 
@@ -102,7 +101,6 @@ public class TeamBaseController : LobbyMenuBase
     {
         _roomID = roomID;
         _isReady = false;
-        _equippedTankID = GameSystem.Instance.PlayerInfo.CurrentEqquipmentTankId;
         _teamUserList = new List<TeamUserItem>();
         NavigateTo();
     }
@@ -146,7 +144,7 @@ public class TeamBaseController : LobbyMenuBase
             Logger.Log("队伍内换坦克失败，结果：" + changeEquippedTank.IsSuccess);
             return;
         }
-        _equippedTankID = changeEquippedTank.TankId;
+        GameSystem.Instance.PlayerInfo.CurrentEqquipmentTankId = changeEquippedTank.TankId;
         showTeam();
     }
 
@@ -220,7 +218,7 @@ public class TeamBaseController : LobbyMenuBase
             UIEventListener.Get(btnKick).onClick = go => GameSystem.Instance.NetworkProxy.KickTeamUser(userID, _roomID);
         }
         _gridMembers.BeginReposition();
-        _lblTank.text = tankName(_equippedTankID);
+        _lblTank.text = tankName(GameSystem.Instance.PlayerInfo.CurrentEqquipmentTankId);
         _btnReady.SetActive(!_isReady);
         _btnCancelReady.SetActive(_isReady);
     }
@@ -257,7 +255,7 @@ public class TeamBaseController : LobbyMenuBase
     private void changeTank(GameObject go)
     {
         List<int> tankIDs = new List<int>(GameSystem.Instance.PlayerInfo.TankPartList.Keys);
-        int index = tankIDs.IndexOf(_equippedTankID) + 1;
+        int index = tankIDs.IndexOf(GameSystem.Instance.PlayerInfo.CurrentEqquipmentTankId) + 1;
         GameSystem.Instance.NetworkProxy.ChangeEquippedTank(_roomID, tankIDs[index < tankIDs.Count ? index : 0]);
     }
 
@@ -273,7 +271,7 @@ public class TeamBaseController : LobbyMenuBase
     private void invite(long userID)
     {
         PlayerInfo playerInfo = GameSystem.Instance.PlayerInfo;
-        GameSystem.Instance.NetworkProxy.InviteBattle(_roomID, new List<long> { userID }, playerInfo.PlayerBaseInfo.Nickname, _matchMode, _playModeType, playerInfo.PlayerBaseInfo.VIPLevel, _equippedTankID);
+        GameSystem.Instance.NetworkProxy.InviteBattle(_roomID, new List<long> { userID }, playerInfo.PlayerBaseInfo.Nickname, _matchMode, _playModeType, playerInfo.PlayerBaseInfo.VIPLevel, playerInfo.CurrentEqquipmentTankId);
     }
 
     private void showDialog(string wordKey)
