@@ -153,6 +153,9 @@ public class GameSystem
 
         if (GameSystem.Instance.UIController.UILoadingController)
             GameSystem.Instance.UIController.UILoadingController.DestroyLoadingUI();
+        // 旧的大厅界面销毁，重新登录后只有新建的大厅
+        if (GameSystem.Instance.UIController.LobbyController)
+            UnityEngine.Object.Destroy(GameSystem.Instance.UIController.LobbyController.gameObject);
 
 
         // Resources are reset before GC.Collect so that released assets can be collected.

@@ -151,7 +151,7 @@ public class UpdateManager
                                 }
                                 else if (lineString.StartsWith("DownloadAddress"))
                                 {
-                                    serverStateModelInfo.downloadAddress = lineString.Trim().Split(':')[1];
+                                    serverStateModelInfo.downloadAddress = lineString.Trim().Split(new[] { ':' }, 2)[1];
                                 }
                             }
 

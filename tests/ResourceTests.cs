@@ -60,7 +60,7 @@ public class ResourceTests : IDisposable
         File.WriteAllText(Path.Combine(_folder, Site + "Config/ResourseListInfo.json"), SerializeUtil.JsonSerialize(list));
         var h = new GameHarness(false);
         Application.persistentDataPath = _data;
-        File.WriteAllText(Path.Combine(_folder, "ServerState.json"), "{\"resourceVersion\":\"" + version + "\",\"gameAddress\":\"127.0.0.1\",\"gamePort\":"
+        File.WriteAllText(Path.Combine(_folder, "ServerState.json"), "{\"resourceVersion\":\"" + version + "\",\"resourceServerState\":1,\"gameServerState\":1,\"gameAddress\":\"127.0.0.1\",\"gamePort\":"
             + h.Server.Port + ",\"resouseAddress\":\"" + _http.BaseUrl + "\",\"downloadAddress\":\"http://127.0.0.1/game.apk\"}");
         UserSettingManager settings = GameSystem.Instance.UserSettingManager;
         settings.ServerStateBaseUrl = _http.BaseUrl + "ServerState.json";

@@ -2,7 +2,7 @@ using Net.Model;
 using UnityEngine;
 
 /// <summary>
-/// 设置界面：语言列表，选中的语言打勾；选择语言后保存设置并重新读取词表
+/// 设置界面：语言列表，选中的语言打勾；选择语言后保存设置并重新读取词表；切换账号按钮
 /// </summary>
 public class SettingWindowController : LobbyMenuBase
 {
@@ -21,6 +21,13 @@ public class SettingWindowController : LobbyMenuBase
 
         _gridLanguage = transform.Find("Window/Language/Grid").GetComponent<UIGrid>();
         _languageItemObj = this.GetGameParam("LanguageItem");
+
+        // 渠道自己处理切换账号按钮时不再挂点击
+        UIButton btnChangeAccount = transform.Find("Window/BtnChangeAccount").GetComponent<UIButton>();
+        if (!GameSystem.Instance.ExternalInteractionController.ExternalCaller.UpdateChangeAccountButton(btnChangeAccount))
+        {
+            EventDelegate.Set(btnChangeAccount.onClick, onChangeAccount);
+        }
     }
 
     public override void OnNavigatedTo(NavigationEventArgs navigateFromArgs)
@@ -45,6 +52,21 @@ public class SettingWindowController : LobbyMenuBase
     #endregion
 
     #region method
+
+    /// <summary>
+    /// 切换账号：苹果上打开账号管理界面，其他平台交给渠道切换
+    /// </summary>
+    private void onChangeAccount()
+    {
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            GameSystem.Instance.UIController.LobbyController.MainMenuController.AppstoreAccountManagerController.NavigateTo();
+        }
+        else
+        {
+            GameSystem.Instance.ExternalInteractionController.ExternalCaller.ChangePlatformAccount();
+        }
+    }
 
     /// <summary>
     /// 选择语言：保存到用户设置，重新读取词表，刷新各行的勾

@@ -1,6 +1,6 @@
 /// <summary>
 /// 360
 /// </summary>
-public class Android360ExternalListener : AndroidExternalListener
+public class Android360ExternalListener : AndroidChannelExternalListener
 {
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// 7k7k
 /// </summary>
-public class Android7k7KExternalListener : AndroidExternalListener
+public class Android7k7KExternalListener : AndroidChannelExternalListener
 {
 }

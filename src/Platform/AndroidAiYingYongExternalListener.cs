@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// 爱应用
 /// </summary>
-public class AndroidAiYingYongExternalListener : AndroidExternalListener
+public class AndroidAiYingYongExternalListener : AndroidChannelExternalListener
 {
     private Action _setRoleDataOnGameServerLoginComplete;
 

@@ -1,6 +1,6 @@
 /// <summary>
 /// 爱游戏
 /// </summary>
-public class AndroidAiYouXiExternalListener : AndroidExternalListener
+public class AndroidAiYouXiExternalListener : AndroidChannelExternalListener
 {
 }

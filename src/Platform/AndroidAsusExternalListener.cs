@@ -1,6 +1,6 @@
 /// <summary>
 /// 话说（华硕）
 /// </summary>
-public class AndroidAsusExternalListener : AndroidExternalListener
+public class AndroidAsusExternalListener : AndroidChannelExternalListener
 {
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// 百度
 /// </summary>
-public class AndroidBaiduExternalListener : AndroidExternalListener
+public class AndroidBaiduExternalListener : AndroidChannelExternalListener
 {
 }

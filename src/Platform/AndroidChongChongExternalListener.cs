@@ -1,6 +1,6 @@
 /// <summary>
 /// 重重
 /// </summary>
-public class AndroidChongChongExternalListener : AndroidExternalListener
+public class AndroidChongChongExternalListener : AndroidChannelExternalListener
 {
 }

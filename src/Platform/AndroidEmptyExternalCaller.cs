@@ -10,4 +10,12 @@ public class AndroidEmptyExternalCaller : AndroidExternalCaller
     {
         GameSystem.Instance.GameLoadingManager.BeginGameServerLogin();
     }
+
+    /// <summary>
+    /// 没有平台账号可切换，直接重置后重新登录
+    /// </summary>
+    public override void ChangePlatformAccount()
+    {
+        GameSystem.Instance.GameLoadingManager.ResetAndLogin();
+    }
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// 应用宝
 /// </summary>
-public class AndroidYingyongbaoExternalListener : AndroidExternalListener
+public class AndroidYingyongbaoExternalListener : AndroidChannelExternalListener
 {
 }

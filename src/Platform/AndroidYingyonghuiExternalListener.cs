@@ -1,6 +1,6 @@
 /// <summary>
 /// 应用汇
 /// </summary>
-public class AndroidYingyonghuiExternalListener : AndroidExternalListener
+public class AndroidYingyonghuiExternalListener : AndroidChannelExternalListener
 {
 }

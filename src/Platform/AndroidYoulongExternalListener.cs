@@ -1,6 +1,6 @@
 /// <summary>
 /// 优龙
 /// </summary>
-public class AndroidYoulongExternalListener : AndroidExternalListener
+public class AndroidYoulongExternalListener : AndroidChannelExternalListener
 {
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// 掌上公司
 /// </summary>
-public class AndroidZhangShangExternalListener : AndroidExternalListener
+public class AndroidZhangShangExternalListener : AndroidChannelExternalListener
 {
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// 4399
 /// </summary>
-public class Androidm4399ExternalListener : AndroidExternalListener
+public class Androidm4399ExternalListener : AndroidChannelExternalListener
 {
 }

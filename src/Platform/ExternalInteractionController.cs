@@ -40,6 +40,12 @@ public class ExternalInteractionController : MonoBehaviour
                 _externalListener = listener;
             });
         }
+        else
+        {
+            // 其他平台没有渠道 SDK，用带量包基础的调用者和监听者
+            _externalCaller = new AndroidEmptyExternalCaller();
+            _externalListener = gameObject.AddComponent<AndroidEmptyExternalListener>();
+        }
     }
 
     /// <summary>

@@ -45,6 +45,13 @@ public class GameLoadingManager
                 Logger.LogError("读取服务器状态失败");
                 return;
             }
+            // 资源服务器或游戏服务器未开放：显示它的公告，不再往下走
+            if (serverStateInfo.ResourceServerState != ServerStateInfo.StateOpen || serverStateInfo.GameServerState != ServerStateInfo.StateOpen)
+            {
+                string notice = serverStateInfo.ResourceServerState != ServerStateInfo.StateOpen ? serverStateInfo.ResourceNotice : serverStateInfo.GameNotice;
+                GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ShowDialog<string>(notice, DialogButtons.OK, null, true);
+                return;
+            }
 
             GameSystem.Instance.ResourseManager.ServerStateInfo = serverStateInfo;
             GameSystem.Instance.UserSettingManager.ResourseServerBaseAddress = serverStateInfo.ResourceServerAddress;
@@ -118,9 +125,24 @@ public class GameLoadingManager
     /// </summary>
     public void BeginGameServerLogin()
     {
+        // 已过登录时平台又登录了（切换了账号）：重置后重新走启动的登录流程
+        if (GameSystem.Instance.CurrentGameState != GameState.Login)
+        {
+            ResetAndLogin();
+            return;
+        }
         ServerStateInfo serverStateInfo = GameSystem.Instance.ResourseManager.ServerStateInfo;
         Logger.Log("BeginGameServerLogin:" + serverStateInfo.GameServerIP + ":" + serverStateInfo.GameServerPort);
         GameSystem.Instance.NetworkProxy.ConnectServer(serverStateInfo.GameServerIP, serverStateInfo.GameServerPort, onGameServerConnected);
+    }
+
+    /// <summary>
+    /// 切换账号：回到可登录状态，重新走启动的加载和登录流程
+    /// </summary>
+    public void ResetAndLogin()
+    {
+        GameSystem.Instance.Reset();
+        GameSystem.Instance.GameLoadingManager.BeginLoadGame();
     }
 
     /// <summary>

@@ -29,6 +29,11 @@ public interface IExternalCaller
 
     void ChangePlatformAccount();
 
+    /// <summary>
+    /// 平台自己处理切换账号按钮时返回 true
+    /// </summary>
+    bool UpdateChangeAccountButton(UIButton btnChangeAccount);
+
     void OnUserBuyInShopPage(int shopTemplateID, int price);
 
     void OnCreateBillComplate(long billID, int shopItemID);

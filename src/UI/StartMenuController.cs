@@ -53,6 +53,10 @@ public class StartMenuController : LobbyMenuBase
             GameSystem.Instance.NetworkProxy.GetShieldList();
             friendWindowController.NavigateTo();
         };
+        UIEventListener.Get(transform.Find("HuoDongMenu/GridUp/BtnSetting").gameObject).onClick = go =>
+        {
+            GameSystem.Instance.UIController.LobbyController.MainMenuController.SettingWindowController.NavigateTo();
+        };
     }
 
     /// <summary>

@@ -1,11 +1,14 @@
 // Stand-in for Unity's AndroidJavaClass/AndroidJavaObject, i.e. the Java side of the channel SDKs
 // (sign-in and billing are not rebuilt): every GetStatic/Call is recorded in AndroidJavaObject.Calls
 // for the host and tests to read; GetSDKPlatformID answers the channel set in
-// AndroidJavaObject.SDKPlatformID; every other call returns the default of its type. Java's
-// callbacks (UnitySendMessage) are played by the host or a test calling the listener's public
-// methods; nothing here ever reports a payment as done.
+// AndroidJavaObject.SDKPlatformID; every other call returns the default of its type. The sign-in is
+// played: on the frame after BeginLoginPlatform (or ChangeAccount) Java's UnitySendMessage calls
+// reach the listener's OnGet… setters and OnPlatformLoginComplate with stand-in values. Other Java
+// callbacks are played by the host or a test calling the listener's public methods; nothing here
+// ever reports a payment as done.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -33,6 +36,9 @@ namespace UnityEngine
     {
         private static readonly List<AndroidJavaCall> _calls = new List<AndroidJavaCall>();
         private readonly string _className;
+
+        /// <summary>The boot scene object that carries the channel listener: Java's UnitySendMessage calls go to it by name.</summary>
+        public const string ListenerObjectName = "ExternalInteractionController";
 
         static AndroidJavaObject()
         {
@@ -75,6 +81,32 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args)
         {
             Record(methodName, args);
+            if (methodName == "BeginLoginPlatform" || methodName == "ChangeAccount")
+            {
+                EngineLoop.RunNextFrame(PlaySignIn);
+            }
+        }
+
+        /// <summary>
+        /// The channel's sign-in as Java's UnitySendMessage reports it, to the listener's object by
+        /// name: each OnGet… setter of the listener gets "sdk-" and the rest of its name (OnGetUid
+        /// gets "sdk-Uid"), then OnPlatformLoginComplate gets "sdk-token".
+        /// </summary>
+        private static void PlaySignIn()
+        {
+            GameObject listener = GameObject.Find(ListenerObjectName);
+            if (listener == null) return;
+            var setters = new SortedSet<string>(StringComparer.Ordinal);
+            foreach (MonoBehaviour script in listener.GetComponents<MonoBehaviour>())
+            {
+                foreach (MethodInfo m in script.GetType().GetMethods())
+                {
+                    ParameterInfo[] p = m.GetParameters();
+                    if (m.Name.StartsWith("OnGet") && p.Length == 1 && p[0].ParameterType == typeof(string)) setters.Add(m.Name);
+                }
+            }
+            foreach (string setter in setters) listener.SendMessage(setter, "sdk-" + setter.Substring(5), SendMessageOptions.DontRequireReceiver);
+            listener.SendMessage("OnPlatformLoginComplate", "sdk-token", SendMessageOptions.DontRequireReceiver);
         }
 
         public T Call<T>(string methodName, params object[] args)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop. Not a Unity type: the host program and the tests tick it frame by
-// frame. One frame: Start of new behaviours, FixedUpdate, Update, coroutines and Invoke, LateUpdate,
-// OnGUI, end-of-frame coroutines, then the deferred Destroy calls (OnDisable, OnDestroy).
+// frame. One frame: the actions queued for it (messages from Java), Start of new behaviours,
+// FixedUpdate, Update, coroutines and Invoke, LateUpdate, OnGUI, end-of-frame coroutines, then the
+// deferred Destroy calls (OnDisable, OnDestroy).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,6 +32,7 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, float>> _destroyQueue = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
         private static readonly List<Exception> _errors = new List<Exception>();
+        private static readonly List<Action> _nextFrame = new List<Action>();
 
         internal static readonly Stopwatch Clock = Stopwatch.StartNew();
 
@@ -59,6 +61,10 @@ namespace UnityEngine
             Time.frameCount++;
             Time.time += Time.deltaTime;
 
+            Action[] queued = _nextFrame.ToArray();
+            _nextFrame.Clear();
+            foreach (Action action in queued) action();
+
             foreach (MonoBehaviour mb in _behaviours.ToArray())
             {
                 if (mb._destroyed || mb._started || !mb._awoken || !mb.isActiveAndEnabled) continue;
@@ -78,6 +84,12 @@ namespace UnityEngine
             GUI.EndFrame();
             RunCoroutines(live, Phase.EndOfFrame);
             RunDestroyQueue();
+        }
+
+        /// <summary>Runs the action at the start of the next frame, on the main loop (as messages from Java reach the scripts).</summary>
+        internal static void RunNextFrame(Action action)
+        {
+            _nextFrame.Add(action);
         }
 
         public static void Tick(int frames)
@@ -125,6 +137,7 @@ namespace UnityEngine
             _objects.Clear();
             _behaviours.Clear();
             _destroyQueue.Clear();
+            _nextFrame.Clear();
             lock (_errors) _errors.Clear();
             Time.time = 0f;
             Time.frameCount = 0;

@@ -1,0 +1,180 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The start and sign-in from the boot root: server state, channels, a refused login, account
+/// switch. The served site is stubs/GameServer/www with a server state naming this test's servers.
+/// </summary>
+public class StartTests : IDisposable
+{
+    static readonly string Stubs = FindStubs(AppContext.BaseDirectory);
+    readonly string _site = Path.Combine(Path.GetTempPath(), "start-site-" + Guid.NewGuid().ToString("N"));
+    readonly HttpFileServer _state = new HttpFileServer();
+    readonly HttpFileServer _www = new HttpFileServer();
+
+    static GameSystem G => GameSystem.Instance;
+    static Transform Dialog => G.UIController.GlobalUIWindowController.WindowController.transform.Find("Dialog");
+
+    public StartTests()
+    {
+        Directory.CreateDirectory(_site);
+        _state.Start(_site, 0);
+        _www.Start(Path.Combine(Stubs, "GameServer/www"), 0);
+    }
+
+    public void Dispose()
+    {
+        _state.Stop();
+        _www.Stop();
+        Resources.RootPath = null;
+        Directory.Delete(_site, true);
+    }
+
+    static string FindStubs(string dir) => Directory.Exists(Path.Combine(dir, "stubs")) ? Path.Combine(dir, "stubs") : FindStubs(Path.GetDirectoryName(dir.TrimEnd('/')));
+
+    /// <summary>Starts the game on this channel and platform; the served state is the stand-in's, with these replacements.</summary>
+    GameHarness Start(int channel = 0, RuntimePlatform platform = RuntimePlatform.Android, bool script = true, params string[] replace)
+    {
+        var h = new GameHarness(false);
+        if (script) h.Server.LoadScript(Path.Combine(Stubs, "GameServer/start.script"));
+        AndroidJavaObject.SDKPlatformID = channel;
+        Application.platform = platform;
+        string state = File.ReadAllText(Path.Combine(Stubs, "GameServer/www/ServerState.json"))
+            .Replace("9100", h.Server.Port.ToString()).Replace("http://127.0.0.1:9101/\"", _www.BaseUrl + "\"");
+        for (int i = 0; i < replace.Length; i += 2) state = state.Replace(replace[i], replace[i + 1]);
+        File.WriteAllText(Path.Combine(_site, "ServerState.json"), state);
+        G.UserSettingManager.ServerStateBaseUrl = _state.BaseUrl + "ServerState.json";
+        h.Start();
+        return h;
+    }
+
+    static FrameReader Login(GameHarness h, OPPlatformType channel, int kind)
+    {
+        FrameReader login = h.WaitRequest(100).BodyReader();
+        Assert.Equal((int)channel, login.ReadInt());
+        Assert.Equal(kind, login.ReadInt());
+        return login;
+    }
+
+    static void InLobby(GameHarness h)
+    {
+        Assert.True(h.TickUntil(() => G.UIController.LobbyController != null && G.UIController.LobbyController.gameObject.activeSelf));
+        Assert.Equal(GameState.Lobby, G.CurrentGameState);
+    }
+
+    static void Click(Component root, string path) => UIClick.Click(root.transform.Find(path).gameObject);
+
+    static void ClickChangeAccount()
+    {
+        MainMenuController menu = G.UIController.LobbyController.MainMenuController;
+        Click(menu.StartMenuController, "HuoDongMenu/GridUp/BtnSetting");
+        Click(menu.SettingWindowController, "Window/BtnChangeAccount");
+    }
+
+    [Fact]
+    public void AClosedGameServerShowsItsNoticeAndSendsNoLogin()
+    {
+        using (var h = Start(replace: new[] { "\"gameServerState\": 1", "\"gameServerState\": 0", "\"gameNotice\": \"\"", "\"gameNotice\": \"维护中\"" }))
+        {
+            UILabel content = Dialog.Find("LabelContent").GetComponent<UILabel>();
+            Assert.True(h.TickUntil(() => Dialog.gameObject.activeSelf));
+            Assert.Equal("维护中", content.text);
+            EngineLoop.Tick(30);
+            Assert.False(h.Server.WaitForClient(0));
+            Assert.DoesNotContain(_www.Requested, p => p.EndsWith(".json"));
+        }
+    }
+
+    [Fact]
+    public void ADebugModeAppUpgradeOpensTheFullDownloadAddress()
+    {
+        string resources = Path.Combine(_site, "Resources");
+        foreach (string file in Directory.GetFiles(Resources.RootPath, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(resources, Path.GetRelativePath(Resources.RootPath, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        string setting = Path.Combine(resources, "Setting/GameSetting.json");
+        File.WriteAllText(setting, File.ReadAllText(setting).Replace("false", "true").Replace("http://127.0.0.1:9101/", _state.BaseUrl));
+        Directory.CreateDirectory(Path.Combine(_site, "Android/ResourseManager/Config"));
+        File.WriteAllText(Path.Combine(_site, "Android/ResourseManager/Config/ResourseState.html"),
+            File.ReadAllText(Path.Combine(Stubs, "GameServer/www/Android/ResourseManager/Config/ResourseState.html")).Replace("1.0.1.0", "1.1.0.0"));
+        Resources.RootPath = resources;
+
+        using (var h = Start())
+        {
+            Assert.True(G.UserSettingManager.IsDebugMode);
+            Assert.True(h.TickUntil(() => Application.OpenedUrls.Contains("http://127.0.0.1:9101/game.apk")));
+        }
+    }
+
+    [Fact]
+    public void OnIPhoneTheEmptyChannelReachesTheLobbyAndChangeAccountOpensTheAppStoreAccountScreen()
+    {
+        using (var h = Start(platform: RuntimePlatform.IPhonePlayer))
+        {
+            Assert.Equal(SystemInfo.deviceUniqueIdentifier, Login(h, OPPlatformType.None, 1).ReadString());
+            InLobby(h);
+
+            ClickChangeAccount();
+            Assert.True(G.UIController.LobbyController.MainMenuController.AppstoreAccountManagerController.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
+    [Theory]
+    [InlineData(OPPlatformType.XiaoMi, "sdk-XiaomiUID", "sdk-XiaomiSession")]
+    [InlineData(OPPlatformType.Tank360, "sdk-Uid", "sdk-Token")]
+    public void AChannelSignsInOnTheFrameAfterBeginLoginPlatformAndReachesTheLobby(OPPlatformType channel, string uid, string token)
+    {
+        using (var h = Start((int)channel))
+        {
+            FrameReader login = Login(h, channel, 2);
+            Assert.Equal(new[] { uid, token }, new[] { login.ReadString(), login.ReadString() });
+            Assert.Single(AndroidJavaObject.CallsOf("BeginLoginPlatform"));
+            InLobby(h);
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
+    [Fact]
+    public void ARefusedLoginShowsTheDialogAndOkSendsASecondLogin()
+    {
+        using (var h = Start((int)OPPlatformType.TankDouWan, script: false))
+        {
+            Login(h, OPPlatformType.TankDouWan, 2);
+            h.Server.Send(101, 5);
+            Assert.True(h.TickUntil(() => Dialog.gameObject.activeSelf));
+            Assert.Equal("LoginError".Translate(), Dialog.Find("LabelContent").GetComponent<UILabel>().text);
+
+            Click(Dialog, "BtnOK");
+            Login(h, OPPlatformType.TankDouWan, 2);
+            Assert.Equal(GameState.Login, G.CurrentGameState);
+        }
+    }
+
+    [Theory]
+    [InlineData(OPPlatformType.None, 1)]
+    [InlineData(OPPlatformType.Tank360, 2)]
+    public void ChangeAccountSignsInAgainAndLeavesOneLobby(OPPlatformType channel, int kind)
+    {
+        using (var h = Start((int)channel))
+        {
+            Login(h, channel, kind);
+            InLobby(h);
+            LobbyController first = G.UIController.LobbyController;
+
+            ClickChangeAccount();
+            Login(h, channel, kind);
+            Assert.True(h.TickUntil(() => G.UIController.LobbyController != first && G.CurrentGameState == GameState.Lobby));
+            EngineLoop.Tick();
+            Assert.Single(EngineLoop.SceneRoots(), r => r.name == "UILobby(Clone)");
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+}
