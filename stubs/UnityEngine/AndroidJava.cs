@@ -94,7 +94,14 @@ namespace UnityEngine
         /// </summary>
         private static void PlaySignIn()
         {
-            GameObject listener = GameObject.Find(ListenerObjectName);
+            GameObject listener = null;
+            foreach (GameObject root in EngineLoop.SceneRoots())
+            {
+                foreach (Transform t in root.GetComponentsInChildren<Transform>())
+                {
+                    if (t.name == ListenerObjectName) listener = t.gameObject;
+                }
+            }
             if (listener == null) return;
             var setters = new SortedSet<string>(StringComparer.Ordinal);
             foreach (MonoBehaviour script in listener.GetComponents<MonoBehaviour>())
