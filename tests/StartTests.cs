@@ -102,7 +102,7 @@ public class StartTests : IDisposable
         File.WriteAllText(setting, File.ReadAllText(setting).Replace("false", "true").Replace("http://127.0.0.1:9101/", _state.BaseUrl));
         Directory.CreateDirectory(Path.Combine(_site, "Android/ResourseManager/Config"));
         File.WriteAllText(Path.Combine(_site, "Android/ResourseManager/Config/ResourseState.html"),
-            File.ReadAllText(Path.Combine(Stubs, "GameServer/www/Android/ResourseManager/Config/ResourseState.html")).Replace("1.0.1.0", "1.1.0.0"));
+            "ResourseVersion:1.1.0.0\nResouseServerState:1\nGameServerState:1\nDownloadAddress:http://127.0.0.1:9101/game.apk\n");
         Resources.RootPath = resources;
 
         using (var h = Start())
