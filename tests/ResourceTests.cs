@@ -183,4 +183,30 @@ public class ResourceTests : IDisposable
             Assert.Same(taken, again);
         }
     }
+
+    [Fact]
+    public void ADeferredMapModeDownloadsItsMapsFromItsRowThenTellsTheServer()
+    {
+        using (GameHarness h = Run("1.0.1.0"))
+        {
+            Assert.NotNull(h.WaitRequest(100));
+            h.Server.Send(101, 1, 7001L, true);
+            Assert.NotNull(h.WaitRequest(107));
+            // 玩家信息：10 级，5 胜，模式选择已开放
+            h.Server.Send(108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 5, 5, 1, (ushort)40, (byte)0);
+            Assert.True(h.TickUntil(() => GameSystem.Instance.UIController.LobbyController != null && GameSystem.Instance.PlayerInfo.PlayerBattleDataInfo.WinCount == 5));
+            MainMenuController menu = GameSystem.Instance.UIController.LobbyController.MainMenuController;
+            UIClick.Click(menu.StartMenuController.transform.Find("bottemRightBar/MatchMenu/BtnSelectMode").gameObject);
+            Transform getFlag = menu.SelectModeWindowController.transform.Find("ModeGrid").GetChild(2);
+            Assert.IsType<UIPVPGetFlagMatchMode>(getFlag.GetComponent<MatchModeBase>());
+
+            UIClick.Click(getFlag.Find("BtnDownload").gameObject);
+            Assert.True(getFlag.Find("Downloading").gameObject.activeSelf);
+            FrameReader complete = h.WaitRequest(4001).BodyReader();
+            Assert.Equal(new[] { (int)MatchMode.GetFlagMatch, (int)PlayModeType.PVPPlayMode }, new[] { complete.ReadInt(), complete.ReadInt() });
+            Assert.True(File.Exists(Path.Combine(_data, "ResourseManager/Maps/ScenesDuoqi/Map2.unity3d")));
+            Assert.True(GameSystem.Instance.ResourseManager.UpdateManager.DelayDownloadResourceManager.IsDupqiResourceFully());
+            Assert.False(getFlag.Find("BtnDownload").gameObject.activeSelf || getFlag.Find("Downloading").gameObject.activeSelf);
+        }
+    }
 }

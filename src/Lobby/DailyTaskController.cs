@@ -44,6 +44,7 @@ public class DailyTaskController : LobbyMenuBase
     public override void OnNavigatedTo(NavigationEventArgs navigateFromArgs)
     {
         base.OnNavigatedTo(navigateFromArgs);
+        GameSystem.Instance.UIController.LobbyController.MainMenuController.SetGoBackButtonVisualization(true);
 
         // 任务信息变化时重建当前标签（PlayerTaskInfo 只在标签对应时回调）
         GameSystem.Instance.PlayerInfo.PlayerTaskInfo.ReceiveDailyTaskInfoCallBack = () => { ShowTab(TaskTabType.DailyTaskTab); };

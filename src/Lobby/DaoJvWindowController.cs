@@ -72,6 +72,7 @@ public class DaoJvWindowController : LobbyMenuBase
     public override void OnNavigatedTo(NavigationEventArgs navigateFromArgs)
     {
         base.OnNavigatedTo(navigateFromArgs);
+        GameSystem.Instance.UIController.LobbyController.MainMenuController.SetGoBackButtonVisualization(true);
 
         updateJunXuGuan();
         UpdatePropWindow();

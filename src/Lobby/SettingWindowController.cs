@@ -33,6 +33,7 @@ public class SettingWindowController : LobbyMenuBase
     public override void OnNavigatedTo(NavigationEventArgs navigateFromArgs)
     {
         base.OnNavigatedTo(navigateFromArgs);
+        GameSystem.Instance.UIController.LobbyController.MainMenuController.SetGoBackButtonVisualization(true);
 
         _gridLanguage.ClearChilddren();
         foreach (t_language_templete languageTemplate in GameSystem.Instance.ResourseManager.BaseData.t_language_templete_List)

@@ -25,6 +25,7 @@ public class SevenLoginAwardController : LobbyMenuBase
     public override void OnNavigatedTo(NavigationEventArgs navigateFromArgs)
     {
         base.OnNavigatedTo(navigateFromArgs);
+        GameSystem.Instance.UIController.LobbyController.MainMenuController.SetGoBackButtonVisualization(true);
 
         GameSystem.Instance.PlayerInfo.PlayerSevenLogionAwardInfo.OnReceiveComplete = updateWindow;
         updateWindow();

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using FileEncodingLib;
 
 /// <summary>
@@ -60,6 +62,43 @@ public class DelayDownloadResourceManager
     public bool IsDefenseResDownloading()
     {
         return _isDefenseResDownloading;
+    }
+
+    /// <summary>
+    /// 下载模式的地图资源（守卫荣耀为守卫荣耀地图，其余为夺旗战地图）：下载中标记，下载完保存列表后回调是否成功
+    /// </summary>
+    public void BeginDownloadModeResource(MatchMode matchMode, Action<float> onProgress, Action<bool> onComplete)
+    {
+        bool isDefense = matchMode == MatchMode.GuardGlory;
+        List<ResourseItemInfo> itemInfoList = (isDefense ? _defenseResourceItemList : _duoqiResourceItemList).ConvertAll(p => new ResourseItemInfo()
+        {
+            ResourceID = p.ID,
+            ResourceName = p.ResourceName,
+            ResoursePath = p.Path,
+            MD5 = p.MD5,
+            LastWriteTime = p.LastWriteTime,
+            ResourceLength = p.Length,
+        });
+        float totalLength = itemInfoList.Sum(p => p.ResourceLength);
+        setDownloading(isDefense, true);
+        GameSystem.Instance.ResourseManager.UpdateManager.UpdateResourse(itemInfoList, 0, null, downloadedLength => onProgress(downloadedLength / totalLength), (isSuccess, errorText) =>
+        {
+            setDownloading(isDefense, false);
+            GameSystem.Instance.ResourseManager.UpdateManager.SaveDelayDownloadResourceManager();
+            onComplete(isSuccess);
+        });
+    }
+
+    private void setDownloading(bool isDefense, bool isDownloading)
+    {
+        if (isDefense)
+        {
+            _isDefenseResDownloading = isDownloading;
+        }
+        else
+        {
+            _isDuoqiResDownloading = isDownloading;
+        }
     }
 
     private ResourceItem createResourceItem(ResourseItemInfo item)

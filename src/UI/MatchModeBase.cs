@@ -73,6 +73,77 @@ public class MatchModeBase : MonoBehaviour
 
         transform.Find("BtnDownload").gameObject.SetActive(thisModeNeedDownload && !thisModeNeedDownLoadResourceFully && !thisModeisDownLoading);
         transform.Find("Downloading").gameObject.SetActive(thisModeNeedDownload && thisModeisDownLoading);
+
+        UIEventListener.Get(gameObject).onClick = go => onClickMode();
+        UIEventListener.Get(transform.Find("BtnDownload").gameObject).onClick = go => onClickDownload();
+    }
+
+    /// <summary>
+    /// 点击模式：未解锁提示开放等级，未开放提示开放时间，否则按模式对应的窗口类型进入（创建房间或开始匹配）
+    /// </summary>
+    private void onClickMode()
+    {
+        PlayerModeInfo playerModeInfo = GameSystem.Instance.PlayerInfo.PlayerModeInfo;
+        WindowController windowController = GameSystem.Instance.UIController.GlobalUIWindowController.WindowController;
+        if (!playerModeInfo.CheckModeIsUnlock(MatchModeTemplete))
+        {
+            windowController.ShowDialog(string.Format("LblMathModeOpen".Translate(), playerModeInfo.GetModeUnlockLevel(MatchModeTemplete)), DialogButtons.OK, null);
+            return;
+        }
+        if (!playerModeInfo.CheckModeIsOpen(MatchModeTemplete))
+        {
+            windowController.ShowDialog(playerModeInfo.GetModeOpenTime(MatchModeTemplete), DialogButtons.OK, null);
+            return;
+        }
+
+        WindowRelationShipController windowRelationShipController = GameSystem.Instance.UIController.LobbyController.MainMenuController.WindowRelationShipController;
+        t_window_type_templete windowTemplete = GameSystem.Instance.ResourseManager.BaseData.t_window_type_templete_List.Find(p =>
+        {
+            ModeInfo modeInfo = windowRelationShipController.GetWindowModeType(p.id);
+            return modeInfo.matchMode == (MatchMode)MatchModeTemplete.modelType && modeInfo.playMode == (PlayModeType)MatchModeTemplete.pvType;
+        });
+        if (windowTemplete != null)
+        {
+            windowRelationShipController.RelateWindow(windowTemplete.id);
+        }
+    }
+
+    /// <summary>
+    /// 下载本模式延迟下载的地图，下载完成后通知服务器
+    /// </summary>
+    private void onClickDownload()
+    {
+        MatchMode matchMode = (MatchMode)MatchModeTemplete.modelType;
+        PlayModeType playModeType = (PlayModeType)MatchModeTemplete.pvType;
+        Action<float> onProgress = progress => transform.Find("Downloading/Label").GetComponent<UILabel>().text = (int)(progress * 100) + "%";
+        Action<bool> onComplete = isSuccess =>
+        {
+            thisModeisDownLoading = false;
+            thisModeNeedDownLoadResourceFully = isSuccess;
+            InitUI();
+        };
+        if (matchMode == MatchMode.GuardGlory)
+        {
+            SetGuardGloryDownLoadListener(onProgress, onComplete);
+        }
+        else
+        {
+            SetPVPGetFlagMatchDownLoadListener(onProgress, onComplete);
+        }
+        thisModeisDownLoading = true;
+        InitUI();
+
+        // 界面离开后监听被清空，下载照常完成并通知服务器
+        GameSystem.Instance.ResourseManager.UpdateManager.DelayDownloadResourceManager.BeginDownloadModeResource(matchMode,
+            progress => _onDownLoadProgress.Execute(progress),
+            isSuccess =>
+            {
+                if (isSuccess)
+                {
+                    GameSystem.Instance.NetworkProxy.DelayDownloadComplate(matchMode, playModeType);
+                }
+                _onDownLoadComplete.Execute(isSuccess);
+            });
     }
 
     /// <summary>

@@ -53,10 +53,14 @@ public class StartMenuController : LobbyMenuBase
             GameSystem.Instance.NetworkProxy.GetShieldList();
             friendWindowController.NavigateTo();
         };
-        UIEventListener.Get(transform.Find("HuoDongMenu/GridUp/BtnSetting").gameObject).onClick = go =>
-        {
-            GameSystem.Instance.UIController.LobbyController.MainMenuController.SettingWindowController.NavigateTo();
-        };
+        setEntry("HuoDongMenu/GridUp/BtnTask", mainMenu => mainMenu.DailyTaskController);
+        setEntry("HuoDongMenu/GridUp/BtnChipBuy", mainMenu => mainMenu.ChipCoreBuyController);
+        setEntry("HuoDongMenu/GridUp/BtnActivity", mainMenu => mainMenu.ActivityCenterWindowController);
+        setEntry("LeftMenu/Grid/BtnChipSystem", mainMenu => mainMenu.chipSystemController);
+        setEntry("LeftMenu/Grid/BtnPartUpgrade", mainMenu => mainMenu.TankPartMenuController);
+        setEntry("LeftMenu/Grid/BtnSkillUpgrade", mainMenu => mainMenu.SkillUpgradeController);
+        setEntry("HuoDongMenu/GridUp/BtnSetting", mainMenu => mainMenu.SettingWindowController);
+        setEntry("PropContainerBTN", mainMenu => mainMenu.DaoJvWindowController);
     }
 
     /// <summary>
@@ -66,13 +70,32 @@ public class StartMenuController : LobbyMenuBase
     {
         base.OnNavigatedTo(navigateFromArgs);
         GameSystem.Instance.UIController.LobbyController.MainMenuController.SetGoBackButtonVisualization(false);
-        _moduleUnLockController.CheckModuleIsUnLockAndUpdateUI();
-        _huoDongMenuButtonController.ShowTaskOkCount();
+        UpdatePlayerInfo();
     }
 
     #endregion
 
     #region method
+
+    /// <summary>
+    /// 按玩家信息刷新入口的解锁和任务提示（回到首页和收到玩家信息时）
+    /// </summary>
+    public void UpdatePlayerInfo()
+    {
+        _moduleUnLockController.CheckModuleIsUnLockAndUpdateUI();
+        _huoDongMenuButtonController.ShowTaskOkCount();
+    }
+
+    /// <summary>
+    /// 入口按钮：点击切换到它的界面（未解锁的入口隐藏或不可点）
+    /// </summary>
+    private void setEntry(string buttonPath, System.Func<MainMenuController, LobbyMenuBase> getMenu)
+    {
+        UIEventListener.Get(transform.Find(buttonPath).gameObject).onClick = go =>
+        {
+            getMenu(GameSystem.Instance.UIController.LobbyController.MainMenuController).NavigateTo();
+        };
+    }
 
     /// <summary>
     /// 刷新科技栏：每类科技一格，显示装备中的科技，点击弹出它的说明

@@ -93,7 +93,8 @@ public class UICamera : MonoBehaviour
 
     public static void Notify(GameObject go, string funcName, object obj)
     {
-        if (go != null && go.activeInHierarchy)
+        // A disabled button has its collider turned off: it receives no touch at all.
+        if (go != null && go.activeInHierarchy && !System.Array.Exists(go.GetComponents<UIButton>(), b => !b.isEnabled))
         {
             go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
         }

@@ -75,6 +75,11 @@ public class ScGetPlayerInfo : NetMessageCommand
         guide.GuidedIndexList.Clear();
         guide.GuidedIndexList.AddRange(_guidedSteps);
         GameSystem.Instance.PlayerInfo.PlayerBattleDataInfo.OnRecivePlayerWinCount(_winCount, _joinBattleCount);
+        // 已在大厅时首页立即按新的玩家信息刷新（还没进大厅时，进入首页时刷新）
+        if (GameSystem.Instance.UIController.LobbyController != null)
+        {
+            GameSystem.Instance.UIController.LobbyController.MainMenuController.StartMenuController.UpdatePlayerInfo();
+        }
         // 角色信息齐了，渠道 SDK 才能上报角色数据
         GameSystem.Instance.ExternalInteractionController.ExternalCaller.OnGameLoginComplate();
         // 新手战斗引导还没完成：向服务器要新手引导的虚拟匹配，匹配完成（605）后进入引导战斗
