@@ -66,6 +66,10 @@ public class PlayerTaskInfo
                 (x, y) => { return x.DailyTaskID.CompareTo(y.DailyTaskID); }
             ).ToList();
 
+            if (ListDailyTaskInfo.Exists(p => p.DailyTaskState == DailyTaskState.NoReceive) && ShowTaskNewMessage != null)
+            {
+                ShowTaskNewMessage.Invoke();
+            }
 
             // The callback only runs when the daily tab is the one showing.
             if (ReceiveDailyTaskInfoCallBack != null && GameSystem.Instance.UIController.LobbyController.MainMenuController.DailyTaskController.TabType == TaskTabType.DailyTaskTab)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Net.Model;
 using UnityEngine;
 
@@ -36,6 +37,7 @@ public class StartMenuController : LobbyMenuBase
         _moduleUnLockController.InitUI();
         _huoDongMenuButtonController = transform.Find("HuoDongMenu").GetComponent<HuoDongMenuButtonController>();
         _huoDongMenuButtonController.Init();
+        GameSystem.Instance.PlayerInfo.PlayerTaskInfo.ShowTaskNewMessage = _huoDongMenuButtonController.ShowTaskOkCount;
         _transTechToolBar = transform.Find("kejiToolBar");
         _btnCangKu = transform.Find("PropContainerBTN").GetComponent<UIButton>();
 
@@ -71,6 +73,14 @@ public class StartMenuController : LobbyMenuBase
         base.OnNavigatedTo(navigateFromArgs);
         GameSystem.Instance.UIController.LobbyController.MainMenuController.SetGoBackButtonVisualization(false);
         UpdatePlayerInfo();
+        GameSystem.Instance.PlayerInfo.PlayerTankPartInfo.updateStartMenumUIOnTankPartChanged = updateTankPartTips;
+        updateTankPartTips();
+    }
+
+    public override void OnNavigatedFrom(NavigationEventArgs navigateToArgs)
+    {
+        base.OnNavigatedFrom(navigateToArgs);
+        GameSystem.Instance.PlayerInfo.PlayerTankPartInfo.updateStartMenumUIOnTankPartChanged = null;
     }
 
     #endregion
@@ -84,6 +94,16 @@ public class StartMenuController : LobbyMenuBase
     {
         _moduleUnLockController.CheckModuleIsUnLockAndUpdateUI();
         _huoDongMenuButtonController.ShowTaskOkCount();
+    }
+
+    /// <summary>
+    /// 当前坦克有升级完成可领取的部件时，部件入口上显示提示
+    /// </summary>
+    private void updateTankPartTips()
+    {
+        List<TankPartModel> partList;
+        GameSystem.Instance.PlayerInfo.TankPartList.TryGetValue(GameSystem.Instance.PlayerInfo.CurrentEqquipmentTankId, out partList);
+        transform.Find("LeftMenu/Grid/BtnPartUpgrade/SpriteNew").gameObject.SetActive(partList != null && partList.Exists(p => p.PartState == TankPartStateType.EnableReceived));
     }
 
     /// <summary>

@@ -18,7 +18,13 @@ public class ScSevenLoginAwardInfo : NetMessageCommand
 
     public override bool Execut()
     {
-        GameSystem.Instance.PlayerInfo.PlayerSevenLogionAwardInfo.OnReceiveSevenLoginAwardInfo(_result, _sevenLogin, _sevenAwardID, _receiveState);
+        PlayerSevenLogionAwardInfo sevenLoginInfo = GameSystem.Instance.PlayerInfo.PlayerSevenLogionAwardInfo;
+        sevenLoginInfo.OnReceiveSevenLoginAwardInfo(_result, _sevenLogin, _sevenAwardID, _receiveState);
+        // 当天的奖励未领取时打开七日登录界面
+        if (_result == 1 && !sevenLoginInfo.IsPlayerCompleteSevenLogin && !sevenLoginInfo.IsPlayerReceiveCurAward && GameSystem.Instance.UIController.LobbyController != null)
+        {
+            GameSystem.Instance.UIController.LobbyController.MainMenuController.SevenLoginAwardController.NavigateTo();
+        }
         return true;
     }
 }
