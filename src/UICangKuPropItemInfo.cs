@@ -133,6 +133,8 @@ public class UICangKuPropItemInfo : MonoBehaviour{
         IProp prop = GameSystem.Instance.PlayerInfo.PlayerPropInfo.PlayerOwnedPropList.Find(p => p.PropID == PropInfo.PropID);
         if (prop != null)
         {
+            // 道具列表每次应答都换成新的对象，数量取列表里现在的这一个
+            PropInfo = prop;
             _cangKuPropItemInfoWindow.gameObject.SetActive(true);
             _lblNum.text = prop.PropCount.ToString();
         }

@@ -42,6 +42,7 @@ public class MainMenuController : MonoBehaviour
     private SettingWindowController _settingWindowController;
     private GuideTipsWindowController _guideTipsWindowController;
     private AppstoreAccountManagerController _appstoreAccountManagerController;
+    private ShopWindowController _shopWindowController;
 
     #endregion
 
@@ -287,6 +288,14 @@ public class MainMenuController : MonoBehaviour
         get { return _appstoreAccountManagerController; }
     }
 
+    /// <summary>
+    /// 商城
+    /// </summary>
+    public ShopWindowController ShopWindowController
+    {
+        get { return _shopWindowController; }
+    }
+
     #endregion
 
     #region method
@@ -326,6 +335,7 @@ public class MainMenuController : MonoBehaviour
         _settingWindowController = transform.Find("SettingWindow").GetComponent<SettingWindowController>();
         _guideTipsWindowController = transform.Find("GuideTipsWindow").GetComponent<GuideTipsWindowController>();
         _appstoreAccountManagerController = transform.Find("AppstoreAccountWindow").GetComponent<AppstoreAccountManagerController>();
+        _shopWindowController = transform.Find("ShopWindow").GetComponent<ShopWindowController>();
 
         _btnGoBack = transform.Find("BtnGoBack").gameObject;
         UIEventListener.Get(_btnGoBack).onClick = go => GoBack();

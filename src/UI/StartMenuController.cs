@@ -49,11 +49,11 @@ public class StartMenuController : LobbyMenuBase
         UIEventListener.Get(transform.Find("LeftMenu/Grid/BtnFriend").gameObject).onClick = go =>
         {
             FriendWindowController friendWindowController = GameSystem.Instance.UIController.LobbyController.MainMenuController.FriendWindowController;
+            friendWindowController.NavigateTo();
             friendWindowController.WaitLoadingTask.BeginLoading();
             GameSystem.Instance.NetworkProxy.GetFriendsList();
             GameSystem.Instance.NetworkProxy.GetApplyList();
             GameSystem.Instance.NetworkProxy.GetShieldList();
-            friendWindowController.NavigateTo();
         };
         setEntry("HuoDongMenu/GridUp/BtnTask", mainMenu => mainMenu.DailyTaskController);
         setEntry("HuoDongMenu/GridUp/BtnChipBuy", mainMenu => mainMenu.ChipCoreBuyController);
@@ -63,6 +63,7 @@ public class StartMenuController : LobbyMenuBase
         setEntry("LeftMenu/Grid/BtnSkillUpgrade", mainMenu => mainMenu.SkillUpgradeController);
         setEntry("HuoDongMenu/GridUp/BtnSetting", mainMenu => mainMenu.SettingWindowController);
         setEntry("PropContainerBTN", mainMenu => mainMenu.DaoJvWindowController);
+        setEntry("HuoDongMenu/GridUp/BtnShop", mainMenu => mainMenu.ShopWindowController);
     }
 
     /// <summary>
