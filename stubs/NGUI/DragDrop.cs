@@ -1,6 +1,7 @@
-// Stand-in for NGUI's UIDragDropItem: an item that is dragged (a copy of it when cloneOnDrag) and
-// released over a surface, which calls OnDragDropRelease(surface). UIDrag.Drag plays the drag as a
-// touch would: start on the item, release over the surface.
+// Stand-in for NGUI's UIDragDropItem and UIDragDropRoot: an item that is dragged (a copy of it when
+// cloneOnDrag), moved under the drag root while dragged, and released over a surface, which calls
+// OnDragDropRelease(surface). UIDrag.Drag plays the drag as a touch would: start on the item,
+// release over the surface.
 using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
@@ -42,6 +43,7 @@ public class UIDragDropItem : MonoBehaviour
     {
         mParent = mTrans.parent;
         mGrid = mParent != null ? mParent.GetComponentInParent<UIGrid>() : null;
+        if (UIDragDropRoot.root != null) mTrans.parent = UIDragDropRoot.root;
     }
 
     protected virtual void OnDragDropRelease(GameObject surface)
@@ -53,6 +55,22 @@ public class UIDragDropItem : MonoBehaviour
         }
         mTrans.parent = mParent;
         if (mGrid != null) mGrid.repositionNow = true;
+    }
+}
+
+/// <summary>The object dragged items are moved under while they are dragged (the last enabled root).</summary>
+public class UIDragDropRoot : MonoBehaviour
+{
+    public static Transform root;
+
+    private void OnEnable()
+    {
+        root = transform;
+    }
+
+    private void OnDisable()
+    {
+        if (root == transform) root = null;
     }
 }
 

@@ -94,7 +94,7 @@ public class UICamera : MonoBehaviour
     public static void Notify(GameObject go, string funcName, object obj)
     {
         // A disabled button has its collider turned off: it receives no touch at all.
-        if (go != null && go.activeInHierarchy && !System.Array.Exists(go.GetComponents<UIButton>(), b => !b.isEnabled))
+        if (go != null && go.activeInHierarchy && !System.Array.Exists(go.GetComponents<UIButton>(), b => !b.colliderEnabled))
         {
             go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
         }

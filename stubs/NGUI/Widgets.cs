@@ -113,6 +113,12 @@ public class UIButton : MonoBehaviour
         set { _isEnabled = value; }
     }
 
+    /// <summary>NGUI's isEnabled setter turns the button's collider on or off (disabling the component does not).</summary>
+    internal bool colliderEnabled
+    {
+        get { return _isEnabled; }
+    }
+
     private void OnClick()
     {
         if (current != null || !isEnabled) return;
@@ -131,6 +137,7 @@ public class UIButton : MonoBehaviour
 public class UIToggle : MonoBehaviour
 {
     public static UIToggle current;
+    public static readonly List<UIToggle> list = new List<UIToggle>();
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public int group;
@@ -142,12 +149,30 @@ public class UIToggle : MonoBehaviour
         set
         {
             if (_value == value) return;
+            // Checking one toggle of a group unchecks the other enabled ones.
+            if (value && group != 0)
+            {
+                foreach (UIToggle other in list.ToArray())
+                {
+                    if (other != this && other && other.group == group) other.value = false;
+                }
+            }
             _value = value;
             UIToggle previous = current;
             current = this;
             EventDelegate.Execute(onChange);
             current = previous;
         }
+    }
+
+    private void OnEnable()
+    {
+        list.Add(this);
+    }
+
+    private void OnDisable()
+    {
+        list.Remove(this);
     }
 
     private void OnClick()

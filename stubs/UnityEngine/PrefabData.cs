@@ -3,7 +3,8 @@
 // prefabs) are listed in Resources/Prefabs.json by node name, and a prefab node of that name gets
 // them when it is made. A value "@path" is Resources.Load(path) of the field's type ("@AudioClip:path"
 // names the type where the field is a plain Object). An entry { "child": "name" } gives the node a
-// child of that name, for the children that scripts list rather than find by name.
+// child of that name (or the descendants of a path "a/b"), for the children that scripts list rather
+// than find by name.
 using System;
 using System.Collections.Generic;
 using System.IO;
