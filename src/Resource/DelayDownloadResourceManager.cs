@@ -70,15 +70,7 @@ public class DelayDownloadResourceManager
     public void BeginDownloadModeResource(MatchMode matchMode, Action<float> onProgress, Action<bool> onComplete)
     {
         bool isDefense = matchMode == MatchMode.GuardGlory;
-        List<ResourseItemInfo> itemInfoList = (isDefense ? _defenseResourceItemList : _duoqiResourceItemList).ConvertAll(p => new ResourseItemInfo()
-        {
-            ResourceID = p.ID,
-            ResourceName = p.ResourceName,
-            ResoursePath = p.Path,
-            MD5 = p.MD5,
-            LastWriteTime = p.LastWriteTime,
-            ResourceLength = p.Length,
-        });
+        List<ResourseItemInfo> itemInfoList = (isDefense ? _defenseResourceItemList : _duoqiResourceItemList).ConvertAll(p => GameSystem.Instance.ResourseManager.CreateResourseItemInfo(p, false));
         float totalLength = itemInfoList.Sum(p => p.ResourceLength);
         setDownloading(isDefense, true);
         GameSystem.Instance.ResourseManager.UpdateManager.UpdateResourse(itemInfoList, 0, null, downloadedLength => onProgress(downloadedLength / totalLength), (isSuccess, errorText) =>

@@ -150,16 +150,19 @@ public class ResourseManager
         List<ResourseItemInfo> resourseItemList = new List<ResourseItemInfo>();
         foreach (ResourceItem item in listInfo.ResourceItemList)
         {
-            resourseItemList.Add(createResourseItemInfo(item, false));
+            resourseItemList.Add(CreateResourseItemInfo(item, false));
         }
         foreach (ResourceItem item in listInfo.DependenceResourceItemList)
         {
-            resourseItemList.Add(createResourseItemInfo(item, true));
+            resourseItemList.Add(CreateResourseItemInfo(item, true));
         }
         return resourseItemList;
     }
 
-    private ResourseItemInfo createResourseItemInfo(ResourceItem item, bool isDependence)
+    /// <summary>
+    /// 资源列表中的一项对应的资源包信息
+    /// </summary>
+    public ResourseItemInfo CreateResourseItemInfo(ResourceItem item, bool isDependence)
     {
         return new ResourseItemInfo()
         {
