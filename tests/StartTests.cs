@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -121,7 +122,11 @@ public class StartTests : IDisposable
             InLobby(h);
 
             ClickChangeAccount();
-            Assert.True(G.UIController.LobbyController.MainMenuController.AppstoreAccountManagerController.gameObject.activeSelf);
+            MainMenuController menu = G.UIController.LobbyController.MainMenuController;
+            Assert.True(menu.AppstoreAccountManagerController.gameObject.activeSelf);
+            Click(menu.AppstoreAccountManagerController, "BtnClose");
+            Assert.False(menu.AppstoreAccountManagerController.gameObject.activeSelf);
+            Assert.True(menu.SettingWindowController.gameObject.activeSelf);
             Assert.Empty(EngineLoop.Errors);
         }
     }
@@ -135,8 +140,16 @@ public class StartTests : IDisposable
         {
             FrameReader login = Login(h, channel, 2);
             Assert.Equal(new[] { uid, token }, new[] { login.ReadString(), login.ReadString() });
+            Assert.Equal(1, login.ReadInt());
+            Assert.Equal(G.ExternalInteractionController.ExternalCaller.GetCountryCode(), login.ReadString());
+            Assert.Equal(1, login.ReadInt());
+            Assert.Equal(3, h.Server.Requests.First(r => r.Id == 100).StartFlag);
             Assert.Single(AndroidJavaObject.CallsOf("BeginLoginPlatform"));
             InLobby(h);
+            Assert.Equal(10001L, h.WaitRequest(107).Uid);
+            FrameReader device = h.WaitRequest(3400).BodyReader();
+            Assert.Equal(SystemInfo.deviceUniqueIdentifier, device.ReadString());
+            Assert.Equal((byte)G.CommonService.DeviceOSType, device.ReadByte());
             Assert.Empty(EngineLoop.Errors);
         }
     }
