@@ -22,11 +22,10 @@ public class BattleEntryTests : IDisposable
     private static GameLevelBaseInfo Level => G.CurGameLevelInfo;
     private static BattleController Battle => Level.BattleController;
     private static Transform Hub => Level.GameBattleHubController.transform;
-    private static ushort Id<T>() => NetMessagePool.CommandTable.First(p => p.Value == typeof(T)).Key;
     private static string Text(Transform t, string path) => t.Find(path).GetComponent<UILabel>().text;
     private static long Ms(double seconds) => (long)(G.SyncTimeManager.ServerTimeNow.AddSeconds(seconds) - new DateTime(1970, 1, 1, 8, 0, 0)).TotalMilliseconds;
     private static void SetHp(GameHarness h, long uid, int hp, long source) =>
-        h.Server.Send(Id<ScUpdateFighterInfo>(), (byte)1, uid, (byte)1, (byte)FighterPropsType.HPCurrent, hp, source);
+        h.Server.Send(1013, (byte)1, uid, (byte)1, (byte)FighterPropsType.HPCurrent, hp, source);
 
     private static string FindRepo(string dir) => Directory.Exists(Path.Combine(dir, "stubs/GameServer/www")) ? dir : FindRepo(Path.GetDirectoryName(dir));
 
@@ -75,12 +74,12 @@ public class BattleEntryTests : IDisposable
             match.AddRange(new object[] { uid, i, 1000 + i, i == 1 ? "Tester" : "Bob", 9, 3, 0, "", (byte)0, false, (byte)i, 40, (byte)1, "QQ", (byte)0, (byte)0 });
         }
         match.Add((byte)0);
-        h.Server.Send(Id<ScTeamMatchComplete>(), match.ToArray());
+        h.Server.Send(605, match.ToArray());
         Assert.NotNull(h.WaitRequest(603));
 
         var fighters = new List<object[]> { Fighter(Self, 1, 1001, 0f, 0f, 600), Fighter(6, 2, 1002, 0f, 60f, 600) };
         fighters.AddRange(others);
-        h.Server.Send(Id<ScUserJoinBattle>(), new object[] { Ms(300), (byte)fighters.Count }.Concat(fighters.SelectMany(f => f)).ToArray());
+        h.Server.Send(607, new object[] { Ms(300), (byte)fighters.Count }.Concat(fighters.SelectMany(f => f)).ToArray());
         Assert.True(h.TickUntil(() => Battle.CurrentPlayerBattleController && Battle.OtherPlayerBattleControllerList.Count == 1));
     }
 
@@ -107,13 +106,13 @@ public class BattleEntryTests : IDisposable
         {
             EnterBattle(h, MatchMode.ZaoYuMatch, 1);
             SetHp(h, Self, 0, 6);
-            h.Server.Send(Id<ScDeathShowRecordWindow>(), true, (byte)1, Self, (byte)1, "Tester", 9, "QQ", 0, 600, 0, 1);
+            h.Server.Send(1007, true, (byte)1, Self, (byte)1, "Tester", 9, "QQ", 0, 600, 0, 1);
             Transform countdown = Hub.Find("BattleRankWindow/WindowShaLU/LabelCountDown");
             Assert.True(h.TickUntil(() => countdown.gameObject.activeSelf && countdown.GetComponent<UILabel>().text == "10"));
             Assert.True(h.TickUntil(() => countdown.GetComponent<UILabel>().text == "9"));
             Assert.False(Hub.Find("AttackControlsUI").gameObject.activeSelf);
 
-            h.Server.Send(Id<ScUserRelive>(), Fighter(Self, 1, 1001, 0f, 0f, 600));
+            h.Server.Send(1006, Fighter(Self, 1, 1001, 0f, 0f, 600));
             Assert.True(h.TickUntil(() => Hub.Find("AttackControlsUI").gameObject.activeSelf));
             Assert.Equal(BattleOverMode.None, Level.BattleOverMode);
             Assert.False(Level.GameBattleHubController.RecordWindow.IsShowRecordWindow);
@@ -141,7 +140,7 @@ public class BattleEntryTests : IDisposable
             EnterBattle(h, MatchMode.GetFlagMatch, 1);
             Transform stats = Hub.Find("BattleStatsUI/ZhanQi");
             Assert.Equal("夺旗战", Text(stats, "LblModelTitle"));
-            h.Server.Send(Id<ScOccupyFlagInfo>(), (byte)1, (byte)1, (byte)OccupyState.BeginOccupy, Ms(100), 4500);
+            h.Server.Send(1016, (byte)1, (byte)1, (byte)OccupyState.BeginOccupy, Ms(100), 4500);
             Assert.True(h.TickUntil(() => Text(stats, "Green/Progress/value") == "30%"));
             Assert.Equal("我方占领:30%", Text(stats, "GreenCenter/Progress/value"));
         }
@@ -161,9 +160,9 @@ public class BattleEntryTests : IDisposable
             Assert.Equal("1000/1000", Text(stats, "Basement/Progress/value"));
 
             // 波次时间（第 2 波 90 秒、第 1 波 30 秒）和下一波的怪物（坦克 3）
-            h.Server.Send(Id<ScDefenseWaveTimeInfo>(), 2, 2, 90, 1, 30);
+            h.Server.Send(331, 2, 2, 90, 1, 30);
             Assert.True(h.TickUntil(() => Text(stats, "LblNextWave") == string.Format("DefenseNextWave".Translate(), 1, 30)));
-            h.Server.Send(Id<ScDefenseWaveWillComming>(), 1, 3, 1003, "M", 5, 0, (byte)2, (byte)PlayerType.Monster, 1, (byte)0, (byte)0);
+            h.Server.Send(332, 1, 3, 1003, "M", 5, 0, (byte)2, (byte)PlayerType.Monster, 1, (byte)0, (byte)0);
             Assert.True(h.TickUntil(() => G.ResourseManager.WWWResourceManager.GetResourseItemByName("Tank_M1A2")?.CurAssetLoadState == AssetLoadState.Loaded));
 
             SetHp(h, BaseUid, 0, 6);

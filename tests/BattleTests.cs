@@ -7,7 +7,6 @@ using Xunit;
 
 public class BattleTests
 {
-    static ushort Id<T>() => NetMessagePool.CommandTable.First(p => p.Value == typeof(T)).Key;
     static GameLevelBaseInfo Level => GameSystem.Instance.CurGameLevelInfo;
     static BattleController Battle => Level.BattleController;
     static GameBattleHubController Hub => Level.GameBattleHubController;
@@ -15,7 +14,7 @@ public class BattleTests
     static UILabel Label(Transform t, string path) => t.Find(path).GetComponent<UILabel>();
     static UILabel HpLabel => Label(Hub.transform, "OwnBloodBar/LabelExpValue");
     static void SetHp(GameHarness h, long uid, int hp, long source) =>
-        h.Server.Send(Id<ScUpdateFighterInfo>(), (byte)1, uid, (byte)1, (byte)FighterPropsType.HPCurrent, hp, source);
+        h.Server.Send(1013, (byte)1, uid, (byte)1, (byte)FighterPropsType.HPCurrent, hp, source);
 
     /// <summary>Local bundles of the battle art (bytes = asset name) and their list.</summary>
     static void WriteBundles(string dir, params string[] names)
@@ -53,9 +52,9 @@ public class BattleTests
             join.AddRange(new object[] { uid, (byte)1, (int)uid - 4, 1001, 0f, uid * 10f, 0f, 0f, 1f, 0f, 1f, 0f, 0f, 600, 600, 100 });
         }
         match.Add((byte)0);
-        h.Server.Send(Id<ScTeamMatchComplete>(), match.ToArray());
+        h.Server.Send(605, match.ToArray());
         Assert.NotNull(h.WaitRequest(603));
-        h.Server.Send(Id<ScUserJoinBattle>(), join.ToArray());
+        h.Server.Send(607, join.ToArray());
         Assert.True(h.TickUntil(() => Battle.CurrentPlayerBattleController && Battle.OtherPlayerBattleControllerList.Count == 1));
         return h;
     }
@@ -76,7 +75,7 @@ public class BattleTests
     {
         using (var h = EnterBattle())
         {
-            h.Server.Send(Id<ScUserHitResult>(), 6L, (byte)1, 5L, 150, (byte)BloodMessageType.BackAmor);
+            h.Server.Send(1003, 6L, (byte)1, 5L, 150, (byte)BloodMessageType.BackAmor);
             SetHp(h, 5, 450, 6);
             BloodMessage number = null;
             Assert.True(h.TickUntil(() => (number = HubUI("OwnBloodBar").GetComponentInChildren<BloodMessage>()) != null));
@@ -100,7 +99,7 @@ public class BattleTests
             Assert.Equal("600 / 600", HpLabel.text);
 
             // 移动同步：九个浮点数 速度、位置、车身朝向、炮塔朝向、两个转速
-            h.Server.Send(Id<ScSyncTankAction>(), 6L, (byte)0, 0f, 20f, 30f, 1f, 0f, 0f, 1f, 0f, 0f);
+            h.Server.Send(610, 6L, (byte)0, 0f, 20f, 30f, 1f, 0f, 0f, 1f, 0f, 0f);
             Transform tank = Battle.OtherPlayerBattleControllerList[0].PlayerContainer;
             Assert.True(h.TickUntil(() => tank.position == new Vector3(20f, 0f, 30f)));
             Assert.Equal(Vector3.right, tank.forward);
@@ -114,7 +113,7 @@ public class BattleTests
         {
             UIClick.Click(HubUI("BtnViewingRank").gameObject);
             Assert.Equal(70, h.WaitRequest(1011).BodyReader().ReadInt());
-            h.Server.Send(Id<ScGetBattleRank>(), true, (byte)2,
+            h.Server.Send(1012, true, (byte)2,
                 5L, (byte)1, "Ann", 9, "QQ", 900, 100, 3, 1,
                 6L, (byte)2, "Bob", 8, "QQ", 400, 500, 1, 3);
             Transform window = HubUI("BattleRankWindow/WindowShaLU");
@@ -136,7 +135,7 @@ public class BattleTests
             Assert.False(HubUI("AttackControlsUI").gameObject.activeSelf);
             Assert.Same(Battle.OtherPlayerBattleControllerList[0], Level.CurrentPlayerStatus.LastKiller);
 
-            h.Server.Send(Id<ScDeathShowRecordWindow>(), true, (byte)1, 5L, (byte)1, "Ann", 9, "QQ", 0, 600, 0, 1);
+            h.Server.Send(1007, true, (byte)1, 5L, (byte)1, "Ann", 9, "QQ", 0, 600, 0, 1);
             Assert.True(h.TickUntil(() => Hub.RecordWindow.RecordState == OpenRecordState.Death));
             Assert.True(HubUI("BattleRankWindow/WindowShaLU/BtnRevive").gameObject.activeSelf);
             Assert.Equal(1, h.WaitRequest(1005, 15000).BodyReader().ReadByte());
@@ -149,8 +148,8 @@ public class BattleTests
         using (var h = EnterBattle())
         {
             long ms = (long)(GameSystem.Instance.SyncTimeManager.ServerTimeNow.AddSeconds(2) - new DateTime(1970, 1, 1, 8, 0, 0)).TotalMilliseconds;
-            h.Server.Send(Id<ScUserGetBuff>(), 5L, 6L, 102, ms);
-            h.Server.Send(Id<ScUserGetBuff>(), 5L, 6L, 105, ms + 60000);
+            h.Server.Send(1014, 5L, 6L, 102, ms);
+            h.Server.Send(1014, 5L, 6L, 105, ms + 60000);
             Transform grid = HubUI("WindowMessage/BuffList/Grid");
             UserBattleBaseInfo self = Battle.CurrentPlayerBattleController;
             Assert.True(h.TickUntil(() => self.IsMapDistubed && grid.GetComponentInChildren<UITankBuffItemController>() != null));
@@ -158,7 +157,7 @@ public class BattleTests
             Assert.Contains("[FF0000]2[-]", label.text);
             Assert.True(h.TickUntil(() => label.text.Contains("[FF0000]1[-]")));
             Assert.True(h.TickUntil(() => !label));
-            h.Server.Send(Id<ScUserRemoveBuff>(), 5L, (byte)1, 105);
+            h.Server.Send(1015, 5L, (byte)1, 105);
             Assert.True(h.TickUntil(() => !self.IsMapDistubed));
         }
     }
@@ -175,7 +174,7 @@ public class BattleTests
             Assert.NotNull(h.WaitRequest(615));
             UIClick.Click(HubUI("BtnGoBack").gameObject);
             UIClick.Click(dialog.Find("BtnYes").gameObject);
-            h.Server.Send(Id<ScApplyExitGame>(), 5L, (byte)2);
+            h.Server.Send(616, 5L, (byte)2);
             Assert.True(h.TickUntil(() => !Level.GameBattleHubController && GameSystem.Instance.CurrentGameState == GameState.Lobby));
             Assert.Null(h.Server.WaitForRequest(615, 0));
             Assert.Empty(EngineLoop.Errors);

@@ -18,7 +18,6 @@ public class GuideTests : System.IDisposable
     static int Step => G.NewbieGuideManager.LogController.CurStep;
     static Transform Dialog => G.UIController.GlobalUIWindowController.WindowController.transform.Find("Dialog");
     static void Click(Component c) => UIClick.Click(c.gameObject);
-    static ushort Id<T>() => NetMessagePool.CommandTable.First(p => p.Value == typeof(T)).Key;
 
     readonly string _site = Path.Combine(Path.GetTempPath(), "guide-site-" + System.Guid.NewGuid().ToString("N"));
     readonly HttpFileServer _http = new HttpFileServer();
@@ -75,9 +74,9 @@ public class GuideTests : System.IDisposable
             join.AddRange(new object[] { uid, (byte)1, (int)uid - 4, 1001, 0f, 48f, uid == 5 ? -40f : -100f, 0f, 1f, 0f, 1f, 0f, 0f, 600, 600, 100 });
         }
         match.Add((byte)0);
-        h.Server.Send(Id<ScTeamMatchComplete>(), match.ToArray());
+        h.Server.Send(605, match.ToArray());
         Assert.NotNull(h.WaitRequest(603));
-        h.Server.Send(Id<ScUserJoinBattle>(), join.ToArray());
+        h.Server.Send(607, join.ToArray());
         Assert.True(h.TickUntil(() => Me && BC.GetPlayer(6) && Guide && Guide.CurrentGuideStep != null));
         return h;
     }
@@ -162,10 +161,10 @@ public class GuideTests : System.IDisposable
     {
         using (var h = BattleTests.EnterBattle(MatchMode.TianTiMatch))
         {
-            h.Server.Send(Id<ScBattleEndRank>(), true, (byte)2,
+            h.Server.Send(1008, true, (byte)2,
                 5L, (byte)1, "Ann", 9, "QQ", 900, 100, 3, 1,
                 6L, (byte)2, "Bob", 8, "QQ", 400, 500, 1, 3);
-            h.Server.Send(Id<ScBattleAwards>(), true, true, (byte)0, (byte)TiantiPromotionState.CanPromotion, 0);
+            h.Server.Send(1010, true, true, (byte)0, (byte)TiantiPromotionState.CanPromotion, 0);
             Assert.True(h.TickUntil(() => G.CurGameLevelInfo.GameBattleHubController.RecordWindow.RecordState == OpenRecordState.Awards));
             EngineLoop.Tick(10);
             Assert.False(Dialog.gameObject.activeSelf);
@@ -176,7 +175,7 @@ public class GuideTests : System.IDisposable
             Assert.Equal(5L, h.WaitRequest(3303).BodyReader().ReadLong());
             GameObject overlay = G.UIController.GlobalUIWindowController.UIWaitLoadingController.gameObject;
             Assert.True(overlay.activeSelf);
-            h.Server.Send(Id<ScShowLadderInfo>());
+            h.Server.Send(3304);
             Assert.True(h.TickUntil(() => !overlay.activeSelf));
             Assert.Empty(EngineLoop.Errors);
         }

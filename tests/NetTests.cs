@@ -8,7 +8,6 @@ using Xunit;
 
 public class NetTests
 {
-    static ushort Id<T>() => NetMessagePool.CommandTable.First(p => p.Value == typeof(T)).Key;
     static GameSystem G => GameSystem.Instance;
     static PlayerTeamBaseInfo Team => G.PlayerInfo.PlayerTeamBaseInfo;
     static MainMenuController Menu => G.UIController.LobbyController.MainMenuController;
@@ -31,7 +30,7 @@ public class NetTests
             fields.AddRange(new object[] { uid, 11, 21, "P" + uid, 9, 3, 0, "", (byte)0, uid < 0, (byte)1, 40, (byte)1, "QQ", (byte)1, 101, (byte)2, (byte)1, 301 });
         }
         fields.Add((byte)0);
-        h.Server.Send(Id<ScTeamMatchComplete>(), fields.ToArray());
+        h.Server.Send(605, fields.ToArray());
     }
 
     [Fact]
@@ -39,8 +38,8 @@ public class NetTests
     {
         using (var h = EnterLobby())
         {
-            h.Server.AddScriptLine("on 301 send " + Id<ScCreateRoom>() + " int:1 int:7 int:" + ZaoYu + " byte:2 byte:1");
-            h.Server.AddScriptLine("on 301 send " + Id<ScRefreshTeamInfo>() + " int:7 int:2 long:5 int:11 byte:1 string:Ann int:9 byte:1 int:0 long:6 int:12 byte:0 string:Bob int:8 byte:2 int:1");
+            h.Server.AddScriptLine("on 301 send " + 302 + " int:1 int:7 int:" + ZaoYu + " byte:2 byte:1");
+            h.Server.AddScriptLine("on 301 send " + 311 + " int:7 int:2 long:5 int:11 byte:1 string:Ann int:9 byte:1 int:0 long:6 int:12 byte:0 string:Bob int:8 byte:2 int:1");
             G.NetworkProxy.CreateRoom(MatchMode.ZaoYuMatch, PlayModeType.PVEPlayMode, PVEDifficultyLevel.Simple);
 
             Assert.Equal(ZaoYu, h.WaitRequest(301).BodyReader().ReadInt());
@@ -57,7 +56,7 @@ public class NetTests
     {
         using (var h = EnterLobby())
         {
-            h.Server.AddScriptLine("on 307 send " + Id<ScJoinTeam>() + " int:0");
+            h.Server.AddScriptLine("on 307 send " + 308 + " int:0");
             GameObject waiting = G.UIController.GlobalUIWindowController.UIWaitLoadingController.gameObject;
             Team.CheckJoinTeam(9);
             Assert.True(waiting.activeSelf);
@@ -75,7 +74,7 @@ public class NetTests
     {
         using (var h = EnterLobby())
         {
-            h.Server.AddScriptLine("on 601 send " + Id<ScBeginTeamMatch>() + " bool:true int:" + ZaoYu + " int:30");
+            h.Server.AddScriptLine("on 601 send " + 602 + " bool:true int:" + ZaoYu + " int:30");
             G.NetworkProxy.BeginTeamMatch(-1, MatchMode.ZaoYuMatch, PlayModeType.PVPPlayMode, PVEDifficultyLevel.None);
             Assert.True(h.TickUntil(() => Menu.TeamMatchingController.IsMatching));
             Assert.Equal(30, Menu.TeamMatchingController.MatchWaitTime);
@@ -98,8 +97,8 @@ public class NetTests
         {
             SendMatchComplete(h, 5, 6);
             Assert.True(h.TickUntil(() => Team.TeamMatchedUserItemList.Count == 2));
-            h.Server.Send(Id<ScLoadingComplate>(), 6L, (byte)100);
-            h.Server.Send(Id<ScDefenseWaveTimeInfo>(), 3, 3, 90, 1, 10, 2, 50);
+            h.Server.Send(620, 6L, (byte)100);
+            h.Server.Send(331, 3, 3, 90, 1, 10, 2, 50);
 
             DefenseWaveManager waves = G.CurGameLevelInfo.DefenseWaveManager;
             Assert.True(h.TickUntil(() => waves.DefenseWaveTimeInfoList.Count == 3));
@@ -114,10 +113,10 @@ public class NetTests
         using (var h = EnterLobby())
         {
             TechDataInfo tech = G.PlayerInfo.TechDataInfo;
-            h.Server.Send(Id<ScTankChange>(), 1, 1001, 1, 31, (byte)TankPartStateType.EnableUpdate, 0L);
-            h.Server.Send(Id<ScGetTechInfoList>(), 1, 1, (int)TechItemType.Shield, 1, 501, (byte)TechEquipState.Equiped);
-            h.Server.AddScriptLine("on 801 send " + Id<ScUnlockTechCell>() + " int:1 int:1 int:" + (int)TechItemType.Accelerate + " int:601 byte:1");
-            h.Server.AddScriptLine("on 805 send " + Id<ScUpgradeTech>() + " int:1 int:501 int:502 bool:true int:503");
+            h.Server.Send(401, 1, 1001, 1, 31, (byte)TankPartStateType.EnableUpdate, 0L);
+            h.Server.Send(807, 1, 1, (int)TechItemType.Shield, 1, 501, (byte)TechEquipState.Equiped);
+            h.Server.AddScriptLine("on 801 send " + 802 + " int:1 int:1 int:" + (int)TechItemType.Accelerate + " int:601 byte:1");
+            h.Server.AddScriptLine("on 805 send " + 806 + " int:1 int:501 int:502 bool:true int:503");
             Assert.True(h.TickUntil(() => tech.isUnlockTech()));
             Assert.Equal(31, G.PlayerInfo.TankPartList[1001].Single().ID);
             G.NetworkProxy.UnlockTechCell(new List<TechItemType> { TechItemType.Accelerate });
@@ -144,7 +143,7 @@ public class NetTests
             {
                 Assert.True(h.TickUntil(() => connected) && G.NetworkProxy.IsConnected);
                 byte[] frames = TcpGameServer.BuildFrame(1, 9999, 0, 1)
-                    .Concat(TcpGameServer.BuildFrame(1, Id<ScDefenseWaveTimeInfo>(), 0, 2, 2, 20, 1, 10)).ToArray();
+                    .Concat(TcpGameServer.BuildFrame(1, 331, 0, 2, 2, 20, 1, 10)).ToArray();
                 server.GetStream().Write(frames, 0, frames.Length - 5);
                 System.Threading.Thread.Sleep(100);
                 EngineLoop.Tick();

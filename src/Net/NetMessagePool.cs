@@ -124,14 +124,6 @@ public class NetMessagePool
     private readonly ConcurrentQueue<Action> _connectCallbackQueue = new ConcurrentQueue<Action>();
 
     /// <summary>
-    /// 注册表（只读），测试据此取协议号
-    /// </summary>
-    public static IReadOnlyDictionary<ushort, Type> CommandTable
-    {
-        get { return _commandTable; }
-    }
-
-    /// <summary>
     /// 收到的服务器消息，等待主循环处理
     /// </summary>
     public ConcurrentQueue<NetMessageCommand> S2CMessageQueue
