@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The team room and matching screens, reached as a user does today: a friend's invite (306) and Yes.
-/// The login reply makes this client's player UID 5.
+/// The team room and matching screens, reached as a user does: a room created from the mode screen,
+/// or a friend's invite (306) and Yes. The login reply makes this client's player UID 5.
 /// </summary>
 public class TeamTests
 {
@@ -42,6 +42,20 @@ public class TeamTests
         Click(Dialog, "BtnYes");
         Assert.Equal(RoomID, h.WaitRequest(307).BodyReader().ReadInt());
         h.Server.Send(308, 1, RoomID, (byte)1);
+        Assert.True(h.TickUntil(() => Room.gameObject.activeSelf));
+    }
+
+    /// <summary>The player (level 10) creates room 9 from the mode screen's Guard Glory row: 329, 330, 301, 302.</summary>
+    static void CreateFromModeScreen(GameHarness h)
+    {
+        h.Server.Send(108, "Me", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 5, 10, 1, (ushort)40, (byte)0);
+        Assert.True(h.TickUntil(() => G.PlayerInfo.PlayerBaseInfo.Level == 10));
+        Click(Menu.StartMenuController, "bottemRightBar/MatchMenu/BtnSelectMode");
+        UIClick.Click(Menu.SelectModeWindowController.transform.Find("ModeGrid").GetChild(5).gameObject);
+        Assert.NotNull(h.WaitRequest(329));
+        h.Server.Send(330, true);
+        Assert.NotNull(h.WaitRequest(301));
+        h.Server.Send(302, 1, RoomID, (int)MatchMode.GuardGlory, (byte)PlayModeType.PVEPlayMode, (byte)0);
         Assert.True(h.TickUntil(() => Room.gameObject.activeSelf));
     }
 
@@ -112,7 +126,7 @@ public class TeamTests
     {
         using (var h = EnterLobby())
         {
-            JoinByInvite(h);
+            CreateFromModeScreen(h);
             Refresh(h, Me, "Me", true, false, 6L, "Bob", false, false);
             Click(Members.GetChild(1), "BtnKick");
             var kick = h.WaitRequest(313).BodyReader();
@@ -132,7 +146,7 @@ public class TeamTests
             Assert.Equal(RoomID, h.WaitRequest(317).BodyReader().ReadInt());
             Assert.True(Room.gameObject.activeSelf);
             h.Server.Send(318, 1);
-            Assert.True(h.TickUntil(() => Menu.StartMenuController.gameObject.activeSelf && !Room.gameObject.activeSelf));
+            Assert.True(h.TickUntil(() => Menu.SelectModeWindowController.gameObject.activeSelf && !Room.gameObject.activeSelf));
             Assert.Single(h.Server.Requests, r => r.Id == 317);
         }
     }
