@@ -67,11 +67,12 @@ public class AndroidDangLeExternalListener : AndroidExternalListener
 
 	public override void OnGameServerLoginFailed(int errorCode, Action<LoginComplateEventArgs> onCallback)
 	{
-		// The failure flow pauses until the player confirms the dialog; the callback runs only
-		// after OK.
+		// The failure flow pauses until the player confirms the dialog; both the callback and the
+		// base handler run only after OK.
 		GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ShowDialog<string>("LoginError".Translate(), DialogButtons.OK, delegate(DialogResult dlgResult)
 		{
 			onCallback.Execute(new LoginComplateEventArgs(false, false, true));
+			base.OnGameServerLoginFailed(errorCode, onCallback);
 		}, true);
 	}
 

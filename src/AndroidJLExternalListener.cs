@@ -50,13 +50,15 @@ public class AndroidJLExternalListener : AndroidExternalListener
 	}
 
 	/// <summary>
-	/// The callback waits until the player dismisses the error dialog with OK.
+	/// Both the callback and the base handler wait until the player dismisses the error dialog with
+	/// OK.
 	/// </summary>
 	public override void OnGameServerLoginFailed(int errorCode, Action<LoginComplateEventArgs> onCallback)
 	{
 		GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ShowDialog<string>("LoginError".Translate(), DialogButtons.OK, delegate(DialogResult dlgResult)
 		{
 			onCallback.Execute(new LoginComplateEventArgs(false, false, true));
+			base.OnGameServerLoginFailed(errorCode, onCallback);
 		}, true);
 	}
 

@@ -84,13 +84,14 @@ public class AndroidOPPOExternalListener : AndroidExternalListener
 	}
 
 	/// <summary>
-	/// The callback waits until the player presses OK.
+	/// Both the callback and the base handler wait until the player presses OK.
 	/// </summary>
 	public override void OnGameServerLoginFailed(int errorCode, Action<LoginComplateEventArgs> onCallback)
 	{
 		GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ShowDialog<string>("LoginError".Translate(), DialogButtons.OK, delegate(DialogResult dlgResult)
 		{
 			onCallback.Execute(new LoginComplateEventArgs(false, false, true));
+			base.OnGameServerLoginFailed(errorCode, onCallback);
 		}, true);
 	}
 

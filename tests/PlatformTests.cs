@@ -63,8 +63,10 @@ public class PlatformTests
             Assert.Empty(AndroidJavaObject.CallsOf("BeginLoginPlatform"));
 
             UIClick.Click(dialog.Find("BtnOK").gameObject);
+            Assert.False(dialog.gameObject.activeSelf);
             Assert.Single(AndroidJavaObject.CallsOf("BeginLoginPlatform"));
             Assert.False(GameSystem.Instance.NetworkProxy.IsConnected);
+            Assert.NotNull(h.WaitRequest(100));
             Assert.Empty(EngineLoop.Errors);
         }
     }

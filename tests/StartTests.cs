@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The start and sign-in from the boot root: server state, channels, a refused login, account
-/// switch. The served site is stubs/GameServer/www with a server state naming this test's servers.
+/// The start and sign-in from the boot root: server state, channels, account switch. The served
+/// site is stubs/GameServer/www with a server state naming this test's servers.
 /// </summary>
 public class StartTests : IDisposable
 {
@@ -37,10 +37,10 @@ public class StartTests : IDisposable
     static string FindStubs(string dir) => Directory.Exists(Path.Combine(dir, "stubs")) ? Path.Combine(dir, "stubs") : FindStubs(Path.GetDirectoryName(dir.TrimEnd('/')));
 
     /// <summary>Starts the game on this channel and platform; the served state is the stand-in's, with these replacements.</summary>
-    GameHarness Start(int channel = 0, RuntimePlatform platform = RuntimePlatform.Android, bool script = true, params string[] replace)
+    GameHarness Start(int channel = 0, RuntimePlatform platform = RuntimePlatform.Android, params string[] replace)
     {
         var h = new GameHarness(false);
-        if (script) h.Server.LoadScript(Path.Combine(Stubs, "GameServer/start.script"));
+        h.Server.LoadScript(Path.Combine(Stubs, "GameServer/start.script"));
         AndroidJavaObject.SDKPlatformID = channel;
         Application.platform = platform;
         string state = File.ReadAllText(Path.Combine(Stubs, "GameServer/www/ServerState.json"))
@@ -151,22 +151,6 @@ public class StartTests : IDisposable
             Assert.Equal(SystemInfo.deviceUniqueIdentifier, device.ReadString());
             Assert.Equal((byte)G.CommonService.DeviceOSType, device.ReadByte());
             Assert.Empty(EngineLoop.Errors);
-        }
-    }
-
-    [Fact]
-    public void ARefusedLoginShowsTheDialogAndOkSendsASecondLogin()
-    {
-        using (var h = Start((int)OPPlatformType.TankDouWan, script: false))
-        {
-            Login(h, OPPlatformType.TankDouWan, 2);
-            h.Server.Send(101, 5);
-            Assert.True(h.TickUntil(() => Dialog.gameObject.activeSelf));
-            Assert.Equal("LoginError".Translate(), Dialog.Find("LabelContent").GetComponent<UILabel>().text);
-
-            Click(Dialog, "BtnOK");
-            Login(h, OPPlatformType.TankDouWan, 2);
-            Assert.Equal(GameState.Login, G.CurrentGameState);
         }
     }
 

@@ -66,15 +66,11 @@ public class AndroidExternalListener : MonoBehaviour, IExternalListener
     }
 
     /// <summary>
-    /// 游戏服务器登录失败：提示登录错误，玩家点确定后回调，重新登录
+    /// 游戏服务器登录失败
     /// </summary>
     public virtual void OnGameServerLoginFailed(int errorCode, Action<LoginComplateEventArgs> onCallback)
     {
         Logger.LogError("OnGameServerLoginFailed:" + errorCode);
-        GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ShowDialog<string>("LoginError".Translate(), DialogButtons.OK, (DialogResult dlgResult) =>
-        {
-            onCallback.Execute(new LoginComplateEventArgs(false, false, true));
-        }, true);
     }
 
     #endregion
