@@ -59,10 +59,15 @@ public class GuideTests : System.IDisposable
         return h;
     }
 
-    /// <summary>A new player is matched into the guide battle: player 5 at (48, -40), robot 6 at (48, -100).</summary>
-    GameHarness EnterGuide()
+    /// <summary>A new player (after a change of account if asked) is matched into the guide battle: player 5 at (48, -40), robot 6 at (48, -100).</summary>
+    GameHarness EnterGuide(bool changeAccount = false)
     {
         var h = SignIn(0);
+        if (changeAccount)
+        {
+            Assert.NotNull(h.WaitRequest(601));
+            StartTests.ClickChangeAccount();
+        }
         FrameReader request = h.WaitRequest(601).BodyReader();
         Assert.Equal(new[] { -1, (int)MatchMode.VirtualNewMatch }, new[] { request.ReadInt(), request.ReadInt() });
 
@@ -76,6 +81,8 @@ public class GuideTests : System.IDisposable
         match.Add((byte)0);
         h.Server.Send(605, match.ToArray());
         Assert.NotNull(h.WaitRequest(603));
+        Transform loading = G.UIController.UILoadingController.UIBattleLoadingController.transform;
+        Assert.True(loading.gameObject.activeInHierarchy && loading.root == h.Root.transform);
         h.Server.Send(607, join.ToArray());
         Assert.True(h.TickUntil(() => Me && BC.GetPlayer(6) && Guide && Guide.CurrentGuideStep != null));
         return h;
@@ -110,6 +117,15 @@ public class GuideTests : System.IDisposable
             Assert.Equal(stop, Robot.PlayerContainer.position);
             Assert.True(Robot.GetTurretAimRemainAngle(Me.PlayerContainer.position) <= 1f);
             Assert.Single(G.CurGameLevelInfo.GameBattleHubController.transform.Find("WindowAttackEffect").Cast<Transform>(), t => t.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
+    [Fact]
+    public void AfterAChangeOfAccountANewPlayersGuideShowsTheBattleLoadingScreen()
+    {
+        using (var h = EnterGuide(true))
+        {
             Assert.Empty(EngineLoop.Errors);
         }
     }

@@ -68,7 +68,7 @@ public class StartTests : IDisposable
 
     static void Click(Component root, string path) => UIClick.Click(root.transform.Find(path).gameObject);
 
-    static void ClickChangeAccount()
+    internal static void ClickChangeAccount()
     {
         MainMenuController menu = G.UIController.LobbyController.MainMenuController;
         Click(menu.StartMenuController, "HuoDongMenu/GridUp/BtnSetting");

@@ -80,7 +80,7 @@ public class GameBaseController : MonoBehaviour
         GameSystem.Instance.ExternalInteractionController = transform.Find("ExternalInteractionController").GetComponent<ExternalInteractionController>();
         GameSystem.Instance.NetMessageController = transform.Find("NetMessageController").GetComponent<NetMessageController>();
         GameSystem.Instance.UIController.GlobalUIWindowController = transform.Find("GlobalUI").GetComponent<GlobalUIWindowController>();
-        GameSystem.Instance.UIController.UILoadingController = transform.Find("UILoading").GetComponent<UILoadingController>();
+        InitLoadingUI();
         Logger.Log("GameBaseController: managers set, sound " + (soundManager == GameSystem.Instance.SoundManager));
 
         GameSystem.Instance.GameFontManager = new GameFontManager();
@@ -123,6 +123,14 @@ public class GameBaseController : MonoBehaviour
     #endregion
 
     #region method
+
+    /// <summary>
+    /// 取得启动场景上的加载界面（启动时，以及切换账号重置后重新加载前）
+    /// </summary>
+    public void InitLoadingUI()
+    {
+        GameSystem.Instance.UIController.UILoadingController = transform.Find("UILoading").GetComponent<UILoadingController>();
+    }
 
     public float GetCurGameFPS()
     {

@@ -137,11 +137,12 @@ public class GameLoadingManager
     }
 
     /// <summary>
-    /// 切换账号：回到可登录状态，重新走启动的加载和登录流程
+    /// 切换账号：回到可登录状态，像重新加载启动场景一样重新取得加载界面，再走启动的加载和登录流程
     /// </summary>
     public void ResetAndLogin()
     {
         GameSystem.Instance.Reset();
+        GameSystem.Instance.GameBaseController.InitLoadingUI();
         GameSystem.Instance.GameLoadingManager.BeginLoadGame();
     }
 

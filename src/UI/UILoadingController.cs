@@ -38,8 +38,12 @@ public class UILoadingController : MonoBehaviour
             string.Format("v{0}({1})", userSettingManager.CurAppVersion, userSettingManager.CurrentLocalResourceVersion);
     }
 
+    /// <summary>
+    /// 销毁加载界面：先离开启动对象，帧末真正销毁之前启动对象就能重新取得加载界面
+    /// </summary>
     public void DestroyLoadingUI()
     {
+        transform.parent = null;
         Destroy(gameObject);
     }
 
