@@ -89,6 +89,22 @@ public class StartTests : IDisposable
         }
     }
 
+    [Theory]
+    [InlineData(OPPlatformType.XiaoMi, "Window/BtnChangeAccount", "Window/Language")]
+    [InlineData(OPPlatformType.TankUC, "Window/Language", "Window/BtnChangeAccount")]
+    public void TheSettingsHideWhatTheChannelTurnsOff(OPPlatformType channel, string hidden, string shown)
+    {
+        using (var h = Start((int)channel))
+        {
+            InLobby(h);
+            SettingWindowController setting = G.UIController.LobbyController.MainMenuController.SettingWindowController;
+            Click(G.UIController.LobbyController.MainMenuController.StartMenuController, "HuoDongMenu/GridUp/BtnSetting");
+            Assert.True(setting.gameObject.activeSelf && setting.transform.Find(shown).gameObject.activeSelf);
+            Assert.False(setting.transform.Find(hidden).gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
     [Fact]
     public void ADebugModeAppUpgradeOpensTheFullDownloadAddress()
     {

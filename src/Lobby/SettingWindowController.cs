@@ -22,8 +22,11 @@ public class SettingWindowController : LobbyMenuBase
         _gridLanguage = transform.Find("Window/Language/Grid").GetComponent<UIGrid>();
         _languageItemObj = this.GetGameParam("LanguageItem");
 
-        // 渠道自己处理切换账号按钮时不再挂点击
+        // 渠道不允许切换账号、不显示切换语言时隐藏按钮和语言列表；渠道自己处理切换账号按钮时不再挂点击
+        IExternalListener externalListener = GameSystem.Instance.ExternalInteractionController.ExternalListener;
+        transform.Find("Window/Language").gameObject.SetActive(externalListener.IsShowChangeLanguage);
         UIButton btnChangeAccount = transform.Find("Window/BtnChangeAccount").GetComponent<UIButton>();
+        btnChangeAccount.gameObject.SetActive(externalListener.IsEnableSwitchAccount);
         if (!GameSystem.Instance.ExternalInteractionController.ExternalCaller.UpdateChangeAccountButton(btnChangeAccount))
         {
             EventDelegate.Set(btnChangeAccount.onClick, onChangeAccount);

@@ -5,6 +5,10 @@ using System;
 /// </summary>
 public interface IExternalListener
 {
+    bool IsEnableSwitchAccount { get; }
+
+    bool IsShowChangeLanguage { get; }
+
     void OnInitPlatformComplate(string param);
 
     void OnGameServerConnected();
