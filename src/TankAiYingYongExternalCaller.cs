@@ -101,6 +101,16 @@ public class TankAiYingYongExternalCaller : AndroidExternalCaller
         login(CurActivity.GetRawObject(), "Login");
     }
 
+    /// <summary>
+    /// The player info has arrived, so the listener now sets the role data that BeginLoginPlatform
+    /// left with it.
+    /// </summary>
+    public override void OnGameLoginComplate()
+    {
+        base.OnGameLoginComplate();
+        ((AndroidAiYingYongExternalListener)GameSystem.Instance.ExternalInteractionController.ExternalListener).SetRoleDataOnGameServerLoginComplete.Execute();
+    }
+
     public override void OnUserBuyInShopPage(int shopTemplateID, int price)
     {
         GameSystem.Instance.NetworkProxy.CreateBillSpecial(shopTemplateID, price, string.Empty);

@@ -170,6 +170,19 @@ public class StartTests : IDisposable
         }
     }
 
+    /// <summary>The native helper is a device library that is not here: its calls throw and the played sign-in goes on to the player info (108).</summary>
+    [Fact]
+    public void AiYingYongReachesTheLobbyWithoutItsNativeHelper()
+    {
+        using (var h = Start((int)OPPlatformType.TankAiYingYong))
+        {
+            Login(h, OPPlatformType.TankAiYingYong, 2);
+            InLobby(h);
+            Assert.True(h.TickUntil(() => G.PlayerInfo.PlayerBaseInfo.Nickname == "Tester"));
+            Assert.All(EngineLoop.Errors, e => Assert.IsType<DllNotFoundException>(e));
+        }
+    }
+
     [Theory]
     [InlineData(OPPlatformType.None, 1)]
     [InlineData(OPPlatformType.Tank360, 2)]

@@ -15,4 +15,12 @@ public class AndroidAiYingYongExternalListener : AndroidChannelExternalListener
         get { return _setRoleDataOnGameServerLoginComplete; }
         set { _setRoleDataOnGameServerLoginComplete = value; }
     }
+
+    /// <summary>
+    /// 原生登录库的登录回调（TankAiYingYongExternalCaller 用 setLoginListener 注册），走平台登录完成后的登录
+    /// </summary>
+    public void OnLoginPlatformComplete(string param)
+    {
+        OnPlatformLoginComplate(param);
+    }
 }
