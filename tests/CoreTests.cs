@@ -22,10 +22,15 @@ public class CoreTests
             Assert.NotNull(game.NetMessageController);
             Assert.NotNull(game.GameFontManager.FontSIMHEI);
             Assert.True(h.Game.GUILogController.IsEnable);
+            Assert.Contains("Clear", GUI.LastFrame);
             Logger.LogError("shown in the GUI log");
-            h.Game.GUILogController.SetEnable(false);
-            Logger.LogError("after the GUI log is off");
             Assert.Contains("shown in the GUI log", h.Game.GUILogController.LogStringList);
+            GUI.QueueClick("Clear");
+            EngineLoop.Tick();
+            Assert.DoesNotContain("shown in the GUI log", h.Game.GUILogController.LogStringList);
+            GUI.QueueClick("Hide");
+            EngineLoop.Tick();
+            Logger.LogError("after the GUI log is off");
             Assert.DoesNotContain("after the GUI log is off", h.Game.GUILogController.LogStringList);
             Assert.Equal(45, Application.targetFrameRate);
             Assert.Empty(EngineLoop.Errors);

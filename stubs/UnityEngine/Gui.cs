@@ -1,5 +1,6 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout): nothing is drawn. What each frame shows
-// is recorded (window titles, labels, button captions); no button is ever pressed.
+// is recorded (window titles, labels, button captions), and a button returns true when a click on
+// its caption was queued with GUI.QueueClick.
 using System;
 using System.Collections.Generic;
 
@@ -14,11 +15,18 @@ namespace UnityEngine
         public delegate void WindowFunction(int id);
 
         private static List<string> _shown = new List<string>();
+        private static readonly List<string> _clicks = new List<string>();
 
         public static Color contentColor { get; set; } = Color.white;
 
         /// <summary>What the last finished frame showed.</summary>
         public static List<string> LastFrame { get; private set; } = new List<string>();
+
+        /// <summary>Queues a click on the button with this caption; the next frame that draws it gets true.</summary>
+        public static void QueueClick(string caption)
+        {
+            _clicks.Add(caption);
+        }
 
         internal static void Show(string text)
         {
@@ -28,7 +36,7 @@ namespace UnityEngine
         internal static bool Pressed(string caption)
         {
             Show(caption);
-            return false;
+            return _clicks.Remove(caption);
         }
 
         internal static void EndFrame()
