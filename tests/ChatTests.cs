@@ -56,7 +56,7 @@ public class ChatTests
     }
 
     [Fact]
-    public void SendPutsTheTypedTextOnTheWireAndAnEmptyInputSendsNothing()
+    public void SendPutsTheTypedTextOnTheWireAnEmptyInputSendsNothingAndTheTeamChannelCarriesTheRoom()
     {
         using (var h = OpenPrivateChat())
         {
@@ -69,6 +69,17 @@ public class ChatTests
             Assert.Equal((byte)ChatHyperlinkType.None, chat.ReadByte());
             Assert.Equal(12L, chat.ReadLong());
             Assert.Single(h.Server.Requests, r => r.Id == 1702);
+
+            // 进了房间 9，返回聊天（退出队伍的应答还没到）在队伍频道发言
+            TeamTests.JoinByInvite(h);
+            LobbyTests.Click(LobbyTests.Menu, "BtnGoBack");
+            Assert.True(Chat.gameObject.activeSelf && GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.IsInTeam);
+            LobbyTests.Click(Chat, "ChannelTab/Team");
+            Type("team");
+            chat = h.WaitRequest(1702).BodyReader();
+            Assert.Equal((byte)ChatChannelType.Team, chat.ReadByte());
+            Assert.Equal(new object[] { 2, "team", (byte)ChatHyperlinkType.None, 9L }, new object[] { chat.ReadInt(), chat.ReadString(), chat.ReadByte(), chat.ReadLong() });
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 

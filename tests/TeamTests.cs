@@ -35,7 +35,7 @@ public class TeamTests
     }
 
     /// <summary>Bob (6) invites this player to room 9; Yes sends 307 and the server lets the player in.</summary>
-    static void JoinByInvite(GameHarness h)
+    internal static void JoinByInvite(GameHarness h)
     {
         h.Server.Send(306, 1, RoomID, 6L, "Bob", ZaoYu, (int)PlayModeType.PVPPlayMode, 0, 1);
         Assert.True(h.TickUntil(() => Dialog.gameObject.activeSelf));

@@ -131,8 +131,13 @@ public class ChatWindow : LobbyMenuBase
         {
             return;
         }
-        long privateChatUID = _currentChatChannel == ChatChannelType.Private && _privateChatObject != null ? _privateChatObject.UID : 0;
-        GameSystem.Instance.NetworkProxy.SendChat(_currentChatChannel, text, ChatHyperlinkType.None, privateChatUID, ++_messageId);
+        // 私聊带对象的 UID，队伍和招募频道带当前房间号
+        long id = GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.CurRoomID;
+        if (_currentChatChannel == ChatChannelType.Private)
+        {
+            id = _privateChatObject != null ? _privateChatObject.UID : 0;
+        }
+        GameSystem.Instance.NetworkProxy.SendChat(_currentChatChannel, text, ChatHyperlinkType.None, id, ++_messageId);
     }
 
     #endregion
