@@ -32,6 +32,8 @@ public class ChatTests
     {
         using (var h = OpenPrivateChat())
         {
+            // 玩家信息：军团 77 的理事
+            h.Server.Send(108, "Me", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 5, 10, 1, (ushort)40, (byte)0, 77L, (byte)LegionJobType.Director);
             Transform grid = Chat.transform.Find("ScrollView/Grid");
             h.Server.Send(1703, Message(ChatChannelType.World, 42L, "Amy", ChatHyperlinkType.None, "hi all"));
             h.Server.Send(1703, Message(ChatChannelType.World, 43L, "Bob", ChatHyperlinkType.TankShowInfo, "my tank"));
@@ -49,6 +51,9 @@ public class ChatTests
             LobbyTests.Click(grid.GetChild(0), "PopupOption");
             LobbyTests.Click(LobbyTests.Menu.PopupListMenuContoller, "Window/Grid/PersonalInfo");
             Assert.Equal(42L, h.WaitRequest(2001).BodyReader().ReadLong());
+            LobbyTests.Click(grid.GetChild(0), "PopupOption");
+            LobbyTests.Click(LobbyTests.Menu.PopupListMenuContoller, "Window/Grid/" + "ArmyGroupInvite".Translate());
+            Assert.Equal(42L, h.WaitRequest(1140).BodyReader().ReadLong());
             LobbyTests.Click(grid.GetChild(1), "Layout/BtnJoinTeam");
             Assert.Equal(43L, h.WaitRequest(3307).BodyReader().ReadLong());
             Assert.Empty(EngineLoop.Errors);

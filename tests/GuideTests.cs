@@ -54,7 +54,7 @@ public class GuideTests : System.IDisposable
         File.WriteAllText(Path.Combine(_site, "ServerState.json"), "{\"resourceVersion\":\"" + version + "\",\"resourceServerState\":1,\"gameServerState\":1,\"gameAddress\":\"127.0.0.1\",\"gamePort\":" + h.Server.Port + "}");
         G.UserSettingManager.ServerStateBaseUrl = _http.BaseUrl + "ServerState.json";
         h.Server.AddScriptLine("on 100 send 101 int:1 long:5 bool:true");
-        h.Server.AddScriptLine("on 107 send 108 string:P5 int:1 int:0 int:0 long:0 int:0 int:0 int:0 int:0 int:0 int:1 int:0 int:0 int:0 int:0 int:1 ushort:" + guideStatus + " byte:0");
+        h.Server.AddScriptLine("on 107 send 108 string:P5 int:1 int:0 int:0 long:0 int:0 int:0 int:0 int:0 int:0 int:1 int:0 int:0 int:0 int:0 int:1 ushort:" + guideStatus + " byte:0 long:0 byte:0");
         h.Start();
         return h;
     }

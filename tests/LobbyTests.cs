@@ -102,7 +102,7 @@ public class LobbyTests
         using (var h = EnterLobby())
         {
             // 5 胜：模式选择已开放
-            h.Server.Send(108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 5, 5, 1, (ushort)40, (byte)0);
+            h.Server.Send(108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 5, 5, 1, (ushort)40, (byte)0, 0L, (byte)0);
             h.TickUntil(() => G.PlayerInfo.PlayerBattleDataInfo.WinCount == 5);
             Click(Menu.StartMenuController, "bottemRightBar/MatchMenu/BtnSelectMode");
             Transform grid = Menu.SelectModeWindowController.transform.Find("ModeGrid");

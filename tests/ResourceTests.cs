@@ -193,7 +193,7 @@ public class ResourceTests : IDisposable
             h.Server.Send(101, 1, 7001L, true);
             Assert.NotNull(h.WaitRequest(107));
             // 玩家信息：10 级，5 胜，模式选择已开放
-            h.Server.Send(108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 5, 5, 1, (ushort)40, (byte)0);
+            h.Server.Send(108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 5, 5, 1, (ushort)40, (byte)0, 0L, (byte)0);
             Assert.True(h.TickUntil(() => GameSystem.Instance.UIController.LobbyController != null && GameSystem.Instance.PlayerInfo.PlayerBattleDataInfo.WinCount == 5));
             MainMenuController menu = GameSystem.Instance.UIController.LobbyController.MainMenuController;
             UIClick.Click(menu.StartMenuController.transform.Find("bottemRightBar/MatchMenu/BtnSelectMode").gameObject);

@@ -57,7 +57,7 @@ public class ScreensTests
         using (var h = new GameHarness())
         {
             var menu = Lobby(h);
-            Send(h, 108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 10, 10, 1, (ushort)40, (byte)0);
+            Send(h, 108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 10, 10, 1, (ushort)40, (byte)0, 0L, (byte)0);
             Send(h, 1901, true, 0, 1, 5001, 2, (byte)DailyTaskState.Unfinished);
             h.TickUntil(() => P.PlayerTaskInfo.ListDailyTaskInfo.Count == 1);
             menu.DailyTaskController.NavigateTo();
@@ -109,7 +109,7 @@ public class ScreensTests
         {
             var menu = Lobby(h);
             // 玩家信息里已完成仓库道具引导（120）
-            Send(h, 108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 10, 10, 1, (ushort)40, (byte)1, (ushort)120);
+            Send(h, 108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 10, 10, 1, (ushort)40, (byte)1, (ushort)120, 0L, (byte)0);
             Send(h, 1600, 3, 1, 2002, 2, false, (byte)255);
             h.TickUntil(() => P.PlayerPropInfo.PlayerOwnedPropList.Count == 1);
             var daoJv = menu.DaoJvWindowController;

@@ -48,7 +48,7 @@ public class TeamTests
     /// <summary>The player (level 10) creates room 9 from the mode screen's Guard Glory row: 329, 330, 301, 302.</summary>
     static void CreateFromModeScreen(GameHarness h)
     {
-        h.Server.Send(108, "Me", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 5, 10, 1, (ushort)40, (byte)0);
+        h.Server.Send(108, "Me", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 5, 10, 1, (ushort)40, (byte)0, 0L, (byte)0);
         Assert.True(h.TickUntil(() => G.PlayerInfo.PlayerBaseInfo.Level == 10));
         Click(Menu.StartMenuController, "bottemRightBar/MatchMenu/BtnSelectMode");
         UIClick.Click(Menu.SelectModeWindowController.transform.Find("ModeGrid").GetChild(5).gameObject);

@@ -9,6 +9,15 @@ public class PlayerLegionInfoModel
     private LegionJobType _legionJobType = LegionJobType.None;
 
     /// <summary>
+    /// 所在军团的 ID，没有军团时为 0
+    /// </summary>
+    public long LegionID
+    {
+        get { return _legionID; }
+        set { _legionID = value; }
+    }
+
+    /// <summary>
     /// 在军团中的职位
     /// </summary>
     public LegionJobType LegionJobType

@@ -21,11 +21,14 @@ public class ScGetPlayerInfo : NetMessageCommand
     private int _equippedTankID;
     private int _guideStatus;
     private int[] _guidedSteps;
+    private long _legionID;
+    private int _legionJobType;
 
     /// <summary>
     /// string 昵称，int 等级、VIP等级、VIP点数，long VIP结束时间（毫秒），int 荣誉、经验、金币、石油、钻石、
     /// 服务器区号、国旗、国家，int 胜场、参战场次，int 当前装备的坦克，
-    /// ushort 已完成的引导状态，byte 已触发的引导步骤数 + 每步 ushort（与 CsNewbieGuideNumber、CsNewbieGuideTigger 所发相同）
+    /// ushort 已完成的引导状态，byte 已触发的引导步骤数 + 每步 ushort（与 CsNewbieGuideNumber、CsNewbieGuideTigger 所发相同），
+    /// long 所在军团（没有时为 0），byte 军团职位
     /// </summary>
     public override void ReadData()
     {
@@ -51,6 +54,8 @@ public class ScGetPlayerInfo : NetMessageCommand
         {
             _guidedSteps[i] = (ushort)ReadShort();
         }
+        _legionID = ReadLong();
+        _legionJobType = ReadByte();
     }
 
     public override bool Execut()
@@ -74,6 +79,8 @@ public class ScGetPlayerInfo : NetMessageCommand
         guide.HasCompletedStatus = _guideStatus;
         guide.GuidedIndexList.Clear();
         guide.GuidedIndexList.AddRange(_guidedSteps);
+        GameSystem.Instance.PlayerInfo.PlayerLegionInfoModel.LegionID = _legionID;
+        GameSystem.Instance.PlayerInfo.PlayerLegionInfoModel.LegionJobType = (LegionJobType)_legionJobType;
         GameSystem.Instance.PlayerInfo.PlayerBattleDataInfo.OnRecivePlayerWinCount(_winCount, _joinBattleCount);
         // 已在大厅时首页立即按新的玩家信息刷新（还没进大厅时，进入首页时刷新）
         if (GameSystem.Instance.UIController.LobbyController != null)
