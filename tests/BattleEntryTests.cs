@@ -100,12 +100,15 @@ public class BattleEntryTests : IDisposable
     }
 
     [Fact]
-    public void DeathCountsDownTheReviveSecondsAndTheOwnReviveBringsTheControlsBack()
+    public void DeathPutsTheSkullOnTheKillerCountsDownTheReviveSecondsAndTheOwnReviveBringsTheControlsBack()
     {
         using (var h = StartToLobby())
         {
             EnterBattle(h, MatchMode.ZaoYuMatch, 1);
+            GameObject skull = Battle.OtherPlayerBattleControllerList[0].BloodState3D.transform.Find("BloodInfo/SpriteSkull").gameObject;
+            Assert.False(skull.activeSelf);
             SetHp(h, Self, 0, 6);
+            Assert.True(h.TickUntil(() => skull.activeSelf));
             h.Server.Send(1007, true, (byte)1, Self, (byte)1, "Tester", 9, "QQ", 0, 600, 0, 1);
             Transform countdown = Hub.Find("BattleRankWindow/WindowShaLU/LabelCountDown");
             Assert.True(h.TickUntil(() => countdown.gameObject.activeSelf && countdown.GetComponent<UILabel>().text == "10"));
@@ -116,19 +119,6 @@ public class BattleEntryTests : IDisposable
             Assert.True(h.TickUntil(() => Hub.Find("AttackControlsUI").gameObject.activeSelf));
             Assert.Equal(BattleOverMode.None, Level.BattleOverMode);
             Assert.False(Level.GameBattleHubController.RecordWindow.IsShowRecordWindow);
-        }
-    }
-
-    [Fact]
-    public void KillerCarriesTheSkull()
-    {
-        using (var h = StartToLobby())
-        {
-            EnterBattle(h, MatchMode.ZaoYuMatch, 1);
-            GameObject skull = Battle.OtherPlayerBattleControllerList[0].BloodState3D.transform.Find("BloodInfo/SpriteSkull").gameObject;
-            Assert.False(skull.activeSelf);
-            SetHp(h, Self, 0, 6);
-            Assert.True(h.TickUntil(() => skull.activeSelf));
         }
     }
 

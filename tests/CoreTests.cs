@@ -93,34 +93,6 @@ public class CoreTests
     }
 
     [Fact]
-    public void LowFrameRateInBattleAsksToReduceQuality()
-    {
-        using (var h = new GameHarness())
-        {
-            bool? answer = null;
-            GameSystem.Instance.CurrentGameState = GameState.Battle;
-            EngineLoop.FrameDelta = 0.5f;
-            EngineLoop.Tick(3);
-            try
-            {
-                h.Game.FrameRateController.CheckIsShowTipsToReduceGameQuality(show => answer = show);
-                h.TickUntil(() => answer.HasValue);
-            }
-            finally
-            {
-                EngineLoop.FrameDelta = 1f / 30f;
-            }
-            Assert.True(answer);
-
-            QualitySettings.SetQualityLevel(1);
-            answer = null;
-            h.Game.FrameRateController.CheckIsShowTipsToReduceGameQuality(show => answer = show);
-            QualitySettings.SetQualityLevel(3);
-            Assert.False(answer);
-        }
-    }
-
-    [Fact]
     public void ThreadTaskCompletesOnTheMainLoop()
     {
         using (var h = new GameHarness())

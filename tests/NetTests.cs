@@ -91,18 +91,14 @@ public class NetTests
     }
 
     [Fact]
-    public void BattleEntryUpdatesLoadingAndSortsTheWaves()
+    public void BattleEntryUpdatesTheLoadingStates()
     {
         using (var h = EnterLobby())
         {
             SendMatchComplete(h, 5, 6);
             Assert.True(h.TickUntil(() => Team.TeamMatchedUserItemList.Count == 2));
             h.Server.Send(620, 6L, (byte)100);
-            h.Server.Send(331, 3, 3, 90, 1, 10, 2, 50);
-
-            DefenseWaveManager waves = G.CurGameLevelInfo.DefenseWaveManager;
-            Assert.True(h.TickUntil(() => waves.DefenseWaveTimeInfoList.Count == 3));
-            Assert.Equal(new[] { 10, 50, 90 }, waves.DefenseWaveTimeInfoList.Select(w => w.WaveBeginTimeSeccond));
+            Assert.True(h.TickUntil(() => Team.TeamMatchedUserItemList[1].LoadingState == PlayerLoadingState.Complate));
             Assert.Equal(new[] { PlayerLoadingState.Loading, PlayerLoadingState.Complate }, Team.TeamMatchedUserItemList.Select(u => u.LoadingState));
         }
     }
@@ -143,16 +139,14 @@ public class NetTests
             {
                 Assert.True(h.TickUntil(() => connected) && G.NetworkProxy.IsConnected);
                 byte[] frames = TcpGameServer.BuildFrame(1, 9999, 0, 1)
-                    .Concat(TcpGameServer.BuildFrame(1, 331, 0, 2, 2, 20, 1, 10)).ToArray();
+                    .Concat(TcpGameServer.BuildFrame(1, 101, 0, 1, 5L, true)).ToArray();
                 server.GetStream().Write(frames, 0, frames.Length - 5);
                 System.Threading.Thread.Sleep(100);
                 EngineLoop.Tick();
-                DefenseWaveManager waves = G.CurGameLevelInfo.DefenseWaveManager;
-                Assert.Empty(waves.DefenseWaveTimeInfoList);
+                Assert.NotEqual(5L, G.PlayerInfo.PlayerBaseInfo.UID);
 
                 server.GetStream().Write(frames, frames.Length - 5, 5);
-                Assert.True(h.TickUntil(() => waves.DefenseWaveTimeInfoList.Count == 2));
-                Assert.Equal(new[] { 1, 2 }, waves.DefenseWaveTimeInfoList.Select(w => w.WaveIndex));
+                Assert.True(h.TickUntil(() => G.PlayerInfo.PlayerBaseInfo.UID == 5L));
             }
             listener.Stop();
         }

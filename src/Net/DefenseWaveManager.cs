@@ -15,14 +15,6 @@ public class DefenseWaveManager
     /// </summary>
     private DateTime _waveTimeReceiveTime;
 
-    /// <summary>
-    /// 各波次的开始时间，按波次从小到大
-    /// </summary>
-    public List<DefenseWaveTimeInfo> DefenseWaveTimeInfoList
-    {
-        get { return _defenseWaveTimeInfoList; }
-    }
-
     #endregion
 
     #region method
