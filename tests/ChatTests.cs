@@ -32,6 +32,8 @@ public class ChatTests
     {
         using (var h = OpenPrivateChat())
         {
+            // 玩家信息：军团 77 的理事
+            h.Server.Send(108, "Me", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 5, 10, 1, (ushort)40, (byte)0, 77L, (byte)LegionJobType.Director);
             Transform grid = Chat.transform.Find("ScrollView/Grid");
             h.Server.Send(1703, Message(ChatChannelType.World, 42L, "Amy", ChatHyperlinkType.None, "hi all"));
             h.Server.Send(1703, Message(ChatChannelType.World, 43L, "Bob", ChatHyperlinkType.TankShowInfo, "my tank"));
@@ -49,6 +51,9 @@ public class ChatTests
             LobbyTests.Click(grid.GetChild(0), "PopupOption");
             LobbyTests.Click(LobbyTests.Menu.PopupListMenuContoller, "Window/Grid/PersonalInfo");
             Assert.Equal(42L, h.WaitRequest(2001).BodyReader().ReadLong());
+            LobbyTests.Click(grid.GetChild(0), "PopupOption");
+            LobbyTests.Click(LobbyTests.Menu.PopupListMenuContoller, "Window/Grid/" + "ArmyGroupInvite".Translate());
+            Assert.Equal(42L, h.WaitRequest(1140).BodyReader().ReadLong());
             LobbyTests.Click(grid.GetChild(1), "Layout/BtnJoinTeam");
             Assert.Equal(43L, h.WaitRequest(3307).BodyReader().ReadLong());
             Assert.Empty(EngineLoop.Errors);
@@ -56,7 +61,7 @@ public class ChatTests
     }
 
     [Fact]
-    public void SendPutsTheTypedTextOnTheWireAndAnEmptyInputSendsNothing()
+    public void SendPutsTheTypedTextOnTheWireAnEmptyInputSendsNothingAndTheTeamChannelCarriesTheRoom()
     {
         using (var h = OpenPrivateChat())
         {
@@ -69,6 +74,17 @@ public class ChatTests
             Assert.Equal((byte)ChatHyperlinkType.None, chat.ReadByte());
             Assert.Equal(12L, chat.ReadLong());
             Assert.Single(h.Server.Requests, r => r.Id == 1702);
+
+            // 进了房间 9，返回聊天（退出队伍的应答还没到）在队伍频道发言
+            TeamTests.JoinByInvite(h);
+            LobbyTests.Click(LobbyTests.Menu, "BtnGoBack");
+            Assert.True(Chat.gameObject.activeSelf && GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.IsInTeam);
+            LobbyTests.Click(Chat, "ChannelTab/Team");
+            Type("team");
+            chat = h.WaitRequest(1702).BodyReader();
+            Assert.Equal((byte)ChatChannelType.Team, chat.ReadByte());
+            Assert.Equal(new object[] { 2, "team", (byte)ChatHyperlinkType.None, 9L }, new object[] { chat.ReadInt(), chat.ReadString(), chat.ReadByte(), chat.ReadLong() });
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 

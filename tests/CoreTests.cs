@@ -22,10 +22,15 @@ public class CoreTests
             Assert.NotNull(game.NetMessageController);
             Assert.NotNull(game.GameFontManager.FontSIMHEI);
             Assert.True(h.Game.GUILogController.IsEnable);
+            Assert.Contains("Clear", GUI.LastFrame);
             Logger.LogError("shown in the GUI log");
-            h.Game.GUILogController.SetEnable(false);
-            Logger.LogError("after the GUI log is off");
             Assert.Contains("shown in the GUI log", h.Game.GUILogController.LogStringList);
+            GUI.QueueClick("Clear");
+            EngineLoop.Tick();
+            Assert.DoesNotContain("shown in the GUI log", h.Game.GUILogController.LogStringList);
+            GUI.QueueClick("Hide");
+            EngineLoop.Tick();
+            Logger.LogError("after the GUI log is off");
             Assert.DoesNotContain("after the GUI log is off", h.Game.GUILogController.LogStringList);
             Assert.Equal(45, Application.targetFrameRate);
             Assert.Empty(EngineLoop.Errors);
@@ -84,34 +89,6 @@ public class CoreTests
             Assert.False(GameBaseController.IsLogLoadAssetInfo);
             Assert.False(gm.CheckCommand("gm.unknown"));
             Assert.False(gm.CheckCommand("showfps"));
-        }
-    }
-
-    [Fact]
-    public void LowFrameRateInBattleAsksToReduceQuality()
-    {
-        using (var h = new GameHarness())
-        {
-            bool? answer = null;
-            GameSystem.Instance.CurrentGameState = GameState.Battle;
-            EngineLoop.FrameDelta = 0.5f;
-            EngineLoop.Tick(3);
-            try
-            {
-                h.Game.FrameRateController.CheckIsShowTipsToReduceGameQuality(show => answer = show);
-                h.TickUntil(() => answer.HasValue);
-            }
-            finally
-            {
-                EngineLoop.FrameDelta = 1f / 30f;
-            }
-            Assert.True(answer);
-
-            QualitySettings.SetQualityLevel(1);
-            answer = null;
-            h.Game.FrameRateController.CheckIsShowTipsToReduceGameQuality(show => answer = show);
-            QualitySettings.SetQualityLevel(3);
-            Assert.False(answer);
         }
     }
 

@@ -54,15 +54,20 @@ public class GuideTests : System.IDisposable
         File.WriteAllText(Path.Combine(_site, "ServerState.json"), "{\"resourceVersion\":\"" + version + "\",\"resourceServerState\":1,\"gameServerState\":1,\"gameAddress\":\"127.0.0.1\",\"gamePort\":" + h.Server.Port + "}");
         G.UserSettingManager.ServerStateBaseUrl = _http.BaseUrl + "ServerState.json";
         h.Server.AddScriptLine("on 100 send 101 int:1 long:5 bool:true");
-        h.Server.AddScriptLine("on 107 send 108 string:P5 int:1 int:0 int:0 long:0 int:0 int:0 int:0 int:0 int:0 int:1 int:0 int:0 int:0 int:0 int:1 ushort:" + guideStatus + " byte:0");
+        h.Server.AddScriptLine("on 107 send 108 string:P5 int:1 int:0 int:0 long:0 int:0 int:0 int:0 int:0 int:0 int:1 int:0 int:0 int:0 int:0 int:1 ushort:" + guideStatus + " byte:0 long:0 byte:0");
         h.Start();
         return h;
     }
 
-    /// <summary>A new player is matched into the guide battle: player 5 at (48, -40), robot 6 at (48, -100).</summary>
-    GameHarness EnterGuide()
+    /// <summary>A new player (after a change of account if asked) is matched into the guide battle: player 5 at (48, -40), robot 6 at (48, -100).</summary>
+    GameHarness EnterGuide(bool changeAccount = false)
     {
         var h = SignIn(0);
+        if (changeAccount)
+        {
+            Assert.NotNull(h.WaitRequest(601));
+            StartTests.ClickChangeAccount();
+        }
         FrameReader request = h.WaitRequest(601).BodyReader();
         Assert.Equal(new[] { -1, (int)MatchMode.VirtualNewMatch }, new[] { request.ReadInt(), request.ReadInt() });
 
@@ -76,6 +81,8 @@ public class GuideTests : System.IDisposable
         match.Add((byte)0);
         h.Server.Send(605, match.ToArray());
         Assert.NotNull(h.WaitRequest(603));
+        Transform loading = G.UIController.UILoadingController.UIBattleLoadingController.transform;
+        Assert.True(loading.gameObject.activeInHierarchy && loading.root == h.Root.transform);
         h.Server.Send(607, join.ToArray());
         Assert.True(h.TickUntil(() => Me && BC.GetPlayer(6) && Guide && Guide.CurrentGuideStep != null));
         return h;
@@ -110,6 +117,15 @@ public class GuideTests : System.IDisposable
             Assert.Equal(stop, Robot.PlayerContainer.position);
             Assert.True(Robot.GetTurretAimRemainAngle(Me.PlayerContainer.position) <= 1f);
             Assert.Single(G.CurGameLevelInfo.GameBattleHubController.transform.Find("WindowAttackEffect").Cast<Transform>(), t => t.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
+    [Fact]
+    public void AfterAChangeOfAccountANewPlayersGuideShowsTheBattleLoadingScreen()
+    {
+        using (var h = EnterGuide(true))
+        {
             Assert.Empty(EngineLoop.Errors);
         }
     }

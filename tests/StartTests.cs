@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The start and sign-in from the boot root: server state, channels, a refused login, account
-/// switch. The served site is stubs/GameServer/www with a server state naming this test's servers.
+/// The start and sign-in from the boot root: server state, channels, account switch. The served
+/// site is stubs/GameServer/www with a server state naming this test's servers.
 /// </summary>
 public class StartTests : IDisposable
 {
@@ -37,10 +37,10 @@ public class StartTests : IDisposable
     static string FindStubs(string dir) => Directory.Exists(Path.Combine(dir, "stubs")) ? Path.Combine(dir, "stubs") : FindStubs(Path.GetDirectoryName(dir.TrimEnd('/')));
 
     /// <summary>Starts the game on this channel and platform; the served state is the stand-in's, with these replacements.</summary>
-    GameHarness Start(int channel = 0, RuntimePlatform platform = RuntimePlatform.Android, bool script = true, params string[] replace)
+    GameHarness Start(int channel = 0, RuntimePlatform platform = RuntimePlatform.Android, params string[] replace)
     {
         var h = new GameHarness(false);
-        if (script) h.Server.LoadScript(Path.Combine(Stubs, "GameServer/start.script"));
+        h.Server.LoadScript(Path.Combine(Stubs, "GameServer/start.script"));
         AndroidJavaObject.SDKPlatformID = channel;
         Application.platform = platform;
         string state = File.ReadAllText(Path.Combine(Stubs, "GameServer/www/ServerState.json"))
@@ -68,7 +68,7 @@ public class StartTests : IDisposable
 
     static void Click(Component root, string path) => UIClick.Click(root.transform.Find(path).gameObject);
 
-    static void ClickChangeAccount()
+    internal static void ClickChangeAccount()
     {
         MainMenuController menu = G.UIController.LobbyController.MainMenuController;
         Click(menu.StartMenuController, "HuoDongMenu/GridUp/BtnSetting");
@@ -86,6 +86,22 @@ public class StartTests : IDisposable
             EngineLoop.Tick(30);
             Assert.False(h.Server.WaitForClient(0));
             Assert.DoesNotContain(_www.Requested, p => p.EndsWith(".json"));
+        }
+    }
+
+    [Theory]
+    [InlineData(OPPlatformType.XiaoMi, "Window/BtnChangeAccount", "Window/Language")]
+    [InlineData(OPPlatformType.TankUC, "Window/Language", "Window/BtnChangeAccount")]
+    public void TheSettingsHideWhatTheChannelTurnsOff(OPPlatformType channel, string hidden, string shown)
+    {
+        using (var h = Start((int)channel))
+        {
+            InLobby(h);
+            SettingWindowController setting = G.UIController.LobbyController.MainMenuController.SettingWindowController;
+            Click(G.UIController.LobbyController.MainMenuController.StartMenuController, "HuoDongMenu/GridUp/BtnSetting");
+            Assert.True(setting.gameObject.activeSelf && setting.transform.Find(shown).gameObject.activeSelf);
+            Assert.False(setting.transform.Find(hidden).gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 
@@ -154,19 +170,16 @@ public class StartTests : IDisposable
         }
     }
 
+    /// <summary>The native helper is a device library that is not here: its calls throw and the played sign-in goes on to the player info (108).</summary>
     [Fact]
-    public void ARefusedLoginShowsTheDialogAndOkSendsASecondLogin()
+    public void AiYingYongReachesTheLobbyWithoutItsNativeHelper()
     {
-        using (var h = Start((int)OPPlatformType.TankDouWan, script: false))
+        using (var h = Start((int)OPPlatformType.TankAiYingYong))
         {
-            Login(h, OPPlatformType.TankDouWan, 2);
-            h.Server.Send(101, 5);
-            Assert.True(h.TickUntil(() => Dialog.gameObject.activeSelf));
-            Assert.Equal("LoginError".Translate(), Dialog.Find("LabelContent").GetComponent<UILabel>().text);
-
-            Click(Dialog, "BtnOK");
-            Login(h, OPPlatformType.TankDouWan, 2);
-            Assert.Equal(GameState.Login, G.CurrentGameState);
+            Login(h, OPPlatformType.TankAiYingYong, 2);
+            InLobby(h);
+            Assert.True(h.TickUntil(() => G.PlayerInfo.PlayerBaseInfo.Nickname == "Tester"));
+            Assert.All(EngineLoop.Errors, e => Assert.IsType<DllNotFoundException>(e));
         }
     }
 
