@@ -65,6 +65,11 @@ namespace GameServer
             return (b[0] << 24) | (b[1] << 16) | (b[2] << 8) | b[3];
         }
 
+        public float ReadFloat()
+        {
+            return BitConverter.Int32BitsToSingle(ReadInt());
+        }
+
         public long ReadLong()
         {
             long high = (uint)ReadInt();

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's events: EventDelegate lists, UIEventListener, and UICamera.Notify, which the
 // host and the tests use to press a button (UIClick.Click): the OnClick message reaches the
-// object's components, its listener and its button's onClick.
+// object's components, its listener and its button's onClick. UIClick.Press and UIClick.Drag send
+// a touch's press, release and drag delta (OnPress, OnDrag) as NGUI does.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -111,5 +112,17 @@ public static class UIClick
         UICamera.Notify(go, "OnPress", false);
         UICamera.Notify(go, "OnClick", null);
         UICamera.currentTouch = null;
+    }
+
+    /// <summary>A touch pressed on the object (true) or released (false): NGUI's OnPress.</summary>
+    public static void Press(GameObject go, bool isPressed)
+    {
+        UICamera.Notify(go, "OnPress", isPressed);
+    }
+
+    /// <summary>The pressed touch moved by delta pixels: NGUI's OnDrag to the pressed object.</summary>
+    public static void Drag(GameObject go, Vector2 delta)
+    {
+        UICamera.Notify(go, "OnDrag", delta);
     }
 }

@@ -37,6 +37,7 @@ namespace UnityEngine
             float d = Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f);
             return (float)Math.Acos(d) * Mathf.Rad2Deg;
         }
+        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -322,6 +323,9 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
         public static int Abs(int i) { return Math.Abs(i); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
+        public static float Sin(float f) { return (float)Math.Sin(f); }
+        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+        public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
