@@ -83,6 +83,7 @@ public class CurrentPlayerBattleController : UserBattleBaseInfo
         }
 
         GameSystem.Instance.CurGameLevelInfo.GameBattleHubController.UpdateBattlePlayerTankName(tankname);
+        FighterStatus.UserPropsInfo.MovementSpeedMax = GameSystem.Instance.PlayerInfo.GetCurTankAttributeInfo().MoveSpeed;
         UpdateHPInfo();
 
 

@@ -195,6 +195,63 @@ public class BattleEntryTests : IDisposable
         }
     }
 
+    /// <summary>The next 609 on the wire has this action; its nine floats: speed, position x z, hull and turret forward x z, hull turn speed, turret angle.</summary>
+    private static float[] NextSync(GameHarness h, TankActionMode mode)
+    {
+        FrameReader sync = h.WaitRequest(609).BodyReader();
+        Assert.Equal((byte)mode, sync.ReadByte());
+        return Enumerable.Range(0, 9).Select(i => sync.ReadFloat()).ToArray();
+    }
+
+    [Fact]
+    public void TheStickDrivesTheOwnTankInEitherModeAndTheSightTurnsItsTurretEachSyncedWith609()
+    {
+        using (var h = StartToLobby())
+        {
+            EnterBattle(h, MatchMode.HunZhanMatch, 1);
+            Transform me = Battle.CurrentPlayerBattleController.PlayerContainer;
+            GameObject stick = Hub.Find("TankMoveController/Container").gameObject;
+            Assert.True(h.Hold(stick, new Vector2(0, 40), () => me.position.z >= 5));
+            Assert.Equal(1000f, NextSync(h, TankActionMode.Mode1_Forward)[0]);
+            Assert.Equal(new[] { 0f, 0f, me.position.z }, NextSync(h, TankActionMode.Mode1_Stop).Take(3));
+
+            // 操控模式：坦克朝摇杆的方向走
+            UIClick.Click(Hub.Find("BtnControlMode").gameObject);
+            Assert.True(h.Hold(stick, new Vector2(40, 0), () => me.position.x >= 5));
+            Assert.Equal(1000f, NextSync(h, TankActionMode.Mode2_Right)[3], 1);
+            NextSync(h, TankActionMode.Mode1_Stop);
+
+            Transform turret = Battle.CurrentPlayerBattleController.TankTurretContainer;
+            Assert.True(h.Hold(Hub.Find("BtnSight").gameObject, new Vector2(-90, 0), () => Vector3.Angle(turret.forward, new Vector3(-1, 0, 0)) < 0.5f));
+            Assert.Equal(-90f, NextSync(h, TankActionMode.Mode1_Stop)[8]);
+            Assert.Equal(-1000f, NextSync(h, TankActionMode.Mode1_Stop)[5], 0);
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheAttackButtonFiresAtTheEnemyInRangeWhomTheEchoedShotHitsAndTheHitAnswerLowersHisHp()
+    {
+        using (var h = StartToLobby())
+        {
+            EnterBattle(h, MatchMode.HunZhanMatch, 1);
+            UIClick.Click(Hub.Find("AttackControlsUI/Bg/SkillContainer/BtnCommonAttack").gameObject);
+            ReceivedFrame fire = h.WaitRequest(1000);
+            FrameReader shot = fire.BodyReader();
+            Assert.Equal(new[] { 0f, 0f, 0f, 0f, 0f, 60f }, Enumerable.Range(0, 6).Select(i => shot.ReadFloat()));
+            h.Server.Send(1001, Self, 0, 0, fire.Body);
+
+            FrameReader hit = h.WaitRequest(1002).BodyReader();
+            hit.ReadString();
+            Enumerable.Range(0, 3).Select(i => hit.ReadFloat()).ToArray();
+            Assert.Equal(new[] { 1L, 6L }, new[] { hit.ReadInt(), hit.ReadLong() });
+            h.Server.Send(1003, Self, (byte)1, 6L, 150, (byte)BloodMessageType.FrontAmor);
+            Transform bar = Battle.OtherPlayerBattleControllerList[0].BloodState3D.transform;
+            Assert.True(h.TickUntil(() => Text(bar, "BloodInfo/SpriteBlood/LabelBloodValue") == "450/600"));
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
     [Fact]
     public void LobbyPlaysItsMusicUntilTheBattlePlaysItsOwn()
     {

@@ -57,6 +57,16 @@ public sealed class GameHarness : IDisposable
         return frame;
     }
 
+    /// <summary>The player presses the control, drags it by delta and holds it until the condition holds (or times out), then releases it.</summary>
+    public bool Hold(GameObject control, Vector2 delta, Func<bool> condition)
+    {
+        UIClick.Press(control, true);
+        UIClick.Drag(control, delta);
+        bool done = TickUntil(condition);
+        UIClick.Press(control, false);
+        return done;
+    }
+
     public void Dispose()
     {
         GameSystem.Instance.NetworkProxy.CloseServer();

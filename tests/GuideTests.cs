@@ -81,14 +81,24 @@ public class GuideTests : System.IDisposable
         return h;
     }
 
-    /// <summary>The first tip shows; the player turns the turret, then drives off.</summary>
+    static GameObject Sight => G.CurGameLevelInfo.GameBattleHubController.TankAimController.gameObject;
+
+    /// <summary>The first tip shows; the player drags the sight to turn the turret, then the stick to drive off.</summary>
     static void TurnAndWalk(GameHarness h)
     {
         Assert.True(h.TickUntil(() => Guide.ProgressBarDes.text == "Newbie_ProgressBar1".Translate()));
-        Me.TankTurretContainer.rotation = Quaternion.Euler(0, 90, 0);
-        Assert.True(h.TickUntil(() => Step == 2));
-        Me.PlayerContainer.position += new Vector3(0, 0, 6);
-        Assert.True(h.TickUntil(() => Step == 3));
+        Assert.True(h.Hold(Sight, new Vector2(45, 0), () => Step == 2));
+        Assert.True(h.Hold(G.CurGameLevelInfo.GameBattleHubController.TankMoveController.gameObject, new Vector2(0, 40), () => Step == 3));
+    }
+
+    /// <summary>The player drags the sight (a degree a pixel) until the turret points at the point.</summary>
+    static void AimAt(GameHarness h, Vector3 point)
+    {
+        Transform turret = Me.TankTurretContainer;
+        Vector3 to = point - turret.position;
+        to.y = 0;
+        float turn = (Quaternion.LookRotation(to).eulerAngles.y - turret.eulerAngles.y + 540f) % 360f - 180f;
+        Assert.True(h.Hold(Sight, new Vector2(turn, 0), () => Vector3.Angle(turret.forward, to) < 1f));
     }
 
     [Fact]
@@ -121,7 +131,11 @@ public class GuideTests : System.IDisposable
         {
             TurnAndWalk(h);
             Assert.True(h.TickUntil(() => Step == 4, 30000));
+            AimAt(h, Robot.PlayerContainer.position);
             Click(Guide.BtnAttack);
+            FrameReader fire = h.WaitRequest(1000).BodyReader();
+            float[] shot = Enumerable.Range(0, 6).Select(i => fire.ReadFloat()).ToArray();
+            Assert.True(Vector3.Distance(new Vector3(shot[3], shot[4], shot[5]), Robot.PlayerContainer.position) < 5f);
             Assert.True(h.TickUntil(() => Guide.TipsWindow.gameObject.activeSelf));
             Assert.Equal("Newbie_TipsWindow10".Translate(), Guide.TipWindowDes.text);
             Assert.InRange(MyHP, 99, 100);
@@ -138,8 +152,7 @@ public class GuideTests : System.IDisposable
             {
                 Transform point = G.NewbieGuideManager.NewbieGuideBattleMapController.transform.Find(side);
                 Assert.True(h.TickUntil(() => point.gameObject.activeSelf));
-                Vector3 to = point.position - Me.TankTurretContainer.position;
-                Me.TankTurretContainer.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z));
+                AimAt(h, point.position);
             }
             Assert.True(h.TickUntil(() => Guide.BattleComplete.gameObject.activeSelf));
             Assert.Empty(Guide.NewbieGuideStepList);

@@ -109,6 +109,14 @@ public class BattleController : MonoBehaviour
     }
 
     /// <summary>
+    /// 当前玩家的敌方单位：和他不同队伍的活着的单位（守卫荣耀的基地也在内）
+    /// </summary>
+    public List<UserBattleBaseInfo> GetEnemyPlayerList()
+    {
+        return _allPlayerList.FindAll(p => p.FighterStatus.IsLive && !p.FighterStatus.IsSameTeam());
+    }
+
+    /// <summary>
     /// 玩家进入战场：先加载战斗界面，再为还没有单位的玩家建立单位
     /// </summary>
     public void OnJoinBattle(DateTime battleEndTime, List<UserFighterInfo> userFighterInfoList)

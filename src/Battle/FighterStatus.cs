@@ -94,6 +94,7 @@ public class FighterStatus
         UserPropsInfo.CurrentHP = userFighterInfo.CurrentHP;
         UserPropsInfo.HPMax = userFighterInfo.UserMaxHP;
         UserPropsInfo.MovementSpeedMax = userFighterInfo.MoveSpeed;
+        UserPropsInfo.AttackDistance = userFighterInfo.AttackDistance;
         CurrentTankStatusInfo.TankActionMode = userFighterInfo.TankActionMode;
         CurrentTankStatusInfo.BottomRotateSpeed = userFighterInfo.BottomRotateSpeed;
         CurrentTankStatusInfo.TurretYRotateSpeedTo = userFighterInfo.TurretYRotateSpeedTo;

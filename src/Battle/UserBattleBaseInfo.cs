@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Net.Model;
@@ -22,6 +23,15 @@ public class UserBattleBaseInfo : MonoBehaviour
     private bool _isInGameView = true;
     private PlayerVisibleState _playerVisibleState = PlayerVisibleState.Visible;
     private bool _isMapDistubed;
+
+    /// <summary>
+    /// 炮弹的飞行速度（单位每秒）
+    /// </summary>
+    private const float ShotSpeed = 60f;
+    /// <summary>
+    /// 炮弹离敌方单位多近算击中
+    /// </summary>
+    private const float ShotHitRadius = 3f;
 
     public FighterStatus FighterStatus
     {
@@ -168,13 +178,18 @@ public class UserBattleBaseInfo : MonoBehaviour
     #region unity
 
     /// <summary>
-    /// 按当前的移动速度沿车身朝向移动（速度以 1/100 单位每秒计）
+    /// 按当前的动作行动：车身按旋转速度（度每秒）转，沿车身朝向按移动速度（1/100 单位每秒）移动，
+    /// 炮塔不随车身转，按炮塔旋转速度转向它要转到的 y 角度
     /// </summary>
     public virtual void FixedUpdate()
     {
-        if (FighterStatus.IsLive && FighterStatus.CurrentTankStatusInfo.MoveSpeedTo != 0)
+        if (FighterStatus.IsLive)
         {
-            PlayerContainer.position += PlayerContainer.forward * (FighterStatus.CurrentTankStatusInfo.MoveSpeedTo / 100f * Time.fixedDeltaTime);
+            TankStatusInfo tankStatusInfo = FighterStatus.CurrentTankStatusInfo;
+            Quaternion turretRotation = _tankTurretContainer.rotation;
+            PlayerContainer.rotation = Quaternion.Euler(0, tankStatusInfo.BottomRotateSpeed * Time.fixedDeltaTime, 0) * PlayerContainer.rotation;
+            PlayerContainer.position += PlayerContainer.forward * (tankStatusInfo.MoveSpeedTo / 100f * Time.fixedDeltaTime);
+            _tankTurretContainer.rotation = Quaternion.RotateTowards(turretRotation, Quaternion.Euler(0, tankStatusInfo.TurretYRotateSpeedTo, 0), TankMoveController.TurretRotateSpeed * Time.fixedDeltaTime);
         }
     }
 
@@ -235,15 +250,52 @@ public class UserBattleBaseInfo : MonoBehaviour
         setTankAction(userActionInfo);
     }
 
+    /// <summary>
+    /// 开火：炮弹从开火位置飞向目标点
+    /// </summary>
     public virtual void OnUserFire(FireParamInfo fireParamInfo, int remainSkillFreeNum, int remainSkillPayNum)
     {
+        StartCoroutine(shotFlight(fireParamInfo));
     }
 
     /// <summary>
-    /// 被击中：播放受击效果并飘出伤害
+    /// 当前玩家的炮弹飞到离敌方单位 ShotHitRadius 以内时，把击中报给服务器（服务器判断是否合法），
+    /// 炮弹消失；没有碰到的炮弹飞到目标点消失
+    /// </summary>
+    private IEnumerator shotFlight(FireParamInfo fireParamInfo)
+    {
+        Transform shot = new GameObject("Shot_" + fireParamInfo.ShotID).transform;
+        shot.parent = GameSystem.Instance.CurGameLevelInfo.BattleController.BulletContainer;
+        shot.position = fireParamInfo.FirePos;
+        UserBattleBaseInfo target = null;
+        while (!target && shot.position != fireParamInfo.FireTargetPos)
+        {
+            yield return null;
+            shot.position = Vector3.MoveTowards(shot.position, fireParamInfo.FireTargetPos, ShotSpeed * Time.deltaTime);
+            if (FighterStatus.IsCurrentPlayer)
+            {
+                target = GameSystem.Instance.CurGameLevelInfo.BattleController.GetEnemyPlayerList().Find(p => Vector3.Distance(p.PlayerContainer.position, shot.position) <= ShotHitRadius);
+            }
+        }
+        if (target)
+        {
+            PlayerAttackResultItemInfo attackResult = new PlayerAttackResultItemInfo();
+            attackResult.ActorID = target.UserID;
+            attackResult.AttackDistance = Vector3.Distance(PlayerContainer.position, target.PlayerContainer.position);
+            GameSystem.Instance.NetworkProxy.CurrentUserHit(fireParamInfo.ShotID, fireParamInfo.FireBarrelIndex, shot.position, UserID, new List<PlayerAttackResultItemInfo> { attackResult });
+        }
+        Destroy(shot.gameObject);
+    }
+
+    /// <summary>
+    /// 被击中：生命减去伤害（降到 0 时死亡，击杀者是开火的玩家），播放受击效果并飘出伤害
     /// </summary>
     public virtual void OnHit(long shotUserID, UserHitResultItemInfo hitResult)
     {
+        FighterInfoModel hp = new FighterInfoModel();
+        hp.Value = Mathf.Max(0, FighterStatus.UserPropsInfo.CurrentHP - hitResult.Hurt);
+        hp.SourceUID = shotUserID;
+        OnUpdateFighterInfo(new Dictionary<FighterPropsType, FighterInfoModel> { { FighterPropsType.HPCurrent, hp } });
         PlayHitEffect();
         ShowHPMessage(hitResult.Hurt, hitResult.BloodMessageType);
     }

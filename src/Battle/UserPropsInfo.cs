@@ -11,4 +11,9 @@ public class UserPropsInfo
     /// 最大移动速度
     /// </summary>
     public float MovementSpeedMax { get; set; }
+
+    /// <summary>
+    /// 射程
+    /// </summary>
+    public int AttackDistance { get; set; }
 }

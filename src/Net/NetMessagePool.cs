@@ -76,6 +76,7 @@ public class NetMessagePool
         { 2917, typeof(ScCreateBillSpecial) },          // 2916 CreateBillSpecial 创建特殊支付订单的应答
 
         // 战斗
+        { 1001, typeof(ScUserFire) },                   // 1000 Fire 开火（也推送给其他玩家）
         { 1003, typeof(ScUserHitResult) },              // 1002 CurrentUserHit 击中结果
         { 1006, typeof(ScUserRelive) },                 // 1005 RequestRelive 玩家复活
         { 1007, typeof(ScDeathShowRecordWindow) },      // 推送：死亡，打开复活倒计时的战绩面板

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 第一步：转动炮塔。 The hand shows the gesture; the step ends once the player has turned the
-/// turret.
+/// 第一步：转动炮塔。 The hand points at the sight, whose drag turns the turret; the step ends
+/// once the player has turned the turret.
 /// </summary>
 public class RotatingTurretGuide : NewbieGuideBase
 {
@@ -29,7 +29,12 @@ public class RotatingTurretGuide : NewbieGuideBase
     {
         base.Begining();
         BattleController.SetPrograssDes("Newbie_ProgressBar1".Translate());
+        // The guide HUD turned the sight's touch off (GameBattleHubController.newbieGuide); this
+        // step turns it back on, so that the player can drag it.
+        Transform sight = GameSystem.Instance.CurGameLevelInfo.GameBattleHubController.TankAimController.transform;
+        sight.gameObject.collider2D.enabled = true;
         BattleController.Hand.gameObject.SetActive(true);
+        BattleController.Hand.position = sight.position;
         EndWhen(isTurretTurned);
     }
 
