@@ -17,20 +17,6 @@ public class TankMoveController : MonoBehaviour
     /// </summary>
     public static float TankBottomRotateSpeed = 60f;
 
-    /// <summary>
-    /// 摇杆的八个方向（从向上起顺时针）在驾驶模式和操控模式下的动作
-    /// </summary>
-    private static readonly TankActionMode[] JiaShiActionModes =
-    {
-        TankActionMode.Mode1_Forward, TankActionMode.Mode1_ForwardAndRightRotate, TankActionMode.Mode1_RightRatate, TankActionMode.Mode1_BackAndRightRatate,
-        TankActionMode.Mode1_Back, TankActionMode.Mode1_BackAndLeftRotate, TankActionMode.Mode1_LeftRotate, TankActionMode.Mode1_ForwardAndLeftRotate
-    };
-    private static readonly TankActionMode[] CaoKongActionModes =
-    {
-        TankActionMode.Mode2_Forward, TankActionMode.Mode2_ForwardAndRight, TankActionMode.Mode2_Right, TankActionMode.Mode2_BackAndRight,
-        TankActionMode.Mode2_Back, TankActionMode.Mode2_BackAndLeft, TankActionMode.Mode2_Left, TankActionMode.Mode2_ForwardAndLeft
-    };
-
     private TankControlMode _curTankControlMode;
     private bool _isAllawMove;
     /// <summary>
@@ -91,38 +77,42 @@ public class TankMoveController : MonoBehaviour
     }
 
     /// <summary>
-    /// 摇杆偏向的八个方向之一决定动作。驾驶模式下前后按坦克的移动速度前进后退，左右按车身旋转速度
-    /// 转车身；操控模式下坦克朝摇杆的方向（以炮塔的朝向为前）前进。动作变了才改变坦克的行动并同步
+    /// 摇杆偏向的角度（GetAngleWithRight）决定动作（GetTankActionMode1/GetTankActionMode2）。驾驶模式下
+    /// 前后按坦克的移动速度前进后退，左右按车身旋转速度转车身；操控模式下坦克朝动作的方向（以炮塔的朝向
+    /// 为前）前进。动作变了才改变坦克的行动并同步
     /// </summary>
     private void updateTankAction()
     {
         CurrentPlayerBattleController player = GameSystem.Instance.CurGameLevelInfo.BattleController.CurrentPlayerBattleController;
         TankStatusInfo tankStatusInfo = player.FighterStatus.CurrentTankStatusInfo;
-        int direction = Mathf.RoundToInt(Mathf.Atan2(_stickOffset.x, _stickOffset.y) * Mathf.Rad2Deg / 45f) & 7;
         bool isCaoKongMode = _curTankControlMode == TankControlMode.CaoKongMode;
         TankActionMode tankActionMode = TankActionMode.Mode1_Stop;
         if (_isAllawMove && _stickOffset != Vector2.zero)
         {
-            tankActionMode = isCaoKongMode ? CaoKongActionModes[direction] : JiaShiActionModes[direction];
+            float angle = _stickOffset.GetAngleWithRight();
+            tankActionMode = isCaoKongMode ? angle.GetTankActionMode2() : angle.GetTankActionMode1();
         }
         if (tankActionMode == tankStatusInfo.TankActionMode)
         {
             return;
         }
 
-        float directionRadian = direction * 45f * Mathf.Deg2Rad;
+        // 动作名里的前后、左右
+        string action = tankActionMode.ToString();
+        int forward = action.Contains("Forward") ? 1 : action.Contains("Back") ? -1 : 0;
+        int side = action.Contains("Right") ? 1 : action.Contains("Left") ? -1 : 0;
         player.FighterStatus.StopMove();
         if (tankActionMode != TankActionMode.Mode1_Stop && isCaoKongMode)
         {
             Quaternion turretRotation = player.TankTurretContainer.rotation;
-            player.PlayerContainer.rotation = Quaternion.Euler(0, tankStatusInfo.TurretYRotateSpeedTo + direction * 45f, 0);
+            player.PlayerContainer.rotation = Quaternion.Euler(0, tankStatusInfo.TurretYRotateSpeedTo + Mathf.Atan2(side, forward) * Mathf.Rad2Deg, 0);
             player.TankTurretContainer.rotation = turretRotation;
             tankStatusInfo.MoveSpeedTo = player.FighterStatus.UserPropsInfo.MovementSpeedMax;
         }
-        else if (tankActionMode != TankActionMode.Mode1_Stop)
+        else
         {
-            tankStatusInfo.MoveSpeedTo = Mathf.RoundToInt(Mathf.Cos(directionRadian)) * player.FighterStatus.UserPropsInfo.MovementSpeedMax;
-            tankStatusInfo.BottomRotateSpeed = Mathf.RoundToInt(Mathf.Sin(directionRadian)) * TankBottomRotateSpeed;
+            tankStatusInfo.MoveSpeedTo = forward * player.FighterStatus.UserPropsInfo.MovementSpeedMax;
+            tankStatusInfo.BottomRotateSpeed = side * TankBottomRotateSpeed;
         }
         tankStatusInfo.TankActionMode = tankActionMode;
         SyncTankAction();

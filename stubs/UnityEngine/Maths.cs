@@ -323,9 +323,7 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
         public static int Abs(int i) { return Math.Abs(i); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
