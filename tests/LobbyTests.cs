@@ -124,7 +124,7 @@ public class LobbyTests
             var opening = new ActivityStateInfo { ActivityTempleteID = 7001, ActivityMathchMode = MatchMode.GetFlagMatch, State = ActivityState.TiaoJianNoReach };
             G.PlayerInfo.PlayerActivityInfo.ActivityStateInfoList.Add(opening);
             router.RelateWindow(3);
-            Assert.Equal("Activity_TimeDes_7001".Translate(), Text(Dialog, "LabelContent"));
+            Assert.Equal("每天12:00-14:00，18:00-20:30", Text(Dialog, "LabelContent"));
             Click(Dialog, "BtnYes");
 
             opening.State = ActivityState.TiaoJianReach;

@@ -131,6 +131,23 @@ public class StartTests : IDisposable
         }
     }
 
+    [Fact]
+    public void TheStartsActivityButtonOpensTheCentreWithBothOilSlotsOfTheStatesPushedAtLogin()
+    {
+        using (var h = Start())
+        {
+            InLobby(h);
+            Assert.True(h.TickUntil(() => G.PlayerInfo.PlayerActivityInfo.ActivityStateInfoList.Count == 2));
+            MainMenuController menu = G.UIController.LobbyController.MainMenuController;
+            Click(menu.StartMenuController, "HuoDongMenu/GridUp/BtnActivity");
+            Transform centre = menu.ActivityCenterWindowController.transform;
+            Assert.Equal("每日加油站", centre.Find("Window/LeftMenu/Scroll View/TabGrid").GetChild(0).Find("Label").GetComponent<UILabel>().text);
+            Transform oil = centre.Find("Window/ActivityDetails/Details/OilStyle");
+            Assert.Equal(new[] { "12:00-14:00可领取", "18:00-20:30可领取" }, new[] { "MoonOil", "NightOil" }.Select(s => oil.Find(s + "/lblOilTips").GetComponent<UILabel>().text));
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
     [Theory]
     [InlineData(OPPlatformType.XiaoMi, "sdk-XiaomiUID", "sdk-XiaomiSession")]
     [InlineData(OPPlatformType.Tank360, "sdk-Uid", "sdk-Token")]
