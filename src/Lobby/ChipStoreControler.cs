@@ -12,4 +12,14 @@ public class ChipStoreControler : LobbyMenuBase
     /// 要被替换的已装备芯片
     /// </summary>
     public chipStoreModel _replacedChipModel;
+
+    #region LobbyMenuBase
+
+    public override void OnNavigatedTo(NavigationEventArgs navigateFromArgs)
+    {
+        base.OnNavigatedTo(navigateFromArgs);
+        GameSystem.Instance.UIController.LobbyController.MainMenuController.SetGoBackButtonVisualization(true);
+    }
+
+    #endregion
 }
