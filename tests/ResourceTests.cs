@@ -200,13 +200,20 @@ public class ResourceTests : IDisposable
             Transform getFlag = menu.SelectModeWindowController.transform.Find("ModeGrid").GetChild(2);
             Assert.IsType<UIPVPGetFlagMatchMode>(getFlag.GetComponent<MatchModeBase>());
 
-            UIClick.Click(getFlag.Find("BtnDownload").gameObject);
+            UIClick.Click(getFlag.gameObject);
             Assert.True(getFlag.Find("Downloading").gameObject.activeSelf);
+            UIClick.Click(getFlag.gameObject);
             FrameReader complete = h.WaitRequest(4001).BodyReader();
             Assert.Equal(new[] { (int)MatchMode.GetFlagMatch, (int)PlayModeType.PVPPlayMode }, new[] { complete.ReadInt(), complete.ReadInt() });
             Assert.True(File.Exists(Path.Combine(_data, "ResourseManager/Maps/ScenesDuoqi/Map2.unity3d")));
             Assert.True(GameSystem.Instance.ResourseManager.UpdateManager.DelayDownloadResourceManager.IsDupqiResourceFully());
             Assert.False(getFlag.Find("BtnDownload").gameObject.activeSelf || getFlag.Find("Downloading").gameObject.activeSelf);
+            Assert.Null(h.Server.WaitForRequest(601, 0));
+            Assert.Single(_http.Requested, r => r.EndsWith("Map2.unity3d"));
+            UIClick.Click(getFlag.gameObject);
+            FrameReader match = h.WaitRequest(601).BodyReader();
+            Assert.Equal(new[] { -1, (int)MatchMode.GetFlagMatch }, new[] { match.ReadInt(), match.ReadInt() });
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 }

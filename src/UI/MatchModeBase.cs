@@ -79,7 +79,8 @@ public class MatchModeBase : MonoBehaviour
     }
 
     /// <summary>
-    /// 点击模式：未解锁提示开放等级，未开放提示开放时间，否则按模式对应的窗口类型进入（创建房间或开始匹配）
+    /// 点击模式：未解锁提示开放等级，未开放提示开放时间，地图还没下载时和下载按钮一样（下载中不再开始），
+    /// 否则按模式对应的窗口类型进入（创建房间或开始匹配）
     /// </summary>
     private void onClickMode()
     {
@@ -93,6 +94,14 @@ public class MatchModeBase : MonoBehaviour
         if (!playerModeInfo.CheckModeIsOpen(MatchModeTemplete))
         {
             windowController.ShowDialog(playerModeInfo.GetModeOpenTime(MatchModeTemplete), DialogButtons.OK, null);
+            return;
+        }
+        if (thisModeNeedDownload && !thisModeNeedDownLoadResourceFully)
+        {
+            if (!thisModeisDownLoading)
+            {
+                onClickDownload();
+            }
             return;
         }
 
