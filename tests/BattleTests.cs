@@ -163,7 +163,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void ExitDialogYesAsksToLeaveOnce()
+    public void ExitDialogYesAsksToLeaveOnceAndTheServersEndLeavesNoDialogInTheLobby()
     {
         using (var h = EnterBattle())
         {
@@ -174,8 +174,10 @@ public class BattleTests
             Assert.NotNull(h.WaitRequest(615));
             UIClick.Click(HubUI("BtnGoBack").gameObject);
             UIClick.Click(dialog.Find("BtnYes").gameObject);
+            UIClick.Click(HubUI("BtnGoBack").gameObject);
             h.Server.Send(616, 5L, (byte)2);
             Assert.True(h.TickUntil(() => !Level.GameBattleHubController && GameSystem.Instance.CurrentGameState == GameState.Lobby));
+            Assert.False(dialog.gameObject.activeSelf);
             Assert.Null(h.Server.WaitForRequest(615, 0));
             Assert.Empty(EngineLoop.Errors);
         }

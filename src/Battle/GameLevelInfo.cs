@@ -85,7 +85,8 @@ public class GameLevelInfo : GameLevelBaseInfo
         GameSystem.Instance.PlayerInfo.PlayerTeamBaseInfo.LeaveTeam();
         GameSystem.Instance.UIController.LobbyController.gameObject.SetActive(true);
         GameSystem.Instance.ExternalInteractionController.ExternalCaller.OnEnterLobby();
-        // 回到大厅后执行战斗中排下的回调（天梯晋级的对话框等）
+        // 战斗里的对话框（退出确认等）不带到大厅；回到大厅后执行战斗中排下的回调（天梯晋级的对话框等）
+        GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ClearAllDialog();
         GameSystem.Instance.BattleCallbackLobbyManager.Execute();
     }
 
