@@ -147,7 +147,7 @@ public class BattleEntryTests : IDisposable
     }
 
     [Fact]
-    public void GuardGloryBaseStandsAtTheFlagCountsTheWavesAndDiesAtZero()
+    public void GuardGloryBaseStandsAtTheFlagCountsTheWavesTheAnnouncedMonstersJoinNamedAndTheBaseDiesAtZero()
     {
         using (var h = StartToLobby())
         {
@@ -159,16 +159,23 @@ public class BattleEntryTests : IDisposable
             Transform stats = Hub.Find("BattleStatsUI/DefendGlory");
             Assert.Equal("1000/1000", Text(stats, "Basement/Progress/value"));
 
-            // 波次时间（第 2 波 90 秒、第 1 波 30 秒）和下一波的怪物（坦克 3）
+            // 波次时间（第 2 波 90 秒、第 1 波 30 秒）和下一波的怪物（坦克 2 的 M，坦克 3 的首领 Boss），随后它们进入战场
             h.Server.Send(331, 2, 2, 90, 1, 30);
             Assert.True(h.TickUntil(() => Text(stats, "LblNextWave") == string.Format("DefenseNextWave".Translate(), 1, 30)));
-            h.Server.Send(332, 1, 3, 1003, "M", 5, 0, (byte)2, (byte)PlayerType.Monster, 1, (byte)0, (byte)0);
+            h.Server.Send(332, 2, 2, 1002, "M", 5, 0, (byte)2, (byte)PlayerType.Monster, 1, (byte)0, (byte)0,
+                3, 1003, "Boss", 5, 0, (byte)2, (byte)PlayerType.MonsterBoss, 1, (byte)0, (byte)0);
             Assert.True(h.TickUntil(() => G.ResourseManager.WWWResourceManager.GetResourseItemByName("Tank_M1A2")?.CurAssetLoadState == AssetLoadState.Loaded));
+            h.Server.Send(607, new object[] { Ms(300), (byte)2 }.Concat(Fighter(902, 3, 1003, 10f, 10f, 900)).Concat(Fighter(901, 2, 1002, 20f, 20f, 600)).ToArray());
+            Assert.True(h.TickUntil(() => Battle.OtherPlayerBattleControllerList.Count == 3));
+            var monsters = Battle.OtherPlayerBattleControllerList.Skip(1).OrderBy(p => p.UserID).Select(p => p.BloodState3D.transform.Find("BloodInfo"));
+            Assert.Equal(new[] { "M", "Boss" }, monsters.Select(b => Text(b, "LabelPlayerName")));
+            Assert.Equal(new[] { false, true }, monsters.Select(b => b.Find("SpriteSkull").gameObject.activeSelf));
 
             SetHp(h, BaseUid, 0, 6);
             Assert.True(h.TickUntil(() => !defenseBase.FighterStatus.IsLive));
             Assert.True(defenseBase.transform.Find("Effect_DefenseBase/EffectExplosion").gameObject.activeSelf);
             Assert.Equal("0/1000", Text(stats, "Basement/Progress/value"));
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 

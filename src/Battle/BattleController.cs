@@ -186,7 +186,7 @@ public class BattleController : MonoBehaviour
             FighterStatus fighterStatus = GameSystem.Instance.CurGameLevelInfo.GetFighter(userFighterInfo.UserID);
             if (fighterStatus == null)
             {
-                fighterStatus = FighterStatus.Create(userFighterInfo.UserID);
+                fighterStatus = FighterStatus.Create(userFighterInfo.UserID, userFighterInfo.TankTemplateID);
                 GameSystem.Instance.CurGameLevelInfo.AllFighters.Add(fighterStatus);
             }
             fighterStatus.SetFighterInfo(userFighterInfo);

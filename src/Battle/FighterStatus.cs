@@ -62,9 +62,9 @@ public class FighterStatus
     #region method
 
     /// <summary>
-    /// 用匹配名单里的资料建立，不在名单里的（怪物、基地）只有 UID
+    /// 用匹配名单里的资料建立；不在名单里的怪物用守卫荣耀预告的同坦克怪物的名字、队伍和类型，基地只有 UID
     /// </summary>
-    public static FighterStatus Create(long userID)
+    public static FighterStatus Create(long userID, int tankTemplateID)
     {
         FighterStatus fighterStatus = new FighterStatus();
         fighterStatus.UserID = userID;
@@ -80,6 +80,13 @@ public class FighterStatus
         else
         {
             fighterStatus.PlayerType = PlayerType.Monster;
+            DefenseWaveMonsterItem monster = GameSystem.Instance.CurGameLevelInfo.DefenseWaveManager.TakeWaveMonster(tankTemplateID);
+            if (monster != null)
+            {
+                fighterStatus.TeamID = monster.UserTeam;
+                fighterStatus.UserNickName = monster.UserNickName;
+                fighterStatus.PlayerType = monster.PlayerType;
+            }
         }
         return fighterStatus;
     }

@@ -11,6 +11,10 @@ public class DefenseWaveManager
 
     private List<DefenseWaveTimeInfo> _defenseWaveTimeInfoList = new List<DefenseWaveTimeInfo>();
     /// <summary>
+    /// 已预告、还没进入战场的怪物（名字、队伍、类型）
+    /// </summary>
+    private List<DefenseWaveMonsterItem> _waveMonsterList = new List<DefenseWaveMonsterItem>();
+    /// <summary>
     /// 收到波次时间的服务器时间，各波次的开始秒数从此算起
     /// </summary>
     private DateTime _waveTimeReceiveTime;
@@ -48,10 +52,11 @@ public class DefenseWaveManager
     }
 
     /// <summary>
-    /// 本波怪物即将到达：先加载它们的坦克资源，进入战场时直接使用
+    /// 本波怪物即将到达：记下它们的资料，先加载它们的坦克资源，进入战场时直接使用
     /// </summary>
     public void BeginPreloading(List<DefenseWaveMonsterItem> monsterList)
     {
+        _waveMonsterList.AddRange(monsterList);
         List<string> tankResNameList = monsterList
             .Select(p => GameSystem.Instance.ResourseManager.BaseData.t_player_tank_templete_List.Find(t => t.id == p.TankTemplateID).GetTankResID())
             .Distinct().ToList();
@@ -59,6 +64,16 @@ public class DefenseWaveManager
         {
             Logger.Log("下一波怪物的坦克已加载：" + string.Join(",", tankResNameList.ToArray()));
         });
+    }
+
+    /// <summary>
+    /// 进入战场的怪物取走一只坦克相同的已预告怪物；没有时为 null
+    /// </summary>
+    public DefenseWaveMonsterItem TakeWaveMonster(int tankTemplateID)
+    {
+        DefenseWaveMonsterItem monster = _waveMonsterList.Find(p => p.TankTemplateID == tankTemplateID);
+        _waveMonsterList.Remove(monster);
+        return monster;
     }
 
     #endregion
