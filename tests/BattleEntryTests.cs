@@ -133,7 +133,7 @@ public class BattleEntryTests : IDisposable
     }
 
     [Fact]
-    public void FlagOccupationFillsTheOwnBar()
+    public void FlagOccupationFillsTheOwnBarAndPlaysItsSound()
     {
         using (var h = StartToLobby())
         {
@@ -143,6 +143,8 @@ public class BattleEntryTests : IDisposable
             h.Server.Send(1016, (byte)1, (byte)1, (byte)OccupyState.BeginOccupy, Ms(100), 4500);
             Assert.True(h.TickUntil(() => Text(stats, "Green/Progress/value") == "30%"));
             Assert.Equal("我方占领:30%", Text(stats, "GreenCenter/Progress/value"));
+            Assert.True(h.TickUntil(() => G.SoundManager.GetComponentsInChildren<AudioSource>().Any(a => a.isPlaying && a.clip && a.clip.name == "OccupationFlag")));
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 
