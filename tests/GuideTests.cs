@@ -96,7 +96,9 @@ public class GuideTests : System.IDisposable
     {
         using (var h = EnterGuide())
         {
+            Assert.False(Robot.TransformTankMeshRender.gameObject.activeSelf);
             TurnAndWalk(h);
+            Assert.True(Robot.TransformTankMeshRender.gameObject.activeSelf);
             Assert.True(h.TickUntil(() => Robot.RobotAIManager.RobotMoving is RobotMoveList));
             Assert.True(h.TickUntil(() => Robot.PlayerContainer.position.z > -90));
             Assert.Equal(48f, Robot.PlayerContainer.position.x, 3);

@@ -32,6 +32,10 @@ public class BattleController : MonoBehaviour
     /// </summary>
     private readonly List<UserFighterInfo> _waitJoinFighterList = new List<UserFighterInfo>();
     private bool _isLoadingBattleHub;
+    /// <summary>
+    /// HideOrShowOtherPlayerTank 只显示的玩家，之后建立的其他玩家单位也照此显示或隐藏
+    /// </summary>
+    private long? _onlyShownOtherPlayerUID;
     private Transform _bulletContainer;
     private List<AnimationCurve> _bloodMessageHOffsetCurveList;
     private List<AnimationCurve> _bloodMessageVOffsetCurveList;
@@ -248,6 +252,10 @@ public class BattleController : MonoBehaviour
             {
                 GameSystem.Instance.CurGameLevelInfo.GameBattleHubController.BloodController.CreateBloodBar(other);
                 other.UpdateBloodVisibleState();
+                if (_onlyShownOtherPlayerUID.HasValue)
+                {
+                    HideOrShowOtherPlayerTank(_onlyShownOtherPlayerUID.Value);
+                }
             }
         }, true);
     }
@@ -444,10 +452,11 @@ public class BattleController : MonoBehaviour
     }
 
     /// <summary>
-    /// 只显示这个玩家的坦克，其他玩家的坦克都隐藏；没有这个玩家时全部隐藏
+    /// 只显示这个玩家的坦克，其他玩家的坦克都隐藏（包括之后建立的）；没有这个玩家时全部隐藏
     /// </summary>
     public void HideOrShowOtherPlayerTank(long uid)
     {
+        _onlyShownOtherPlayerUID = uid;
         foreach (OtherPlayerBattleController otherPlayer in _otherPlayerBattleControllerList)
         {
             otherPlayer.SetVisibleState(otherPlayer.UserID == uid ? PlayerVisibleState.Visible : PlayerVisibleState.Hidden);
