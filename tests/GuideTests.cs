@@ -161,7 +161,7 @@ public class GuideTests : System.IDisposable
             Click(Guide.DaoJvContainer.Find("DaojvItem"));
             Assert.True(h.TickUntil(() => MyHP >= 399));
             Assert.True(h.TickUntil(() => Step == 6));
-            for (int i = 0; i < 3; i++) Click(Guide.BtnSkillAttack);
+            for (int i = 0; i < 4; i++) Click(Guide.BtnSkillAttack);
             Assert.Equal(7, Step);
             Assert.True(h.TickUntil(() => MyHP == 600));
 
@@ -177,6 +177,7 @@ public class GuideTests : System.IDisposable
             Click(Guide.transform.Find("BattleNewbie3"));
             Assert.Equal(GameState.Lobby, G.CurrentGameState);
             FrameReader done = h.WaitRequest(2009).BodyReader();
+            Assert.Equal(4, h.Server.Requests.Count(r => r.Id == 1000));
             Assert.Equal(new[] { (int)GuideState.Complate, (int)GuideStatus.BattleGuideComplated }, new int[] { done.ReadByte(), done.ReadUShort() });
             Assert.Empty(EngineLoop.Errors);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -187,17 +188,32 @@ public class StartTests : IDisposable
         }
     }
 
-    /// <summary>The native helper is a device library that is not here: its calls throw and the played sign-in goes on to the player info (108).</summary>
+    [DllImport("libc")] static extern int dup(int fd);
+    [DllImport("libc")] static extern int dup2(int fd, int to);
+
+    /// <summary>The native helper's stand-in writes its calls on the standard output: the role data is set from the player info (108).</summary>
     [Fact]
-    public void AiYingYongReachesTheLobbyWithoutItsNativeHelper()
+    public void AiYingYongReachesTheLobbyAndSetsTheRoleDataFromThePlayerInfo()
     {
+        string output = Path.Combine(_site, "stdout.txt");
+        int stdout = dup(1);
+        using (FileStream file = File.Create(output))
         using (var h = Start((int)OPPlatformType.TankAiYingYong))
         {
-            Login(h, OPPlatformType.TankAiYingYong, 2);
-            InLobby(h);
-            Assert.True(h.TickUntil(() => G.PlayerInfo.PlayerBaseInfo.Nickname == "Tester"));
-            Assert.All(EngineLoop.Errors, e => Assert.IsType<DllNotFoundException>(e));
+            dup2((int)file.SafeFileHandle.DangerousGetHandle(), 1);
+            try
+            {
+                Login(h, OPPlatformType.TankAiYingYong, 2);
+                InLobby(h);
+                Assert.True(h.TickUntil(() => G.PlayerInfo.PlayerBaseInfo.Nickname == "Tester"));
+            }
+            finally
+            {
+                dup2(stdout, 1);
+            }
+            Assert.Empty(EngineLoop.Errors);
         }
+        Assert.Contains("setRoleData 10001 Tester 5 1 ", File.ReadAllText(output));
     }
 
     [Theory]

@@ -94,8 +94,8 @@ public class UICamera : MonoBehaviour
 
     public static void Notify(GameObject go, string funcName, object obj)
     {
-        // A disabled button has its collider turned off: it receives no touch at all.
-        if (go != null && go.activeInHierarchy && !System.Array.Exists(go.GetComponents<UIButton>(), b => !b.colliderEnabled))
+        // A touch reaches only an enabled collider: a disabled button or collider takes none.
+        if (go != null && go.activeInHierarchy && !System.Array.Exists(go.GetComponents<UIButton>(), b => !b.colliderEnabled) && !System.Array.Exists(go.GetComponents<Collider2D>(), c => !c.enabled))
         {
             go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
         }
