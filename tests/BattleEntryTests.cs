@@ -64,14 +64,16 @@ public class BattleEntryTests : IDisposable
     private static object[] Fighter(long uid, int tank, int res, float x, float z, int hp) =>
         new object[] { uid, (byte)1, tank, res, 0f, x, z, 0f, 1f, 0f, 1f, 0f, 0f, hp, hp, 100 };
 
-    /// <summary>The own tank 1 (team 1) against Bob's tank 2 (team 2): match (605), loading (603), join (607).</summary>
-    private static void EnterBattle(GameHarness h, MatchMode mode, int mapID, params object[][] others)
+    /// <summary>The own tank 1 (team 1) against Bob's tank 2 (team 2), each with his granted skills (count, then id and uses) or none: match (605), loading (603), join (607).</summary>
+    private static void EnterBattle(GameHarness h, MatchMode mode, int mapID, object[][] skills = null, params object[][] others)
     {
         var match = new List<object> { mapID, 70, (byte)mode, 0, (byte)2 };
         foreach (long uid in new[] { Self, 6L })
         {
             int i = uid == Self ? 1 : 2;
-            match.AddRange(new object[] { uid, i, 1000 + i, i == 1 ? "Tester" : "Bob", 9, 3, 0, "", (byte)0, false, (byte)i, 40, (byte)1, "QQ", (byte)0, (byte)0 });
+            match.AddRange(new object[] { uid, i, 1000 + i, i == 1 ? "Tester" : "Bob", 9, 3, 0, "", (byte)0, false, (byte)i, 40, (byte)1, "QQ" });
+            match.AddRange(skills?[i - 1] ?? new object[] { (byte)0 });
+            match.Add((byte)0);
         }
         match.Add((byte)0);
         h.Server.Send(605, match.ToArray());
@@ -143,7 +145,7 @@ public class BattleEntryTests : IDisposable
     {
         using (var h = StartToLobby())
         {
-            EnterBattle(h, MatchMode.GuardGlory, 5, Fighter(BaseUid, 0, 0, 0f, 0f, 1000));
+            EnterBattle(h, MatchMode.GuardGlory, 5, null, Fighter(BaseUid, 0, 0, 0f, 0f, 1000));
             DefenseBaseBattleController defenseBase = null;
             Assert.True(h.TickUntil(() => (defenseBase = Battle.DefenseBaseBattleController) != null));
             Assert.Equal(new Vector3(40f, 0f, 25.5f), defenseBase.PlayerContainer.position);
@@ -247,6 +249,40 @@ public class BattleEntryTests : IDisposable
             h.Server.Send(1003, Self, (byte)1, 6L, 150, (byte)BloodMessageType.FrontAmor);
             Transform bar = Battle.OtherPlayerBattleControllerList[0].BloodState3D.transform;
             Assert.True(h.TickUntil(() => Text(bar, "BloodInfo/SpriteBlood/LabelBloodValue") == "450/600"));
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheSkillButtonCountsAndFiresTheGrantedSkillAndAnotherPlayersSkillMissileFliesToThePlayer()
+    {
+        using (var h = StartToLobby())
+        {
+            // 胜场够了，从模式选择的混战行开始匹配（601）；605 给自己技能 3002 两次，给 Bob 技能 3003
+            h.Server.Send(108, "Tester", 5, 0, 0, 0L, 0, 0, 1000, 50, 100, 1, 0, 0, 5, 10, 1, (ushort)40, (byte)1, (ushort)120, 0L, (byte)0);
+            Assert.True(h.TickUntil(() => G.PlayerInfo.PlayerBattleDataInfo.WinCount == 5));
+            UIClick.Click(G.UIController.LobbyController.MainMenuController.StartMenuController.transform.Find("bottemRightBar/MatchMenu/BtnSelectMode").gameObject);
+            UIClick.Click(G.UIController.LobbyController.MainMenuController.SelectModeWindowController.transform.Find("ModeGrid").GetChild(0).gameObject);
+            Assert.NotNull(h.WaitRequest(601));
+            EnterBattle(h, MatchMode.HunZhanMatch, 1, new[] { new object[] { (byte)1, 3002, (byte)2 }, new object[] { (byte)1, 3003, (byte)1 } });
+            Transform skill = Hub.Find("AttackControlsUI/Bg/SkillContainer/BtnSkill");
+            Assert.Equal("2", Text(skill, "LableUpCount"));
+
+            UIClick.Click(skill.gameObject);
+            ReceivedFrame fire = h.WaitRequest(1000);
+            FrameReader shot = fire.BodyReader();
+            Enumerable.Range(0, 7).Select(i => shot.ReadInt()).ToArray();
+            Assert.Equal(3002, shot.ReadInt());
+            h.Server.Send(1001, Self, 1, 0, fire.Body);
+            Assert.True(h.TickUntil(() => Text(skill, "LableUpCount") == "1"));
+
+            // Bob 的技能开火带一枚跟踪自己的导弹
+            h.Server.Send(1001, 6L, 0, 0, 0f, 0f, 60f, 0f, 0f, 0f, 1, 3003, "bob", (byte)1, (byte)1, Self, 0, 0, 1);
+            Transform missile = null;
+            Assert.True(h.TickUntil(() => (missile = Battle.BulletContainer.Find("Missile_3003")) != null));
+            Vector3 flown = missile.position;
+            Assert.True(h.TickUntil(() => { if (missile) flown = missile.position; return !missile; }));
+            Assert.True(Vector3.Distance(flown, Battle.CurrentPlayerBattleController.PlayerContainer.position) < 2f);
             Assert.Empty(EngineLoop.Errors);
         }
     }

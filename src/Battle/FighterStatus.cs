@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// 战斗中一个玩家（或怪物、基地）的状态：匹配时的资料加上战斗中的属性和行动
 /// </summary>
@@ -28,6 +30,11 @@ public class FighterStatus
     public int TankResTemplateID { get; set; }
 
     public LiveMode LiveMode { get; set; }
+
+    /// <summary>
+    /// 匹配名单（怪物是守卫荣耀的预告）给的技能及可用次数
+    /// </summary>
+    public List<MatchedUserSkillInfo> MatchedUserSkillInfoList { get; set; } = new List<MatchedUserSkillInfo>();
 
     /// <summary>
     /// 最后一次击杀这个玩家的人
@@ -62,7 +69,7 @@ public class FighterStatus
     #region method
 
     /// <summary>
-    /// 用匹配名单里的资料建立；不在名单里的怪物用守卫荣耀预告的同坦克怪物的名字、队伍和类型，基地只有 UID
+    /// 用匹配名单里的资料建立；不在名单里的怪物用守卫荣耀预告的同坦克怪物的名字、队伍、类型和技能，基地只有 UID
     /// </summary>
     public static FighterStatus Create(long userID, int tankTemplateID)
     {
@@ -76,6 +83,7 @@ public class FighterStatus
             fighterStatus.LegionName = matchedUser.LegionName;
             fighterStatus.PlatformName = matchedUser.StrPlatformName;
             fighterStatus.PlayerType = matchedUser.PlayerType;
+            fighterStatus.MatchedUserSkillInfoList = matchedUser.MatchedUserSkillInfoList;
         }
         else
         {
@@ -86,6 +94,7 @@ public class FighterStatus
                 fighterStatus.TeamID = monster.UserTeam;
                 fighterStatus.UserNickName = monster.UserNickName;
                 fighterStatus.PlayerType = monster.PlayerType;
+                fighterStatus.MatchedUserSkillInfoList = monster.MatchedUserSkillInfoList;
             }
         }
         return fighterStatus;

@@ -40,9 +40,8 @@ public class TankAimController : MonoBehaviour
 
         Transform skillContainer = GameSystem.Instance.CurGameLevelInfo.GameBattleHubController.AttackControlsUI.Find("Bg/SkillContainer");
         UIEventListener.Get(skillContainer.Find("BtnCommonAttack").gameObject).onClick += go => Fire(CommonAttackSkillID);
-        // 技能按钮放的是当前坦克的技能
-        UIEventListener.Get(skillContainer.Find("BtnSkill").gameObject).onClick += go => Fire(GameSystem.Instance.ResourseManager.BaseData.t_player_tank_templete_List
-            .Find(p => p.id == GameSystem.Instance.CurGameLevelInfo.CurrentPlayerStatus.TankTemplateID).skill_id);
+        // 技能按钮放的是当前玩家这场战斗得到的第一个技能
+        UIEventListener.Get(skillContainer.Find("BtnSkill").gameObject).onClick += go => Fire(GameSystem.Instance.CurGameLevelInfo.BattleController.CurrentPlayerBattleController.UserSkillList[0].SkillID);
     }
 
     /// <summary>

@@ -121,7 +121,7 @@ public class UserBattleBaseInfo : MonoBehaviour
     #region 建立
 
     /// <summary>
-    /// 绑定状态，找到坦克的各个节点，放到服务器给的位置，然后依次完成基础数据和整体的建立
+    /// 绑定状态，找到坦克的各个节点，放到服务器给的位置，建立得到的技能，然后依次完成基础数据和整体的建立
     /// </summary>
     public void BuildPlayer(FighterStatus fighterStatus, UserFighterInfo userFighterInfo)
     {
@@ -135,6 +135,15 @@ public class UserBattleBaseInfo : MonoBehaviour
             _transformFirePositionList.Add(firePosition);
         }
         setTankAction(userFighterInfo);
+        foreach (MatchedUserSkillInfo skillInfo in fighterStatus.MatchedUserSkillInfoList)
+        {
+            _userSkillList.Add(new TankSkill(skillInfo.SkillID));
+        }
+        // 当前玩家的技能按钮显示第一个技能的可用次数
+        if (fighterStatus.IsCurrentPlayer && _userSkillList.Count > 0)
+        {
+            GameSystem.Instance.CurGameLevelInfo.GameBattleHubController.UITankSkillController.UpdateSkillUsedCount(_userSkillList[0], fighterStatus.MatchedUserSkillInfoList[0].CanUsedCount, 0);
+        }
 
         OnPlayerBuildBaseDataComplate();
         OnPlayerBuildAllComplate();
