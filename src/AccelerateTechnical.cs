@@ -57,8 +57,8 @@ public class AccelerateTechnical : TechnologyBaseInfo
     }
 
     /// <summary>
-    /// The two textures are assigned only when their load callbacks run. If init runs first, the
-    /// materials receive whatever the fields hold at that moment.
+    /// The two textures are assigned only when their load callbacks run, so each callback also
+    /// sets its texture on the materials that init has already listed.
     /// </summary>
     void initFlowTexture()
     {
@@ -70,6 +70,7 @@ public class AccelerateTechnical : TechnologyBaseInfo
             (isSuc, obj) =>
             {
                 _flowTexture = obj as Texture2D;
+                _flowMatList.ForEach(mat => mat.SetTexture("_FlowLightting", _flowTexture));
             },
             true);
 
@@ -79,6 +80,7 @@ public class AccelerateTechnical : TechnologyBaseInfo
            (isSuc, obj) =>
            {
                _flowMask = obj as Texture2D;
+               _flowMatList.ForEach(mat => mat.SetTexture("_LightMask", _flowMask));
            },
            true);
 

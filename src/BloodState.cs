@@ -31,7 +31,7 @@ public class BloodState : MonoBehaviour
 	bool _isBloodVissbile = false;
 
     /// <summary>
-    /// World-space y used for the bar anchor; Init replaces it with the mesh height plus 3.
+    /// Height of the bar anchor above the tank; Init replaces it with the mesh height plus 3.
     /// </summary>
     float _tankHeight = 8f;
 
@@ -239,9 +239,8 @@ public class BloodState : MonoBehaviour
                 // test catches this and parks the bar far off screen instead.
                 if (Vector3.Dot(_camForward, (Player.UserRigidbody.gameObject.transform.position - curCamera.transform.position).normalized) > 0)
                 {
-                    // X and z follow the tank, but y is the fixed _tankHeight rather than the
-                    // tank's y plus the height.
-                    Vector3 position = new Vector3(Player.UserRigidbody.transform.position.x, _tankHeight, Player.UserRigidbody.transform.position.z);
+                    // The anchor is _tankHeight above the tank, wherever the ground under it lies.
+                    Vector3 position = new Vector3(Player.UserRigidbody.transform.position.x, Player.UserRigidbody.transform.position.y + _tankHeight, Player.UserRigidbody.transform.position.z);
                     Vector3 posiotn2= curCamera.WorldToScreenPoint(position);
                     // Screen depth is zeroed so the hub camera maps the point onto its own plane.
                     posiotn2 = new Vector3(posiotn2.x, posiotn2.y, 0);

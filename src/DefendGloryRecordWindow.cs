@@ -207,9 +207,9 @@ public class DefendGloryRecordWindow : BaseRecord
     public override void ReciveRecordDeath(IScRecordAgreement death)
     {
         ScDeathShowRecordWindow sm = (ScDeathShowRecordWindow)death;
-        // The countdown flag is raised even when the reply failed. OnUpdate then reads whatever
-        // _deathCountdown was left from before.
-        IsDeathCountdown = true;
+        // The countdown flag is raised only when the reply succeeded, so a failed reply sends no
+        // automatic relive.
+        IsDeathCountdown = sm.IsSuccess;
         if (sm.IsSuccess)
         {
             RecordState = OpenRecordState.Death;

@@ -117,6 +117,7 @@ public class FreedomRecordWindow : BaseRecord
                 _btnFuHuoBuyDiamond.gameObject.SetActive(true);
                 _btnLiJiFuHuo.gameObject.SetActive(false);
                 _lblDiamod.gameObject.SetActive(true);
+                _lblReviveImmediately.gameObject.SetActive(true);
                 _btnFuHuoBuyDiamond.enabled = true;
                 _spReviveFg.color = Color.white;
                 _lblDiamodNotEnough.gameObject.SetActive(false);

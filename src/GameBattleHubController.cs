@@ -395,9 +395,9 @@ public class GameBattleHubController : MonoBehaviour {
 			});
 		}
 		yield return new WaitForSeconds(0.5f);
-		// ClearHPMessage may have emptied the queue during the wait. Without this check, Dequeue
-		// would throw on an empty queue.
-		if(BloodManagerItemQueue.Count > 0)
+		// ClearHPMessage may have emptied the queue during the wait, and a new item queued since
+		// then is shown by its own coroutine, so only this item is dequeued.
+		if(BloodManagerItemQueue.Count > 0 && BloodManagerItemQueue.Peek() == item)
 		{
 			BloodManagerItemQueue.Dequeue();
 		}

@@ -183,7 +183,11 @@ public class OtherPlayerBattleController : UserBattleBaseInfo
         }
         yield return new WaitForSeconds(.13f);
 
-        BloodManagerItemQueue.Dequeue();
+        // A revive may have cleared the queue during the wait, so only this item is dequeued.
+        if (BloodManagerItemQueue.Count > 0 && BloodManagerItemQueue.Peek() == item)
+        {
+            BloodManagerItemQueue.Dequeue();
+        }
         beginShowMessage();
     }
 

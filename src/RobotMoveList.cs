@@ -112,11 +112,17 @@ public class RobotMoveList : RobotAIItem
         RobotAIManager.RobotPlayerBattleController.IsDraging = true;
 
 
-        // The new first leg is started here because this path does not go through Begin again.
+        // The new first leg is started here because this path does not go through Begin again. A
+        // drag that leaves no leg finishes the list, as the last leg's completion would.
         if (CurrentMoveItemList.Count > 0)
         {
 			var curRobotMove = CurrentMoveItemList.Peek();
 			curRobotMove.Begin();
+        }
+        else
+        {
+			RobotAIManager.RobotPlayerBattleController.IsDraging = false;
+			Complate();
         }
     }
 

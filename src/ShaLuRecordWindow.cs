@@ -107,6 +107,7 @@ public class ShaLuRecordWindow : BaseRecord
                 _btnLiJiFuHuo.gameObject.SetActive(false);
                 _btnWatch.gameObject.SetActive(true);
                 _lblDiamod.gameObject.SetActive(true);
+                _lblReviveImmediately.gameObject.SetActive(true);
                 _btnFuHuoBuyDiamond.enabled = true;
                 _spReviveFg.color = Color.white;
                 _lblDiamodNotEnough.gameObject.SetActive(false);

@@ -39,12 +39,12 @@ public class TechnologyBaseInfo : MonoBehaviour
                     var mesh = TransformTankMeshRender.GetComponent<SkinnedMeshRenderer>();
                     if (mesh)
                     {
-                        // GetComponentsInChildren also returns the root's own renderer, so the
-                        // root mesh's materials are added twice.
+                        // GetComponentsInChildren also returns the root's own renderer, so it is
+                        // left out there and the root mesh's materials are added once.
                         meshList.Add(mesh);
                     }
                     var meshs = TransformTankMeshRender.GetComponentsInChildren<SkinnedMeshRenderer>(true);
-                    meshList.AddRange(meshs);
+                    meshList.AddRange(System.Array.FindAll(meshs, p => p != mesh));
                
                     for (int i = 0; i < meshList.Count; i++)
                     {

@@ -303,10 +303,11 @@ public class TiantiRecordWindow : BaseRecord
         if (showWindow.IsSuccess)
         {
             RecordState = OpenRecordState.Death;
-            // Countdown target is fixed now; OnUpdate measures against it.
+            // Countdown target is fixed now; OnUpdate measures against it. With no lives left
+            // the window offers spectating, and no automatic revive is counted down.
             _countdownTime = GetCanReliveLocalTime();
             _lblCountDown.gameObject.SetActive(true);
-            _isDeathCountdown = true;
+            _isDeathCountdown = _remainLifeCount > 0;
 
 
             OpenWindow();

@@ -105,6 +105,7 @@ public class UITankBuffController : MonoBehaviour
 			{
 				GameObject.Destroy(uiBuffController.gameObject);
 				TankBuffItemList.Remove(uiBuffController);
+				_gridUIBuffItemList.BeginReposition();
 			}
 		}
 	}

@@ -143,6 +143,27 @@ public class BattleTests
     }
 
     [Fact]
+    public void LadderDeathWithNoLifeLeftOffersSpectatingAndAsksForNoRevive()
+    {
+        using (var h = EnterBattle(MatchMode.TianTiMatch))
+        {
+            for (int death = 1; death <= 3; death++)
+            {
+                SetHp(h, 5, 0, 6);
+                Assert.True(h.TickUntil(() => !Level.CurrentPlayerStatus.IsLive));
+                if (death < 3)
+                {
+                    h.Server.Send(1006, 5L, (byte)1, 1, 1001, 0f, 50f, 0f, 0f, 1f, 0f, 1f, 0f, 0f, 600, 600, 100);
+                    Assert.True(h.TickUntil(() => Level.CurrentPlayerStatus.IsLive));
+                }
+            }
+            h.Server.Send(1007, true, (byte)1, 5L, (byte)1, "Ann", 9, "QQ", 0, 600, 0, 3);
+            Assert.True(h.TickUntil(() => HubUI("BattleRankWindow/WindowLadder/BtnWatch").gameObject.activeSelf));
+            Assert.False(h.TickUntil(() => h.Server.WaitForRequest(1005, 0) != null, 16500));
+        }
+    }
+
+    [Fact]
     public void BuffLabelCountsDownAndGoesAndJammingFollowsItsBuff()
     {
         using (var h = EnterBattle())

@@ -117,11 +117,13 @@ public class GuideTests : System.IDisposable
             TurnAndWalk(h);
             Assert.True(Robot.TransformTankMeshRender.gameObject.activeSelf);
             Assert.True(h.TickUntil(() => Robot.RobotAIManager.RobotMoving is RobotMoveList));
+            var path = (RobotMoveList)Robot.RobotAIManager.RobotMoving;
             Assert.True(h.TickUntil(() => Robot.PlayerContainer.position.z > -90));
             Assert.Equal(48f, Robot.PlayerContainer.position.x, 3);
             Assert.True(h.TickUntil(() => Step == 4));
 
-            // 4 秒后停下，1 秒后炮塔转向玩家，2 秒后开火，再 1 秒玩家掉 1 点生命
+            // 4 秒后停下（停在原地，路径走完），1 秒后炮塔转向玩家，2 秒后开火，再 1 秒玩家掉 1 点生命
+            Assert.True(h.TickUntil(() => path.IsComplate && !Robot.IsDraging));
             Assert.True(h.TickUntil(() => Robot.RobotAIManager.RobotMoving is RobotFollowAimUser));
             Vector3 stop = Robot.PlayerContainer.position;
             Assert.InRange(Vector3.Distance(stop, Me.PlayerContainer.position), 30f, 50f);
