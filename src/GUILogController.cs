@@ -45,8 +45,10 @@ public class GUILogController {
 		// Warnings are dropped; every other entry adds two items, message then stack trace, so the
 		// list grows by two.
 		if (logType != LogType.Warning) {
-			LogStringList.Add (logString);
-			LogStringList.Add (stackTrace);
+			lock (this) {
+				LogStringList.Add (logString);
+				LogStringList.Add (stackTrace);
+			}
 		}
 	}
 
@@ -68,7 +70,9 @@ public class GUILogController {
 		}
 
 		if (GUI.Button (new Rect (200, 530, 100, 30), "Clear")) {
-			LogStringList.Clear ();
+			lock (this) {
+				LogStringList.Clear ();
+			}
 		}
 
 		if (GUI.Button (new Rect (350, 530, 100, 30), "Hide")) {
@@ -88,11 +92,13 @@ public class GUILogController {
 		if (isBeginPrintLog) {
 			scrollPosition = GUILayout.BeginScrollView (scrollPosition, false, true, GUILayout.Width (800 * scale), GUILayout.Height (500 * scale));
 
-			// Swallows exceptions raised while the list changes during iteration.
+			// The list is locked against the threaded log callback while it is drawn.
 			try {
-				for (int i = 0; i < LogStringList.Count; i++) {
-					string str = LogStringList [i];
-					GUILayout.Label (str);
+				lock (this) {
+					for (int i = 0; i < LogStringList.Count; i++) {
+						string str = LogStringList [i];
+						GUILayout.Label (str);
+					}
 				}
 			} catch (System.Exception) {
 

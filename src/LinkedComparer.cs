@@ -82,9 +82,10 @@ public class LinkedComparer<T> : IComparer<T> {
 	/// </summary>
 	/// <param name="chain"></param>
 	public void Link(LinkedComparer<T> chain) {
-		// Appends after the current tail, so A.Link(B) then A.Link(C) gives A, B, C. PrevComparer
-		// of the appended comparer is set to this object, not to the old tail.
-		GetLastLinkedComparer().NextComparer = chain;
-		chain.PrevComparer = this;
+		// Appends after the current tail, so A.Link(B) then A.Link(C) gives A, B, C, each linked
+		// back to the one before it.
+		LinkedComparer<T> last = GetLastLinkedComparer();
+		last.NextComparer = chain;
+		chain.PrevComparer = last;
 	}
 }

@@ -63,8 +63,7 @@ public class ObjectPool
             _objectPoolItemList.Find(p => p.ObjectPoolState == ObjectPoolState.已出生);
         if (poolItem == null)
         {
-            // If the load fails, fillPool is not called and takeObj finds no idle item, so
-            // poolItem is null there.
+            // If the load fails, nothing is taken and onComplate is not called.
             createPoolItem(()=>takeObj(onComplate));
             return;
         }
@@ -169,13 +168,12 @@ public class ObjectPool
                                      if (isSuc)
                                      {
                                          fillPool(obj);
+                                         onComplate.Execute();
                                      }
                                      else
                                      {
                                          Logger.LogError("InitPoolWithResourceID faild,resID:" + ResourceID);
                                      }
-                                     // The callback runs on failure as well as on success.
-                                     onComplate.Execute();
                                  }, true);
     }
 

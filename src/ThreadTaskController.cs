@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using UnityEngine;
 
@@ -12,9 +13,11 @@ public class ThreadTaskController
         public Action OnComplate;
 
         public bool IsComplate;
+        public Exception Error;
 
         public virtual void Complate()
         {
+            if (Error != null) ExceptionDispatchInfo.Capture(Error).Throw();
             OnComplate.Execute();
         }
     }
@@ -29,19 +32,20 @@ public class ThreadTaskController
 
         _taskItemsList.Add(taskItem);
 
-        // The job runs on a pool thread. Only IsComplate is written back here, and the callback is
-        // left for OnUpdate on the main loop.
+        // The job runs on a pool thread. Only IsComplate and a thrown exception are written back
+        // here, and the callback is left for OnUpdate on the main loop.
         ThreadPool.QueueUserWorkItem(target =>
             {
                 var taskObj = (TaskItem)target;
-                // Exceptions from the job are swallowed, so a failed job still counts as complete
-                // and its callback still runs.
+                // An exception from the job is kept: OnUpdate logs it as the task's failure instead
+                // of running its callback.
                 try
                 {
                     taskObj.Task.Execute();
                 }
-                catch
+                catch (Exception e)
                 {
+                    taskObj.Error = e;
                 }
                 taskObj.IsComplate = true;
             }, taskItem);

@@ -287,6 +287,7 @@ public class WWWResourceManager
                     else
                     {
                         Logger.LogError("加载资源失败：" + curResourceItemInfo.ResoursePath + "  " + errorInfo);
+                        this.onResourseItemLoadFromDiskComplate(curResourceItemInfo, null);
                     }
                     if (this._onTotalProgress != null)
                     {
@@ -382,7 +383,7 @@ public class WWWResourceManager
                     }
                     else
                     {
-                        task.OnComplete.Execute(true, null);
+                        task.OnComplete.Execute(false, null);
                     }
                     this._waitLoadTask.Remove(task);
                 }
@@ -504,7 +505,7 @@ public class WWWResourceManager
                         var returnItem = this._loadingResourseItemList.Find(p => p.ResoursePath == curItem.ResoursePath);
                         this.Try(() =>
                         {
-                            onComplete(true, returnItem.AssetBundle.mainAsset);
+                            onComplete(isLoadSuccess, isLoadSuccess ? returnItem.AssetBundle.mainAsset : null);
                         });
                     }
                     );
@@ -527,7 +528,7 @@ public class WWWResourceManager
                                 var returnItem = this._loadingResourseItemList.Find(p => p.ResoursePath == curItem.ResoursePath);
                                 this.Try(() =>
                                 {
-                                    onComplete(true, returnItem.AssetBundle.mainAsset);
+                                    onComplete(isLoadSuccess, isLoadSuccess ? returnItem.AssetBundle.mainAsset : null);
                                 });
                             });
                             this.loadResourceFromDisk();
@@ -536,7 +537,7 @@ public class WWWResourceManager
                             // Already loaded: the callback runs at once with no new disk read.
                             this.Try(() =>
                             {
-                                onComplete.Execute(true, existItem.AssetBundle.mainAsset);
+                                onComplete.Execute(existItem.AssetBundle != null, existItem.AssetBundle != null ? existItem.AssetBundle.mainAsset : null);
                             });
                             break;
                     }

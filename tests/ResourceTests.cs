@@ -185,6 +185,36 @@ public class ResourceTests : IDisposable
     }
 
     [Fact]
+    public void ALobbyBundleMissingOnDiskFailsItsLoadAndTheStartStillSignsIn()
+    {
+        using (Run("1.0.1.0")) { }
+        File.Delete(Path.Combine(_data, "ResourseManager/UI/UILobby.unity3d"));
+        using (GameHarness h = Run("1.0.1.0", false))
+        {
+            Assert.NotNull(h.WaitRequest(100));
+            var results = new List<bool>();
+            GameSystem.Instance.ResourseManager.WWWResourceManager.LoadResource("UILobby", null, (ok, asset) => results.Add(ok || asset != null));
+            Assert.Equal(new[] { false }, results);
+        }
+    }
+
+    [Fact]
+    public void TwoPooledObjectsAskedAtOnceFromABundleMissingOnDiskThrowNothing()
+    {
+        using (GameHarness h = Run("1.0.1.0"))
+        {
+            File.Delete(Path.Combine(_data, "ResourseManager/Effect/BloodMessageAdd.unity3d"));
+            var log = new List<string>();
+            Application.RegisterLogCallbackThreaded((text, stack, type) => { lock (log) log.Add(text); });
+            GameSystem.Instance.ObjectPoolManager.TakeObjByResName("BloodMessageAdd", go => { });
+            GameSystem.Instance.ObjectPoolManager.TakeObjByResName("BloodMessageAdd", go => { });
+            Assert.True(h.TickUntil(() => { lock (log) return log.Count(p => p.StartsWith("InitPoolWithResourceID faild")) == 2; }));
+            Assert.DoesNotContain(log, p => p.Contains("NullReferenceException"));
+            Application.RegisterLogCallbackThreaded(null);
+        }
+    }
+
+    [Fact]
     public void ADeferredMapModeDownloadsItsMapsFromItsRowThenTellsTheServer()
     {
         using (GameHarness h = Run("1.0.1.0"))
