@@ -149,9 +149,10 @@ public class FriendWindowController : LobbyMenuBase
     {
         base.OnNavigatedTo(navigateFromArgs);
         GameSystem.Instance.UIController.LobbyController.MainMenuController.SetGoBackButtonVisualization(true);
-        // The friends tab is ticked on every entry, yet the list filled below follows CurrentList,
-        // which keeps the tab from the last visit.
+        // The friends tab is ticked on every entry, and CurrentList follows it, so the friends list
+        // is the one filled below.
         _btnFriendsList.value =true;
+        CurrentList = FriendListState.FriendsList;
 
         switch (CurrentList)
         {
@@ -176,7 +177,6 @@ public class FriendWindowController : LobbyMenuBase
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.NewApplyByApplyListCallBack = updateApplyList;
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.SearchPlayerCallBack = OnReviceSearchResult;
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.AddFriendCallBack = OnReviceAddFriendResult;
-        // AddFriendByWindowCallBack is assigned here but not cleared in closeWindow.
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.AddFriendByWindowCallBack = updateFriendsList;
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.FriendChangeStateByApplyListCallBack = updateApplyList;
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.FriendChangeStateBySheildListCallBack = updateShieldList;
@@ -213,6 +213,7 @@ public class FriendWindowController : LobbyMenuBase
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.NewApplyByApplyListCallBack = null;
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.SearchPlayerCallBack = null;
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.AddFriendCallBack = null;
+        GameSystem.Instance.PlayerInfo.PlayerFriendInfo.AddFriendByWindowCallBack = null;
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.FriendChangeStateByApplyListCallBack = null;
         GameSystem.Instance.PlayerInfo.PlayerFriendInfo.FriendChangeStateBySheildListCallBack = null;
 

@@ -73,9 +73,7 @@ public class OilItemController : MonoBehaviour
         {
             case ActivityState.Complete:
                 this._btnRecive.normalSprite = "ranyoubuji_yilingqu";
-                // This sprite name ends with a hyphen, unlike the default branch's
-                // "ranyoubuji_yilingquwenben".
-                _spLingQuLabel.spriteName = "ranyoubuji_yilingquwenben-";
+                _spLingQuLabel.spriteName = "ranyoubuji_yilingquwenben";
                 this._spLingQuLabel.color = Color.grey;
                 _btnRecive.enabled = false;
                 this._btnRecive.transform.Find("Background").GetComponent<UISprite>().color = Color.grey;

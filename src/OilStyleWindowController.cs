@@ -40,8 +40,9 @@ public class OilStyleWindowController : MonoBehaviour
 
         templeteList.SortByCustom((x, y) => x.activity_index.CompareTo(y.activity_index));
 
-        // AddComponent on each show adds another OilItemController to the same object.
-        var oilItemController =  _transMoonOil.gameObject.AddComponent<OilItemController>();
+        // Each slot keeps one OilItemController, added on the first show.
+        var oilItemController =  _transMoonOil.gameObject.GetComponent<OilItemController>();
+        if (oilItemController == null) oilItemController = _transMoonOil.gameObject.AddComponent<OilItemController>();
 
         oilItemController.activeData = new SingleActiveData() { BaseData = templeteList[0] };
         // Matched by time template, so the state must share its activity_time with the sorted
@@ -49,7 +50,8 @@ public class OilStyleWindowController : MonoBehaviour
         oilItemController.activityStateInfo = activityStateList.Find(p => p.ActivityTimeTemplateID == templeteList[0].activity_time);
         oilItemController.InitData();
 
-        var oilItemController2 = _transNightOil.gameObject.AddComponent<OilItemController>();
+        var oilItemController2 = _transNightOil.gameObject.GetComponent<OilItemController>();
+        if (oilItemController2 == null) oilItemController2 = _transNightOil.gameObject.AddComponent<OilItemController>();
 
         oilItemController2.activeData = new SingleActiveData() { BaseData = templeteList[1] };
         oilItemController2.activityStateInfo = activityStateList.Find(p => p.ActivityTimeTemplateID == templeteList[1].activity_time);

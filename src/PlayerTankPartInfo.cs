@@ -60,6 +60,7 @@ public class PlayerTankPartInfo
                     TimeListenerEvent timeTaskItem = GameSystem.Instance.SyncTimeManager.AddTimeListener(partItem.EndTime.GetTimestamp(), true).OnComplete(
                         () =>
                         {
+                            DicTankPartTimeListener.Remove(partItem.ID);
                             // The state is checked again when the timer fires, in case the part
                             // left Updating in the meantime, for example when the upgrade was sped
                             // up or cancelled.
@@ -71,8 +72,8 @@ public class PlayerTankPartInfo
                         }
                       ).Start();
 
-                    // The entry stays in the dictionary after the timer completes, so the same
-                    // part ID will not get another timer through this method.
+                    // The entry is dropped when the timer completes, so the part gets a new timer
+                    // when it starts upgrading again.
                     DicTankPartTimeListener.Add(partItem.ID, timeTaskItem);
                 }
             }
@@ -87,11 +88,14 @@ public class PlayerTankPartInfo
     /// <param name="_PartModel"></param>
     public void AddTimeTaskOnCurTankPartUpgrading(TankPartModel _PartModel)
     {
+        // A timer left from an earlier model of this part is dropped, so the new model gets its own.
+        RemoveTankPartTimeListener(_PartModel);
         if (_PartModel.PartState == TankPartStateType.Updating && !DicTankPartTimeListener.ContainsKey(_PartModel.ID))
         {
 
             TimeListenerEvent timeTaskItem = GameSystem.Instance.SyncTimeManager.AddTimeListener(_PartModel.EndTime.GetTimestamp(), true).OnComplete(() =>
                 {
+                    DicTankPartTimeListener.Remove(_PartModel.ID);
                     if (_PartModel.PartState == TankPartStateType.Updating)
                     {
                         _PartModel.PartState = TankPartStateType.EnableReceived;
@@ -113,9 +117,9 @@ public class PlayerTankPartInfo
 
         if (DicTankPartTimeListener.ContainsKey(_PartModel.ID))
         {
-            // This only unregisters the timer. The dictionary entry is kept, so a later call to
-            // AddTimeTaskOnCurTankPartUpgrading for the same ID is skipped.
+            // The dictionary entry goes with the timer, so a later upgrade of the part gets a new one.
             GameSystem.Instance.SyncTimeManager.RemoveTimeListener(DicTankPartTimeListener[_PartModel.ID]);
+            DicTankPartTimeListener.Remove(_PartModel.ID);
         }
     }
 

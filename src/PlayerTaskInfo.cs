@@ -92,16 +92,19 @@ public class PlayerTaskInfo
         if (change.IsSuccess)
         {
             // The normal list is searched first, then the remaining-count list. If neither holds
-            // the ID, the next line throws.
+            // the ID, only the completed count is kept.
             DailyTaskInfo dailyTask = ListDailyTaskInfo.Find(p => p.DailyTaskID == change.TaskId);
             if (dailyTask == null)
             {
                 dailyTask = LeftDailyTaskInfoList.Find(p => p.DailyTaskID == change.TaskId);
             }
 
-            dailyTask.CurrentValue = change.CurrentValue;
+            if (dailyTask != null)
+            {
+                dailyTask.CurrentValue = change.CurrentValue;
 
-            dailyTask.DailyTaskState = (DailyTaskState)change.TaskState;
+                dailyTask.DailyTaskState = (DailyTaskState)change.TaskState;
+            }
             CompleteNumber = change.CurrentCompletedTaskNum;
             if (ReceiveDailyTaskInfoCallBack != null)
             {
@@ -114,7 +117,7 @@ public class PlayerTaskInfo
             {
                 // The lobby badge is only updated when no daily-tab listener is attached and a
                 // task has just become claimable.
-                if (dailyTask.DailyTaskState == DailyTaskState.NoReceive && GameSystem.Instance.CurrentGameState == GameState.Lobby)
+                if (dailyTask != null && dailyTask.DailyTaskState == DailyTaskState.NoReceive && GameSystem.Instance.CurrentGameState == GameState.Lobby)
                 {
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.StartMenuController._huoDongMenuButtonController.ShowTaskOkCount();
                 }
@@ -354,8 +357,7 @@ public class PlayerTaskInfo
                 foreach (string p in parr)
                 {
                     String[] att = p.Split(',');
-                    // When an entry fails to parse, info keeps the previous entry's value, or null
-                    // on the first entry, and that value is still added to the list.
+                    // An entry that fails to parse is logged and skipped.
                     try
                     {
                         info = new AwardsInfo() { AwardType = type, Number = Convert.ToInt32(att[1]), TypeID = Convert.ToInt32(att[0]) };
@@ -363,6 +365,7 @@ public class PlayerTaskInfo
                     catch
                     {
                         Debug.LogError(p);
+                        continue;
                     }
                     list.Add(info);
                 }

@@ -77,6 +77,7 @@ public class SelectModeWindowController : LobbyMenuBase
     {
         // Old items are removed first, since every open rebuilds the list.
         _gridMode.ClearChilddren();
+        _matchModeBaseList.Clear();
         var item = this.GetGameParam("SelectModeItem");
         // MatchModeList re-queries each time it is read in this loop; caching it once gives the
         // same result.
@@ -157,8 +158,7 @@ public class SelectModeWindowController : LobbyMenuBase
             }
             if (mmb != null)
             {
-                // _matchModeBaseList is never cleared, so it keeps entries from earlier opens,
-                // some of whose items ClearChilddren has destroyed; OnNavigatedFrom skips null
+                // _matchModeBaseList holds the items of this open only; OnNavigatedFrom skips null
                 // entries.
                 _matchModeBaseList.Add(mmb);
                 mmb.MatchModeTemplete = mc;

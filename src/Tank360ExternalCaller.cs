@@ -23,9 +23,7 @@ public class Tank360ExternalCaller : AndroidExternalCaller
     public override void OnCreateBillComplate(string billID, int shopItemID, params string[] extraParams)
     {
         Logger.Log("订单创建成功,调用sdk支付:billID=" + billID);
-        if (extraParams != null) {
-            // Only null is checked; an empty array throws here, and again when extraParams[0] is
-            // read below.
+        if (extraParams != null && extraParams.Length > 0) {
             Logger.Log("extraParams=" + extraParams[0]);
         }
 
@@ -40,8 +38,9 @@ public class Tank360ExternalCaller : AndroidExternalCaller
         string orderID = billID.ToString();
         string ProductID = shopItemID.ToString();
         string PlayerName = GameSystem.Instance.PlayerInfo.PlayerBaseInfo.Nickname;
-        // The server's first extra parameter is handed to the SDK as the payment callback URL.
-        string callbackurl = extraParams[0];
+        // The server's first extra parameter is handed to the SDK as the payment callback URL;
+        // without one the URL is empty.
+        string callbackurl = extraParams != null && extraParams.Length > 0 ? extraParams[0] : string.Empty;
 
         
         this.Try(() => 

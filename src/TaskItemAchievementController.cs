@@ -217,7 +217,7 @@ public class TaskItemAchievementController : MonoBehaviour
         // The clone is parented to the passed table, while the prefab lookup always uses
         // _awardsTable.
         item.transform.parent = _taskAwardTable.transform;
-        item.transform.localPosition = Vector3.one;
+        item.transform.localPosition = Vector3.zero;
         item.transform.localRotation = Quaternion.identity;
         item.transform.localScale = Vector3.one;
         return item;

@@ -328,7 +328,7 @@ public class TaskItemDailyController : MonoBehaviour
         UnityEngine.Object go = _awardsTable.transform.GetGameParam("DailyTaskAwardsItem");
         GameObject item = UnityEngine.Object.Instantiate(go) as GameObject;
         item.transform.parent = _taskAwardTable.transform;
-        item.transform.localPosition = Vector3.one;
+        item.transform.localPosition = Vector3.zero;
         item.transform.localRotation = Quaternion.identity;
         item.transform.localScale = Vector3.one;
         return item;

@@ -57,9 +57,8 @@ public class TaskStyleWindowController : MonoBehaviour
         {
             ActivityStateInfo activityState = activityStateList.Find(p => p.ActivityTempleteID == taskDataList[i].BaseData.id);
 
-            // Claimed tasks are hidden; a task without a state entry makes activityState null and
-            // throws here.
-            if (activityState.State == ActivityState.Complete)
+            // Claimed tasks are hidden, and so is a task without a state entry, which has no row.
+            if (activityState == null || activityState.State == ActivityState.Complete)
             {
                 continue;
             }

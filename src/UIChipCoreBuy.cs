@@ -149,13 +149,12 @@ public class UIChipCoreBuy : MonoBehaviour
 
         _btnAdd.onClick.Set(() =>
         {
-            // The headroom is the gap between the absolute limit and the current store size. The
-            // check runs before the step, so the count can pass the headroom by up to 19 when the
-            // headroom is not a multiple of 20.
+            // The headroom is the gap between the absolute limit and the current store size; a step
+            // is taken only when the count after it still fits.
             int num = (GameSystem.Instance.PlayerInfo.PlayerchipInfo.ChipMaxLimit -
              GameSystem.Instance.PlayerInfo.PlayerchipInfo.ChipStoreMax);
 
-            if (CurAddCellNum < num)
+            if (CurAddCellNum + 20 <= num)
             {
                 CurAddCellNum += 20;
             }

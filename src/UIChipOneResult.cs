@@ -54,7 +54,7 @@ public class UIChipOneResult : UIChipBuyResult
         long endTimeCD = GameSystem.Instance.PlayerInfo.PlayerBuyChipCoreInfo.NextFreeBuyTime;
 
         // The countdown is rebuilt only while the next free time is still in the future, compared
-        // in milliseconds. Otherwise the label text is left as it was.
+        // in milliseconds. Otherwise the label shows the free draw.
         if (endTimeCD > GameSystem.Instance.SyncTimeManager.ServerTimeNow.GetTimestampMilliseconds())
         {
             var listTimeEvt = GameSystem.Instance.UIController.LobbyController.MainMenuController.ChipCoreBuyController.TimerListenerList;
@@ -91,14 +91,18 @@ public class UIChipOneResult : UIChipBuyResult
                     listTimeEvt.Add(_timeEventListener);
             }
         }
+        else
+        {
+            LblRemainFreeTime.text = "ThisTimeFree".Translate();
+        }
     }
 
     public override void OnBtnCloseBuyResultWindow()
     {
         // Stopped before the base close runs, so no tick can write to labels after the window is
-        // closed. It is also removed when _timeEventListener is null, and then it stays in the
-        // controller's list.
+        // closed, and taken out of the controller's list.
         GameSystem.Instance.SyncTimeManager.RemoveTimeListener(_timeEventListener);
+        GameSystem.Instance.UIController.LobbyController.MainMenuController.ChipCoreBuyController.TimerListenerList.Remove(_timeEventListener);
         _timeEventListener = null;
         base.OnBtnCloseBuyResultWindow();
     }

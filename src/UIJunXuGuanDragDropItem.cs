@@ -34,8 +34,8 @@ public class UIJunXuGuanDragDropItem : UIDragDropItem
             if (propInfo.isSkillProp())
             {
                 // A skill item dropped on any equip target is bought and then equipped in the
-                // skill slot, whatever the target.
-                if (surface && (objB is PropSkillEquipContaninerObj || objB is PropEquipContainerObj || objB is PropIconObj))
+                // skill slot, whatever the target; an icon in the warehouse grid is not one.
+                if (surface && (objB is PropSkillEquipContaninerObj || objB is PropEquipContainerObj || (objB is PropIconObj && !(surface.transform.parent.parent.GetComponent<DragDropObj>() is CangKuGridObj))))
                 {
                     equippedIndex = (byte)EquiptPropIndex.skill;
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.OnBuyPropCompleteEquip = onPropEquip;
@@ -139,10 +139,13 @@ public class UIJunXuGuanDragDropItem : UIDragDropItem
         var oldPropInfo =  GameSystem.Instance.PlayerInfo.PlayerPropInfo.PlayerOwnedPropList.Find(p => p.EquipIndex == equippedIndex);
         if (oldPropInfo != null && oldPropInfo.PropID != PropID && !oldPropInfo.isSkillProp())
         {
-            // When no unload is needed, nothing more is sent, and the bought item is left
-            // unequipped.
             GameSystem.Instance.NetworkProxy.SendPropUnLoad(oldPropInfo.PropID, (byte)equippedIndex);
             GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.onPropUnLoadComplete = this.onPropEquip;
+        }
+        else if (oldPropInfo == null)
+        {
+            // An empty slot needs no unload: the bought item is equipped straight away.
+            onPropEquip();
         }
     }
     #endregion

@@ -50,6 +50,25 @@ public class LobbyTests
     }
 
     [Fact]
+    public void ReopeningAfterTheRequestsTabShowsTheFriendsThatArrivedWhileClosed()
+    {
+        using (var h = EnterLobby())
+        {
+            Click(Menu.StartMenuController, "LeftMenu/Grid/BtnFriend");
+            Assert.NotNull(h.WaitRequest(208));
+            FriendWindowController window = Menu.FriendWindowController;
+            Click(window, "TabWindow/Tab/FriendRequest");
+            Click(window, "Close");
+            // 好友列表在关闭之后才到
+            h.Server.Send(209, Players(11L, "Amy", 2));
+            Assert.True(h.TickUntil(() => G.PlayerInfo.PlayerFriendInfo.FriendsList.Count == 1));
+
+            Click(Menu.StartMenuController, "LeftMenu/Grid/BtnFriend");
+            Assert.Equal(1, window.transform.Find(FriendGrid).childCount);
+        }
+    }
+
+    [Fact]
     public void SearchShowsTheFoundPlayerOrTheNotFoundRow()
     {
         using (var h = EnterLobby())

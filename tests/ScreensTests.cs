@@ -52,13 +52,35 @@ public class ScreensTests
     }
 
     [Fact]
+    public void ATaskGroupWhoseTaskHasNoStateShowsNoRowAndKeepsTheTableInPlace()
+    {
+        using (var h = new GameHarness())
+        {
+            var menu = Lobby(h);
+            Send(h, 3203, 2, new object[] { 7001, (byte)1, (byte)1, "", (byte)0, 9001, 0, 0 }, new object[] { 7002, (byte)1, (byte)2, "", (byte)0, 9002, 0, 0 });
+            h.TickUntil(() => P.PlayerActivityInfo.ActivityStateInfoList.Count == 2);
+            var window = menu.ActivityCenterWindowController;
+            window.NavigateTo();
+            Transform table = window.transform.Find("Window/ActivityDetails/Details/TaskStyle/ActivityTask/Scroll View/Table");
+            Vector3 position = table.position;
+
+            UIClick.Click(window.transform.Find("Window/LeftMenu/Scroll View/TabGrid").GetChild(1).gameObject);
+            EngineLoop.Tick(5);
+            Assert.Equal(0, table.childCount);
+            Assert.Equal(position, table.position);
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+
+    [Fact]
     public void DailyTaskRowGoesToItsModeAndClaimsWhenDone()
     {
         using (var h = new GameHarness())
         {
             var menu = Lobby(h);
             Send(h, 108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 10, 10, 1, (ushort)40, (byte)0, 0L, (byte)0);
-            Send(h, 1901, true, 0, 1, 5001, 2, (byte)DailyTaskState.Unfinished);
+            // 9999 的模板不在：不进列表
+            Send(h, 1901, true, 0, 2, 5001, 2, (byte)DailyTaskState.Unfinished, 9999, 0, (byte)DailyTaskState.Unfinished);
             h.TickUntil(() => P.PlayerTaskInfo.ListDailyTaskInfo.Count == 1);
             menu.DailyTaskController.NavigateTo();
             Transform grid = menu.DailyTaskController.transform.Find("Window/TaskList/Grid");
@@ -74,6 +96,10 @@ public class ScreensTests
             Assert.Equal(5001, h.WaitRequest(1905).BodyReader().ReadInt());
             h.Server.Send(1906, true, 5001);
             Assert.True(h.TickUntil(() => menu.AwardsWindowLobbyController.gameObject.activeSelf));
+
+            Send(h, 1902, true, 9999, 1, (byte)DailyTaskState.NoReceive, 2);
+            Assert.True(h.TickUntil(() => P.PlayerTaskInfo.CompleteNumber == 2));
+            Assert.Empty(EngineLoop.Errors);
         }
     }
 
@@ -129,6 +155,42 @@ public class ScreensTests
             UIClick.Click(Go(daoJv, "SaleWindow/Window/BtnOK"));
             var sale = h.WaitRequest(1606).BodyReader();
             Assert.Equal(new[] { 2002, 1 }, new[] { sale.ReadInt(), sale.ReadInt() });
+        }
+    }
+
+    [Fact]
+    public void ASkillPropDroppedOnAStoreIconIsOnlyBoughtAndAPropDroppedOnASlotJustEmptiedIsEquippedThere()
+    {
+        using (var h = new GameHarness())
+        {
+            var menu = Lobby(h);
+            Send(h, 108, "Tank", 10, 0, 0, 0L, 0, 0, 0, 0, 0, 1, 0, 0, 10, 10, 1, (ushort)40, (byte)1, (ushort)120, 0L, (byte)0);
+            Send(h, 1600, 3, 1, 2002, 2, true, (byte)0);
+            h.TickUntil(() => P.PlayerPropInfo.PlayerOwnedPropList.Count == 1);
+            var daoJv = menu.DaoJvWindowController;
+            daoJv.NavigateTo();
+            Transform shop = daoJv.transform.Find("Window/JunXuGuan/Scrollview/JunXuGuanGrid");
+            GameObject storeIcon = Go(daoJv.transform.Find("Window/CangKu/Scrollview/CangKuGrid").GetChild(0), "SpritePropIcon");
+
+            // 本坦克的技能道具 3101 拖到仓库图标上：只买，买后提示装备
+            UIDrag.Drag(Go(shop.GetChild(3), "SpritePropIcon"), storeIcon);
+            UIClick.Click(Go(daoJv, "BuyWindow/Window/BtnOK"));
+            Assert.Equal(3101, h.WaitRequest(1604).BodyReader().ReadInt());
+            Send(h, 1605, true, 2, 2002, 2, true, (byte)0, 3101, 1, false, (byte)255);
+            Assert.True(h.TickUntil(() => Go(daoJv, "SkillPropEquipTips").activeSelf));
+
+            // 道具栏 0 的道具拖回仓库，卸下的应答到之前把 2001 拖到它的图标上
+            GameObject slotIcon = Go(daoJv, "PropContainer/EquipmentGrid/GridPropContainer0/SpritePropIcon");
+            UIDrag.Drag(slotIcon, Go(daoJv, "Window/CangKu"));
+            Assert.NotNull(h.WaitRequest(1613));
+            UIDrag.Drag(Go(shop.GetChild(0), "SpritePropIcon"), slotIcon);
+            Send(h, 1614, true, 2, 2002, 2, false, (byte)255, 3101, 1, false, (byte)255);
+            h.TickUntil(() => !slotIcon.activeSelf);
+            UIClick.Click(Go(daoJv, "BuyWindow/Window/BtnOK"));
+            Assert.Equal(2001, h.WaitRequest(1604).BodyReader().ReadInt());
+            Send(h, 1605, true, 3, 2001, 3, false, (byte)255, 2002, 2, false, (byte)255, 3101, 1, false, (byte)255);
+            var equip = h.WaitRequest(1602).BodyReader();
+            Assert.Equal(new[] { 2001, 0 }, new[] { equip.ReadInt(), equip.ReadByte() });
         }
     }
 
