@@ -5,7 +5,7 @@ public class AndroidKuPaiExternalListener : AndroidExternalListener
 {
 	private string _platformToken;
 
-	private int num = 1;
+	private int _loginCount = 1;
 
 	public string PlatformToken
 	{
@@ -20,11 +20,11 @@ public class AndroidKuPaiExternalListener : AndroidExternalListener
 		// The counter only feeds the log lines and grows by one each time the payload is written.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			this.num++;
+			this._loginCount++;
 			// Leading int 1 followed by the token.
 			int value = 1;
 			cmd.Write(value);
-			Logger.Log("Login...,num=" + this.num);
+			Logger.Log("Login...,num=" + this._loginCount);
 			cmd.Write(this.PlatformToken);
 		});
 		base.OnGameServerConnected();
@@ -33,7 +33,7 @@ public class AndroidKuPaiExternalListener : AndroidExternalListener
 	public override void OnPlatformLoginComplate(string platformToken)
 	{
 		this._platformToken = platformToken;
-		Logger.Log("OnPlatformLoginComplate...,num=" + this.num);
+		Logger.Log("OnPlatformLoginComplate...,num=" + this._loginCount);
 		GameSystem.Instance.GameLoadingManager.BeginGameServerLogin();
 	}
 }
