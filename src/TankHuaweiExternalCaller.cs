@@ -30,7 +30,7 @@ public class TankHuaweiExternalCaller : AndroidExternalCaller
 		string uid = GameSystem.Instance.PlayerInfo.PlayerBaseInfo.UID.ToString();
 		string zoneid = GameSystem.Instance.PlayerInfo.PlayerBaseInfo.ServerZoneID.ToString();	
 		string orderID = billID.ToString();
-		string bbb = shopItemID.ToString();
+		string productID = shopItemID.ToString();
 		string roleName = GameSystem.Instance.PlayerInfo.PlayerBaseInfo.Nickname;
 		
 		Logger.Log("订单创建成功,调用sdk支付:billID=" + billID);
