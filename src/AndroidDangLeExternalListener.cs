@@ -56,8 +56,7 @@ public class AndroidDangLeExternalListener : AndroidExternalListener
 		// in this order.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 2;
-			cmd.Write(value);
+			cmd.Write(2);
 			cmd.Write(this.PlatformUserID);
 			cmd.Write(this.PlatformToken);
 		});

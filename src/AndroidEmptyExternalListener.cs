@@ -14,8 +14,7 @@ public class AndroidEmptyExternalListener : AndroidExternalListener
 		// Leading int 1 followed by a single id.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 1;
-			cmd.Write(value);
+			cmd.Write(1);
 			cmd.Write(opid);
 		});
 		base.OnGameServerConnected();

@@ -19,8 +19,7 @@ public class AndroidFeizhiExternalListener : AndroidExternalListener
 		// Leading int 1 followed by the uid; sends an empty string if sign-in never completed.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 1;
-			cmd.Write(value);
+			cmd.Write(1);
 			cmd.Write(this.platform_uid);
 		});
 		base.OnGameServerConnected();

@@ -40,8 +40,7 @@ public class AndroidGuoPanExternalListener : AndroidExternalListener
 		// Leading int 2 followed by UID then LoginToken.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 2;
-			cmd.Write(value);
+			cmd.Write(2);
 			cmd.Write(this.UID);
 			cmd.Write(this.LoginToken);
 		});

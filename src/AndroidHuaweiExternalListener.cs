@@ -37,8 +37,7 @@ public class AndroidHuaweiExternalListener : AndroidExternalListener
 		// Leading int 1 followed by the token alone.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 1;
-			cmd.Write(value);
+			cmd.Write(1);
 			cmd.Write(this.Token);
 		});
 		base.OnGameServerConnected();

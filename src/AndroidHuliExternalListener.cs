@@ -55,8 +55,7 @@ public class AndroidHuliExternalListener : AndroidExternalListener
 		// Leading int 2 followed by Uid then Token.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 2;
-			cmd.Write(value);
+			cmd.Write(2);
 			cmd.Write(this.Uid);
 			cmd.Write(this.Token);
 		});

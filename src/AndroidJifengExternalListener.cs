@@ -75,8 +75,7 @@ public class AndroidJifengExternalListener : AndroidExternalListener
 		// Leading int 1 followed by the token; the uid is not part of the payload.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 1;
-			cmd.Write(value);
+			cmd.Write(1);
 			cmd.Write(this.Token);
 		});
 		base.OnGameServerConnected();

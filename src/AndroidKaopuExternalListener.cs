@@ -106,8 +106,7 @@ public class AndroidKaopuExternalListener : AndroidExternalListener
 		// reads them.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 5;
-			cmd.Write(value);
+			cmd.Write(5);
 			cmd.Write(this.Token);
 			cmd.Write(this._openid);
 			cmd.Write(this._loginurl);

@@ -22,8 +22,7 @@ public class AndroidKuPaiExternalListener : AndroidExternalListener
 		{
 			this._loginCount++;
 			// Leading int 1 followed by the token.
-			int value = 1;
-			cmd.Write(value);
+			cmd.Write(1);
 			Logger.Log("Login...,num=" + this._loginCount);
 			cmd.Write(this.PlatformToken);
 		});

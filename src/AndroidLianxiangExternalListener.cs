@@ -55,8 +55,7 @@ public class AndroidLianxiangExternalListener : AndroidExternalListener
 		// Leading int 1 followed by the token.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 1;
-			cmd.Write(value);
+			cmd.Write(1);
 			cmd.Write(this.Token);
 		});
 		base.OnGameServerConnected();

@@ -94,8 +94,7 @@ public class AndroidMZWSamsungExternalListener : AndroidExternalListener
 		// Leading int 3 followed by uid, token and download platform id.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 3;
-			cmd.Write(value);
+			cmd.Write(3);
 			cmd.Write(this.Uid);
 			cmd.Write(this.Token);
 			cmd.Write(this._downloadplatformid);

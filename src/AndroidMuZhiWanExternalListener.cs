@@ -78,16 +78,14 @@ public class AndroidMuZhiWanExternalListener : AndroidExternalListener
 			if (this._plat == "1")
 			{
 				Debug.Log("muzhiwan 官方,_plat=" + this._plat);
-				int value = 2;
-				cmd.Write(value);
+				cmd.Write(2);
 				cmd.Write(this._plat);
 				cmd.Write(this.Token);
 			}
 			else
 			{
 				Debug.Log("muzhiwan 非官方,_plat=" + this._plat);
-				int value2 = 3;
-				cmd.Write(value2);
+				cmd.Write(3);
 				cmd.Write(this._plat);
 				cmd.Write(this.OpenID);
 				cmd.Write(this.Token);

@@ -66,8 +66,7 @@ public class AndroidMumayiyExternalListener : AndroidExternalListener
 		// Leading int 2 followed by uid then token.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 2;
-			cmd.Write(value);
+			cmd.Write(2);
 			cmd.Write(this.MumayiUid);
 			cmd.Write(this.Token);
 		});

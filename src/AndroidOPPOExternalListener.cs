@@ -75,8 +75,7 @@ public class AndroidOPPOExternalListener : AndroidExternalListener
 		// Leading int 2 followed by token then token secret, not the user id.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 2;
-			cmd.Write(value);
+			cmd.Write(2);
 			cmd.Write(this._platformToken);
 			cmd.Write(this._platformTokenSecret);
 		});

@@ -24,8 +24,7 @@ public class AndroidUCExternalListener : AndroidExternalListener
 		// Leading int 1 followed by the sid.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 1;
-			cmd.Write(value);
+			cmd.Write(1);
 			cmd.Write(this.UCSid);
 		});
 		base.OnGameServerConnected();

@@ -40,8 +40,7 @@ public class AndroidVivoExternalListener : AndroidExternalListener
 		// Leading int 2 followed by user id then token.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 2;
-			cmd.Write(value);
+			cmd.Write(2);
 			cmd.Write(this.PlatformUserID);
 			cmd.Write(this.PlatformToken);
 		});

@@ -46,8 +46,7 @@ public class AndroidXiaomiExternalListener : AndroidExternalListener
 		// Leading int 2 followed by uid then session.
 		GameSystem.Instance.NetworkProxy.Login(delegate(IRequestCommond cmd)
 		{
-			int value = 2;
-			cmd.Write(value);
+			cmd.Write(2);
 			cmd.Write(this.XiaomiUID);
 			cmd.Write(this.XiaomiSession);
 		});
