@@ -46,8 +46,7 @@ public class AppstoreAccountManagerController : LobbyMenuBase
 
     private bool isCanChangeAccount()
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     private void changeAccount()
