@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Channel SDK glue (C1–C5). The Java side is played here: the Java stand-in records calls and
+/// Channel SDK glue. The Java side is played here: the Java stand-in records calls and
 /// plays only the sign-in after BeginLoginPlatform, so each SDK callback is the test's own call on the listener.
 /// </summary>
 public class PlatformTests
