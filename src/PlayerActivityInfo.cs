@@ -78,13 +78,13 @@ public class PlayerActivityInfo
 
                 // Property rewards come before item rewards; the window opens only when at least
                 // one is parsed.
-                List<AwardsInfo> aavawrdList = new List<AwardsInfo>();
-                aavawrdList.AddRange(this.getAwardsInfoList(tempReceiveActivityTemplete.prop_reward, AwardType.Property));
-                aavawrdList.AddRange(this.getAwardsInfoList(tempReceiveActivityTemplete.item_reward, AwardType.DaoJv));
+                List<AwardsInfo> awardList = new List<AwardsInfo>();
+                awardList.AddRange(this.getAwardsInfoList(tempReceiveActivityTemplete.prop_reward, AwardType.Property));
+                awardList.AddRange(this.getAwardsInfoList(tempReceiveActivityTemplete.item_reward, AwardType.DaoJv));
 
-                if (aavawrdList.Count > 0)
+                if (awardList.Count > 0)
                 {
-                    GameSystem.Instance.UIController.LobbyController.MainMenuController.AwardsWindowLobbyController.ShowAwards(aavawrdList, Extensions.Translate("get_reward"), null);
+                    GameSystem.Instance.UIController.LobbyController.MainMenuController.AwardsWindowLobbyController.ShowAwards(awardList, Extensions.Translate("get_reward"), null);
                 }
             }
 
