@@ -362,10 +362,10 @@ public class UIChipCoreBuy : MonoBehaviour
     private void updateOnceBuyUI()
     {
         // True means the free draw is still cooling down (see the buy-once click handler).
-        bool isFreeBuy = GameSystem.Instance.UIController.LobbyController.MainMenuController.ChipCoreBuyController.isCDToFreeBuyChipCore();
+        bool isCoolingDown = GameSystem.Instance.UIController.LobbyController.MainMenuController.ChipCoreBuyController.isCDToFreeBuyChipCore();
 
         //free to buy chip core,show the lblFreeTime.
-        if (isFreeBuy)
+        if (isCoolingDown)
         {
             var listTimeEvt =
                 GameSystem.Instance.UIController.LobbyController.MainMenuController.ChipCoreBuyController.TimerListenerList;
@@ -409,7 +409,7 @@ public class UIChipCoreBuy : MonoBehaviour
         {
             _lblRemainFreeTime.text = "ThisTimeFree".Translate();
         }
-        _lblDiamondOnce.text = isFreeBuy ? GameSystem.Instance.ResourseManager.GetGameParamStringValue("chip_lottery_diamond") : freePrice.ToString();
+        _lblDiamondOnce.text = isCoolingDown ? GameSystem.Instance.ResourseManager.GetGameParamStringValue("chip_lottery_diamond") : freePrice.ToString();
 
         int tempDis = GameSystem.Instance.ResourseManager.GetGameParamIntValue("discout_lottery_single");
 
