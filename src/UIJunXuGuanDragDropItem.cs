@@ -24,18 +24,18 @@ public class UIJunXuGuanDragDropItem : UIDragDropItem
     {
         // The drag's origin decides the logic; only drags that start from the shop grid buy
         // anything.
-        DragDropObj objA = mGrid.transform.GetComponent<DragDropObj>();
-        DragDropObj objB = null;
-        if (surface) objB = surface.transform.GetComponent<DragDropObj>();
+        DragDropObj gridObj = mGrid.transform.GetComponent<DragDropObj>();
+        DragDropObj surfaceObj = null;
+        if (surface) surfaceObj = surface.transform.GetComponent<DragDropObj>();
         propInfo = PropBase.CreateProp(PropID);
         //静态数据的情况
-        if(objA is JunXuGuanObj)
+        if(gridObj is JunXuGuanObj)
         {
             if (propInfo.isSkillProp())
             {
                 // A skill item dropped on any equip target is bought and then equipped in the
                 // skill slot, whatever the target; an icon in the warehouse grid is not one.
-                if (surface && (objB is PropSkillEquipContaninerObj || objB is PropEquipContainerObj || (objB is PropIconObj && !(surface.transform.parent.parent.GetComponent<DragDropObj>() is CangKuGridObj))))
+                if (surface && (surfaceObj is PropSkillEquipContaninerObj || surfaceObj is PropEquipContainerObj || (surfaceObj is PropIconObj && !(surface.transform.parent.parent.GetComponent<DragDropObj>() is CangKuGridObj))))
                 {
                     equippedIndex = (byte)EquiptPropIndex.skill;
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.OnBuyPropCompleteEquip = onPropEquip;
@@ -44,8 +44,8 @@ public class UIJunXuGuanDragDropItem : UIDragDropItem
                 // A drop on a warehouse row, its icon or the background only buys, with no equip
                 // afterward.
                 if ( surface && surface.transform.parent.GetComponent<DragDropObj>() is CangKuGridObj
-                    || objB is CangKuBGObj
-                    || (objB is PropIconObj && surface.transform.parent.parent.GetComponent<DragDropObj>() is CangKuGridObj))
+                    || surfaceObj is CangKuBGObj
+                    || (surfaceObj is PropIconObj && surface.transform.parent.parent.GetComponent<DragDropObj>() is CangKuGridObj))
                 {
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.DaoJvBuyWindowController.ShowPropBuyWindow(propInfo);
                 }
@@ -53,12 +53,12 @@ public class UIJunXuGuanDragDropItem : UIDragDropItem
             else
             {
                 if ( surface && surface.transform.parent.GetComponent<DragDropObj>() is CangKuGridObj
-                    || objB is CangKuBGObj
-                    || (objB is PropIconObj && surface.transform.parent.parent.GetComponent<DragDropObj>() is CangKuGridObj))
+                    || surfaceObj is CangKuBGObj
+                    || (surfaceObj is PropIconObj && surface.transform.parent.parent.GetComponent<DragDropObj>() is CangKuGridObj))
                 {
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.DaoJvBuyWindowController.ShowPropBuyWindow(propInfo);
                 }
-                else if (surface && objB is PropEquipContainerObj)
+                else if (surface && surfaceObj is PropEquipContainerObj)
                 {
                     // Boxes cannot be equipped: the drop is released without a purchase and
                     // without the click sound.
@@ -67,11 +67,11 @@ public class UIJunXuGuanDragDropItem : UIDragDropItem
                         base.OnDragDropRelease(surface);
                         return;
                     }
-                    equippedIndex = (objB as PropEquipContainerObj).EquipIndex;
+                    equippedIndex = (surfaceObj as PropEquipContainerObj).EquipIndex;
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.OnBuyPropCompleteEquip = onPropEquip;
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.DaoJvBuyWindowController.ShowPropBuyWindow(propInfo);
                 }
-                else if (surface && objB is PropIconObj)//点到了IntContainer
+                else if (surface && surfaceObj is PropIconObj)//点到了IntContainer
                 {
                     if (propInfo.GetPropTemplete().item_type == (int)PropType.PropBox)
                     {
@@ -84,7 +84,7 @@ public class UIJunXuGuanDragDropItem : UIDragDropItem
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.DaoJvBuyWindowController.ShowPropBuyWindow(propInfo);                    
                     GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.OnBuyPropCompleteEquip = this.onPropUnLoadAndEquip;
                 }
-                else if (surface && objB is PropSkillEquipContaninerObj)
+                else if (surface && surfaceObj is PropSkillEquipContaninerObj)
                 {
                     if (propInfo.GetPropTemplete().item_type == (int)PropType.PropBox)
                     {
