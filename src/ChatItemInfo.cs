@@ -148,17 +148,17 @@ public class ChatItemInfo : MonoBehaviour
             }
             else
             {
-                sendData();
+                showSenderData();
                 _playerName.text = string.Format("{0}[00B0F4]{1}[-]：", Model.Sender.Name, Extensions.Translate("DuiNiShuo"));
             }
         }
         else
         {
-            sendData();
+            showSenderData();
             _playerName.text = string.Format("{0}：", Model.Sender.Name);
         }
         fillDic();
-        // A closed VIP module hides the badge no matter what sendData or the receiver branch set.
+        // A closed VIP module hides the badge no matter what showSenderData or the receiver branch set.
         // It must run after them to win.
         ModuleInfo info = GameSystem.Instance.PlayerInfo.ModuleStateList.Find(p => (p.Module == Module.VIP && p.State == ModuleState.Close));
         if(info != null)
@@ -241,7 +241,7 @@ public class ChatItemInfo : MonoBehaviour
     /// <summary>
     /// 填充数据
     /// </summary>
-    private void sendData()
+    private void showSenderData()
     {
         if (Model.Sender.VipLevel > 0)
         {
