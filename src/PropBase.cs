@@ -16,7 +16,7 @@ public partial class PropBase : IProp {
     /// </summary>
     public static PropBase CreateProp(int propID,int propNum = 0,bool isEquipped = false, int equipIndex = -1)
     {
-        PropBase cpd = null;
+        PropBase prop = null;
         t_item_templete templete = GameSystem.Instance.ResourseManager.BaseData.t_item_templete_List.Find(p => p.id == propID);
         if (templete == null)
         {
@@ -28,29 +28,29 @@ public partial class PropBase : IProp {
             case PropType.PickUpProp:
                 break;
             case PropType.BuffProp:
-                cpd = new PropBuffItem();
+                prop = new PropBuffItem();
                 break;
             case PropType.SkillProp:
-                cpd = new PropSkillItem();
+                prop = new PropSkillItem();
                 break;
             case PropType.PropBox:
                 // Box items are built as PropSkillItem too, so they use the skill limits and
                 // descriptions.
-                cpd = new PropSkillItem();
+                prop = new PropSkillItem();
                 break;
             default:
                 break;
         }
-        if (cpd != null)
+        if (prop != null)
         {
-            cpd._propID = propID;
-            cpd.PropCount = propNum;
-            cpd._isEquipped = isEquipped;
+            prop._propID = propID;
+            prop.PropCount = propNum;
+            prop._isEquipped = isEquipped;
             // The cast to byte turns the default -1 into 255, so "not equipped" is stored as 255,
             // not -1.
-            cpd._equipIndex = (byte)equipIndex;
+            prop._equipIndex = (byte)equipIndex;
         }
-        return cpd;
+        return prop;
     }
 
     #region 属性（实现接口的）
