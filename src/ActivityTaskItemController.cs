@@ -47,14 +47,14 @@ public class ActivityTaskItemController : MonoBehaviour
         // non-numeric first field throws.
         int activityDemandCount = int.Parse(activityData.BaseData.activity_paras.Split(':')[0]);
 
-        int constPhysicalNumber = 0;
+        int completedCount = 0;
 
         // When the key is missing, progress shows 0 because TryGetValue sets the out value to
         // default.
-        activityStateInfo.ActivityTaskDic.TryGetValue(activityDemandCount, out constPhysicalNumber);
+        activityStateInfo.ActivityTaskDic.TryGetValue(activityDemandCount, out completedCount);
 
         // activity_detail_1 is a format string whose {0} receives the current progress.
-        string showText = String.Format(activityData.ExtraData.activity_detail_1, constPhysicalNumber.ToString());
+        string showText = String.Format(activityData.ExtraData.activity_detail_1, completedCount.ToString());
 
         this._lblTaskProgress.text = showText;
     }
