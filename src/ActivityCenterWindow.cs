@@ -143,14 +143,13 @@ public class ActivityCenterWindow : LobbyMenuBase
 
 
     /// <summary>
-    /// Takes an activity_group value despite the parameter name; every tab in that group is
-    /// highlighted and all others cleared.
+    /// Every tab in the given activity_group is highlighted and all others cleared.
     /// </summary>
-    public void UpdateTabState(int clickTabActivityId)
+    public void UpdateTabState(int activityGroup)
     {
         for (int i = 0; i < this.leftTabList.Count; i++)
         {
-            if (this.leftTabList[i].activityData.BaseData.activity_group == clickTabActivityId)
+            if (this.leftTabList[i].activityData.BaseData.activity_group == activityGroup)
             {
                 leftTabList[i].SetClickState(true);
             }
