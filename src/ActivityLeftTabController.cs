@@ -126,7 +126,7 @@ public class ActivityLeftTabController : MonoBehaviour
     public void SetNotice()
     {
         // show_type 2 tabs never update the notice, so it keeps whatever state the prefab has.
-        if (activityData.ExtraData.show_type == 2)
+        if ((ActivityPanelStyle)activityData.ExtraData.show_type == ActivityPanelStyle.TextStyle)
         {
             return;
         }
