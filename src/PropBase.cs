@@ -84,7 +84,7 @@ public partial class PropBase : IProp {
     public virtual void OnPropSale()
     {
         // Selling stays off until newbie guide step 120 has been completed.
-        if (!GameSystem.Instance.NewbieGuideManager.GuidedIndexList.Contains(120))
+        if (!GameSystem.Instance.NewbieGuideManager.GuidedIndexList.Contains((int)GuideStatus.PropGuide))
             return;
 
         GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.DaoJvSaleWindowController.ShowPropSaleWindow(this);

@@ -112,7 +112,7 @@ public class UICangKuPropItemInfo : MonoBehaviour{
     /// <param name="propItem"></param>
     private void showPropItemInfoWindow(GameObject propItem)
     {
-        if (!GameSystem.Instance.NewbieGuideManager.GuidedIndexList.Contains(120))
+        if (!GameSystem.Instance.NewbieGuideManager.GuidedIndexList.Contains((int)GuideStatus.PropGuide))
             return;
         
         // Registered before showing, so a box-open reply shows this window again with the new

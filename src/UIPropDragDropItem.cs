@@ -67,7 +67,7 @@ public class UIPropDragDropItem : UIDragDropItem
 
         // Until guide step 120 has been completed, input is locked to the first equip slot, the
         // first storage icon and the drag copy.
-        if (!GameSystem.Instance.NewbieGuideManager.GuidedIndexList.Contains(120)) 
+        if (!GameSystem.Instance.NewbieGuideManager.GuidedIndexList.Contains((int)GuideStatus.PropGuide)) 
         {
             UIWidget forbidWidget1 = GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.transform.Find("PropContainer/EquipmentGrid/GridPropContainer0").GetComponent<UIWidget>();
             UISprite forbidWidget2 = GameSystem.Instance.UIController.LobbyController.MainMenuController.DaoJvWindowController.transform.Find("Window/CangKu/Scrollview/CangKuGrid").transform.GetChild(0).Find("SpritePropIcon").GetComponent<UISprite>();
