@@ -146,7 +146,7 @@ public class PlayerTaskInfo
             if (daily_Quest != null)
             {
 				//vip等级每日礼包奖励
-				if(daily_Quest.task_type == 4 && vip_templeteItem != null)
+				if(daily_Quest.task_type == (int)TaskType.VipTask && vip_templeteItem != null)
 				{
 					awardList.AddRange(getAwardInfoList(vip_templeteItem.reward_per_day,AwardType.DaoJv));
 				}
