@@ -435,15 +435,15 @@ public class NewbieGuideBattleController : MonoBehaviour {
     /// Guards GoToUseSkill so the current step's End runs at most once, even if the coroutine is
     /// started several times.
     /// </summary>
-    bool eight = true;
+    bool _canGoToUseSkill = true;
 
     /// <summary>
     /// The half-second delay comes before the guard, so every call waits before the check.
     /// </summary>
     public IEnumerator GoToUseSkill() {
         yield return new WaitForSeconds(0.5f);
-        if (eight) {
-            eight = false;
+        if (_canGoToUseSkill) {
+            _canGoToUseSkill = false;
             GameSystem.Instance.NewbieGuideManager.NewbieGuideBattleController.CurrentGuideStep.End();
         }
     }
