@@ -240,7 +240,7 @@ public class GameBattleHubController : MonoBehaviour {
 			newbieGuide();
 		}else if(GameSystem.Instance.NewbieGuideManager.IsNewbieGuide) {
 			loadNewbieGuideBattle();
-			if(GameSystem.Instance.NewbieGuideManager.HasCompletedStatus < 40)	{
+			if(GameSystem.Instance.NewbieGuideManager.HasCompletedStatus < (int)GuideStatus.BattleGuideComplated)	{
 				// close ui
 				SetControlModeEnable(false);
 				newbieGuide();

@@ -214,7 +214,7 @@ public class NewbieGuideBattleController : MonoBehaviour {
         
         // 显示阶段性引导
         if (GameSystem.Instance.NewbieGuideManager.IsOpenBattleTeaching
-            || GameSystem.Instance.NewbieGuideManager.HasCompletedStatus < 40) {
+            || GameSystem.Instance.NewbieGuideManager.HasCompletedStatus < (int)GuideStatus.BattleGuideComplated) {
             ShowOrHideOtherTank(-800L);
             _progressBar.gameObject.SetActive(true);
             transform.Find("AttackTips").gameObject.SetActive(true);
