@@ -222,9 +222,9 @@ public class GameBattleHubController : MonoBehaviour {
 		EventDelegate.Add(_btnAccelrationBuff.onClick, UseN2O);
 		
 		// The minimap starts inactive right after its controller is attached.
-		_minimapController          = ((GameObject)_minimapUI.gameObject).    AddComponent<MinimapController>();
+		_minimapController          = _minimapUI.gameObject.    AddComponent<MinimapController>();
 		_minimapController.gameObject.SetActive(false);
-		_bloodController            = ((GameObject)_otherBloodUI.gameObject).   AddComponent<BattleBloodController>();
+		_bloodController            = _otherBloodUI.gameObject.   AddComponent<BattleBloodController>();
 		_bloodController.Init();
 		_tankAttackEffectController = transform.Find("WindowAttackEffect").gameObject.AddComponent<TankAttackEffectController>();
 		_tankAttackEffectController.Init();
@@ -504,9 +504,9 @@ public class GameBattleHubController : MonoBehaviour {
 	/// </summary>
 	private void loadNewbieGuideBattle() {
 		GameSystem.Instance.ResourseManager.WWWResourceManager.LoadResource("NewbieGuideBattle", null,
-		     (isSuccess, prchtAsset) => {
+		     (isSuccess, newbieGuideBattleAsset) => {
 				if(isSuccess) {
-					GameObject newbieGuideBattleGo = (GameObject)Instantiate(prchtAsset);
+					GameObject newbieGuideBattleGo = (GameObject)Instantiate(newbieGuideBattleAsset);
 					newbieGuideBattleGo.name = "NewbieGuideBattle";
 					newbieGuideBattleGo.transform.parent = transform;
 					newbieGuideBattleGo.transform.localPosition = Vector3.zero;
