@@ -62,7 +62,7 @@ public class TankAttackEffectController: MonoBehaviour {
 		// doubled, that is 1.7 seconds of fade.
 		percentValue = Mathf.Clamp(percentValue, _minAlphaPercent + percentValue * (1 - _minAlphaPercent), 1);
 		
-		effectItem = AttackUIEffectItem.CreateAttackEffect(srcActorID, percentValue * 2);
+		effectItem = AttackUIEffectItem.CreateAttackEffect(srcActorID, percentValue * AttackEffectMaxTime);
 		_attackEffectList.Add(effectItem);
 
 		effectItem.AttackEffectSprite = attackEffectSprite;
@@ -90,7 +90,7 @@ public class TankAttackEffectController: MonoBehaviour {
 
 			// This exact-zero test works because Update clamps the value to 0 on the tick after it
 			// goes negative.
-			if (effectItem.RemainEffectMilliTime == 0f) {
+			if (effectItem.RemainEffectTime == 0f) {
 				effectItem.Destroy();
 				_attackEffectList.Remove(effectItem);				
 			}
@@ -105,7 +105,7 @@ public class TankAttackEffectController: MonoBehaviour {
 	public class AttackUIEffectItem {
 		private long _actorID;
 		private UserBattleBaseInfo _attackUser;
-		private float _remainEffectMilliTime;
+		private float _remainEffectTime;
 		private UITexture _attackEffectSprite;
 
 		//最少显示时间
@@ -113,9 +113,9 @@ public class TankAttackEffectController: MonoBehaviour {
 
 		private AttackUIEffectItem() {}
 
-		public static AttackUIEffectItem CreateAttackEffect(long actorID, float remainEffectMilleTime) {
+		public static AttackUIEffectItem CreateAttackEffect(long actorID, float remainEffectTime) {
 			return new AttackUIEffectItem() {
-				_remainEffectMilliTime = remainEffectMilleTime,
+				_remainEffectTime = remainEffectTime,
 				_actorID = actorID,
 				_attackUser =   GameSystem.Instance.CurGameLevelInfo.BattleController.GetPlayer(actorID)
 			};
@@ -123,7 +123,7 @@ public class TankAttackEffectController: MonoBehaviour {
 
 		public long ActorID{ get{ return _actorID;}}
 		public UserBattleBaseInfo AttackUser { get { return _attackUser; } }
-		public float RemainEffectMilliTime {get{ return _remainEffectMilliTime;}}
+		public float RemainEffectTime {get{ return _remainEffectTime;}}
 		public UITexture AttackEffectSprite {get{ return _attackEffectSprite;} set {_attackEffectSprite = value;}}
 
 		public void Update() {
@@ -137,10 +137,10 @@ public class TankAttackEffectController: MonoBehaviour {
 			}
 
 			if (_effectMinTime == 0f) {
-				if (_remainEffectMilliTime < 0) {
-					_remainEffectMilliTime = 0;
+				if (_remainEffectTime < 0) {
+					_remainEffectTime = 0;
 				} else {
-					_remainEffectMilliTime -= Time.deltaTime;
+					_remainEffectTime -= Time.deltaTime;
 				}
 			}
 
@@ -154,7 +154,7 @@ public class TankAttackEffectController: MonoBehaviour {
 		public void UpdateEffect()
 		{
 			var color = AttackEffectSprite.color;
-			float colorAlphaValue = RemainEffectMilliTime / 2f;
+			float colorAlphaValue = RemainEffectTime / AttackEffectMaxTime;
 			colorAlphaValue = Mathf.Clamp(colorAlphaValue, 0f, 1);
 			color.a = colorAlphaValue;
 
