@@ -299,7 +299,7 @@ ISkill skill = UserSkillList.Find(p => p.SkillID == fireParamInfo.FireSkill);
     private bool isN2oBuff(int buffTemplateID)
     {
         bool res = false;
-        var n2oDaojvTemplate = GameSystem.Instance.ResourseManager.BaseData.t_item_templete_List.Find(p => p.property_type == 19);
+        var n2oDaojvTemplate = GameSystem.Instance.ResourseManager.BaseData.t_item_templete_List.Find(p => p.property_type == N2OController.N2OPropertyType);
 
         if (n2oDaojvTemplate != null)
         {

@@ -11,7 +11,7 @@ public class N2OController : UnityEngine.MonoBehaviour
     /// <summary>
     /// 氮气道具的 property_type
     /// </summary>
-    private const int N2OPropertyType = 19;
+    public const int N2OPropertyType = 19;
 
     private UIButton _btnN2O;
 
