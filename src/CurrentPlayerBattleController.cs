@@ -75,11 +75,11 @@ public class CurrentPlayerBattleController : UserBattleBaseInfo
         // from the equipped tank. Both lookups must succeed, or the next line throws.
         if (GameSystem.Instance.NewbieGuideManager.IsNewbieGuide || GameSystem.Instance.NewbieGuideManager.IsOpenBattleTeaching)
         {
-            Net.Model.t_player_tank_templete tankTemplate2 = GameSystem.Instance.ResourseManager.BaseData.t_player_tank_templete_List.Find(p => p.id == GameSystem.Instance.NewbieGuideManager.NewbieGuideTankID);
+            Net.Model.t_player_tank_templete guideTankTemplate = GameSystem.Instance.ResourseManager.BaseData.t_player_tank_templete_List.Find(p => p.id == GameSystem.Instance.NewbieGuideManager.NewbieGuideTankID);
 
-            Net.Model.t_tank_base_templete tankTemplate1 = GameSystem.Instance.ResourseManager.BaseData.t_tank_base_templete_List.Find(p => p.id == tankTemplate2.res_id);
+            Net.Model.t_tank_base_templete guideTankBaseTemplate = GameSystem.Instance.ResourseManager.BaseData.t_tank_base_templete_List.Find(p => p.id == guideTankTemplate.res_id);
 
-            tankname = Extensions.Translate(tankTemplate1.name);
+            tankname = Extensions.Translate(guideTankBaseTemplate.name);
         }
 
         GameSystem.Instance.CurGameLevelInfo.GameBattleHubController.UpdateBattlePlayerTankName(tankname);
