@@ -262,7 +262,7 @@ public class DefendGloryRecordWindow : BaseRecord
                 t_player_tank_templete playerTank = GameSystem.Instance.ResourseManager.BaseData.t_player_tank_templete_List.Find(p => p.res_id == playerResTank.id);
                 // The icon name is the template's features value plus "_low". This assumes both
                 // template lookups succeed; a missing tank template throws here.
-                string buildProgressIconName = playerTank.features + "_low";
+                string tankIconName = playerTank.features + "_low";
                 int j = i + 1;
                 {
                     //添加记录部件
@@ -272,7 +272,7 @@ public class DefendGloryRecordWindow : BaseRecord
                     RecordItem recordItem1 = playerRecordItem1.AddComponent<RecordItem>();
                     recordItem1.InitUI();
                     recordItem1.ItemData = recordItemInfoList[i];
-                    recordItem1.InitData(j.ToString(), blue, buildProgressIconName);
+                    recordItem1.InitData(j.ToString(), blue, tankIconName);
                     // The row's background sprite is enabled only for the local player, which
                     // highlights them in the list.
                     if (recordItemInfoList[i].UID == GameSystem.Instance.PlayerInfo.PlayerBaseInfo.UID)

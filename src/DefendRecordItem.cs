@@ -35,11 +35,11 @@ public class DefendRecordItem : RecordItem
         }
     }
 
-    public override void InitData(string ranking, Color color, string tankName = null)
+    public override void InitData(string ranking, Color color, string tankIconName = null)
     {
         // The base fills the shared columns first. The name and harm fields are set only when
         // ItemData was assigned before this call; otherwise they keep their prefab text.
-        base.InitData(ranking, color, tankName);
+        base.InitData(ranking, color, tankIconName);
         if (ItemData != null)
         {
             _lblPlayerName.text = ItemData.PlayerName;

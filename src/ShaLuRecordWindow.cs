@@ -280,7 +280,7 @@ public class ShaLuRecordWindow : BaseRecord
                 var playerTank = GameSystem.Instance.ResourseManager.BaseData.t_player_tank_templete_List.Find(p => p.res_id == playerResTank.id);
                 // The "_low" suffix picks the lighter version of the tank effect for the list
                 // rows.
-                var effectList = playerTank.features + "_low";
+                var tankIconName = playerTank.features + "_low";
 
                 // 区分阵营设置指定在蓝方还是红方中去
                 if (item.PlayerDuiWu == myItem.PlayerDuiWu)
@@ -290,7 +290,7 @@ public class ShaLuRecordWindow : BaseRecord
                     var initItem = go.AddComponent<RecordItem>();
                     initItem.InitUI();
                     initItem.ItemData = item;
-                    initItem.InitData(indexBlue.ToString(), blue, effectList);
+                    initItem.InitData(indexBlue.ToString(), blue, tankIconName);
                     if (item.UID == GameSystem.Instance.PlayerInfo.PlayerBaseInfo.UID)
                     {
                         // The row's own sprite is turned on only for the local player, as a
@@ -307,7 +307,7 @@ public class ShaLuRecordWindow : BaseRecord
                     var initItem = go.AddComponent<RecordItem>();
                     initItem.InitUI();
                     initItem.ItemData = item;
-                    initItem.InitData(indexRed.ToString(), red, effectList);
+                    initItem.InitData(indexRed.ToString(), red, tankIconName);
 
                     indexRed++;
                 }
