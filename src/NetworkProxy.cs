@@ -1037,20 +1037,20 @@ public class NetworkProxy
         // The missile count is one byte. The loop below uses the narrowed value, so with more than
         // 255 missiles the count and the entries stay consistent but the extra missiles are
         // dropped.
-        byte cc = 0;
+        byte missileCount = 0;
         //继续写导弹集合
-        if (fireParamInfo.MissileFireParamInfoList != null) cc = (byte)fireParamInfo.MissileFireParamInfoList.Count;
-        command.Write(cc);
+        if (fireParamInfo.MissileFireParamInfoList != null) missileCount = (byte)fireParamInfo.MissileFireParamInfoList.Count;
+        command.Write(missileCount);
 
-        for (int i = 0; i < cc; i++)
+        for (int i = 0; i < missileCount; i++)
         {
             MissileFireParamInfo missileParam = fireParamInfo.MissileFireParamInfoList[i];
 
             // The tag is 1 for a tracked user, followed by an 8-byte id, or 2 for a position,
             // followed by three floats. The server has to read the tag to know how many bytes come
             // next.
-            byte idt = (byte)(missileParam.IsAimedUser ? 1 : 2);
-            command.Write(idt);
+            byte aimTag = (byte)(missileParam.IsAimedUser ? 1 : 2);
+            command.Write(aimTag);
             if (missileParam.IsAimedUser)
             {
                 command.Write(missileParam.TrackedUserID);
