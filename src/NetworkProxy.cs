@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Common.LitJson;
+using LitJson;
 using Net.Model;
 using System;
 using UnityEngine;

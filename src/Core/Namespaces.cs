@@ -2,7 +2,6 @@
 namespace Asset.Manage { }
 namespace Cmd { }
 namespace Common.Graphs { }
-namespace Common.LitJson { }
 namespace Common.ResMgr { }
 namespace Common.Structs.ProtoBuf { }
 namespace Common.Utils { }
