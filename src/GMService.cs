@@ -86,7 +86,7 @@ public class GMService
 	{
 		bool isCorrectGMCommand = false;
 
-		int maxAsyncUploadThreshold = 0;
+		int maxIOLoadingCount = 0;
 
 		// Trimmed and lower-cased, so the spacing around the number is flexible. Zero, negative or
 		// non-numeric values are rejected and the current setting is kept.
@@ -96,16 +96,16 @@ public class GMService
 		{
 			string subStr = str.Replace("gm.setiomaxloadingcount", string.Empty).Trim();
 
-			if (int.TryParse(subStr, out maxAsyncUploadThreshold) && maxAsyncUploadThreshold > 0)
+			if (int.TryParse(subStr, out maxIOLoadingCount) && maxIOLoadingCount > 0)
 			{
-				WWWResourceManager.MaxIOLoadingCount = maxAsyncUploadThreshold;
+				WWWResourceManager.MaxIOLoadingCount = maxIOLoadingCount;
 				isCorrectGMCommand = true;
 			}
 		}
 
 		if (isCorrectGMCommand)
 		{
-			GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ShowDialog<string>("设置IO并发数量为:" + maxAsyncUploadThreshold, DialogButtons.OK, null, true);
+			GameSystem.Instance.UIController.GlobalUIWindowController.WindowController.ShowDialog<string>("设置IO并发数量为:" + maxIOLoadingCount, DialogButtons.OK, null, true);
 		}
 
 		return isCorrectGMCommand;
@@ -351,7 +351,7 @@ public class GMService
 		{
 			// Takes the values through Enum.GetNames, so values with more than one name are added
 			// more than once.
-			GuideStatus guideIndex = (GuideStatus)(int)Enum.Parse(typeof(GuideStatus),item);
+			GuideStatus guideIndex = (GuideStatus)Enum.Parse(typeof(GuideStatus),item);
 			resultList.Add((int)guideIndex);
 		}
 
