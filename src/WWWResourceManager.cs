@@ -770,8 +770,8 @@ public class WWWResourceManager
             List<string> list = this._loadingResourseItemList.Select(p => p.ResoursePath).ToList();
             for (int i = 0; i < list.Count; i++)
             {
-                string resourceId = list[i];
-                this.UnloadResource(resourceId, true);
+                string resourcePath = list[i];
+                this.UnloadResource(resourcePath, true);
             }
         }
         // Runs after the per-bundle releases so assets no longer referenced by them can be freed.
