@@ -303,10 +303,10 @@ public class UpdateManager
     /// <summary>
     /// 加载需要更新的资源数据
     /// </summary>
-    private void loadUpdateResourseList(Action<string> onLoadServerResourcceXml, Action<bool, string, List<ResourseItemInfo>, List<ResourseItemInfo>> onComplete,Action<List<ResourseItemInfo>, List<ResourseItemInfo>> onGetDelayDownloadResItemList)
+    private void loadUpdateResourseList(Action<string> onLoadServerResourceJson, Action<bool, string, List<ResourseItemInfo>, List<ResourseItemInfo>> onComplete,Action<List<ResourseItemInfo>, List<ResourseItemInfo>> onGetDelayDownloadResItemList)
     {
         //读取服务器资源列表
-        loadServerResourceList(onLoadServerResourcceXml, (bool isLoadServerResourceListSuccess, string errorText, List<ResourseItemInfo> serverResourceList) =>
+        loadServerResourceList(onLoadServerResourceJson, (bool isLoadServerResourceListSuccess, string errorText, List<ResourseItemInfo> serverResourceList) =>
         {
             if (isLoadServerResourceListSuccess)
             {
@@ -468,7 +468,7 @@ public class UpdateManager
     /// 从服务器上加载资源表
     /// </summary>
     /// <param name="onComplete"></param>
-    private void loadServerResourceList(Action<string> onLoadServerResourceXml, Action<bool, string, List<ResourseItemInfo>> onComplete)
+    private void loadServerResourceList(Action<string> onLoadServerResourceJson, Action<bool, string, List<ResourseItemInfo>> onComplete)
     {
         string serverResourceListUrl = GameSystem.Instance.UserSettingManager.ResourseServerBaseAddress + GameSystem.Instance.CommonService.PlatformString + "/ResourseManager/Config/ResourseListInfo.json";
         Logger.Log("loadServerResourceList:" + serverResourceListUrl);
@@ -482,7 +482,7 @@ public class UpdateManager
                     string serverResourceJson = result.Text;
 
                     List<ResourseItemInfo> serverResourceItemList = GameSystem.Instance.ResourseManager.GetResourseItemList(serverResourceJson);
-                    onLoadServerResourceXml(serverResourceJson);
+                    onLoadServerResourceJson(serverResourceJson);
                     onComplete(true, string.Empty, serverResourceItemList);
                 }
                 catch (Exception e)
