@@ -324,7 +324,7 @@ public class SoundManager : MonoBehaviour
     private void play(SoundMode soundMode, Transform emmiter, Vector3 playPos, bool isLoop, GameObject audioSourceGO, AudioClip clip, System.Action<AudioSource> onComplate = null)
     {
         AudioSource result = null;
-        GameObject tempGo = audioSourceGO as GameObject;
+        GameObject tempGo = audioSourceGO;
         // Pooled objects may come back inactive, so they are reactivated before reuse.
         tempGo.gameObject.SetActive(true);
         tempGo.transform.position = Vector3.zero;
@@ -406,7 +406,7 @@ public class SoundManager : MonoBehaviour
         GameDicParamItem gameDicParamItem = _gameParamDicInfo.GameParamDic.Find(p => p.ParamKey == (int)soundMode);
         // Rejects key 0 and any entry whose value is not an AudioClip, so None or a missing mode
         // yields null and nothing plays.
-        if (gameDicParamItem != null && (int)gameDicParamItem.ParamKey != 0 && gameDicParamItem.ParamValue is AudioClip)
+        if (gameDicParamItem != null && gameDicParamItem.ParamKey != 0 && gameDicParamItem.ParamValue is AudioClip)
         {
             result = gameDicParamItem.ParamValue as AudioClip;
         }
