@@ -12,18 +12,14 @@ public class SerializeUtil
     {
         System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
 
-        string constructedString = encoding.GetString(buffer);
-
-        return constructedString;
+        return encoding.GetString(buffer);
     }
 
     private static byte[] stringToUTF8ByteArray(string str)
     {
         System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
 
-        byte[] byteArray = encoding.GetBytes(str);
-
-        return byteArray;
+        return encoding.GetBytes(str);
     }
 
     /// <summary>
