@@ -179,16 +179,12 @@ public static class Extensions
 
 	public static T Find<T>(this T[] t, Predicate<T> match)
 	{
-		T tc = Array.Find(t, match);
-		
-		return tc;
+		return Array.Find(t, match);
 	}
 	
 	public static T[] FindAll<T>(this T[] t, Predicate<T> match)
 	{
-		T[] tc = Array.FindAll(t, match);
-		
-		return tc;
+		return Array.FindAll(t, match);
 	}
 
 	public static bool Exists<T>(this T[] t, Predicate<T> match)
@@ -335,11 +331,9 @@ public static class Extensions
 		float f = fileSize;
 		float f1 = f / 1024;
 		
-		float length2 = f1;
-		float f2 = length2 / 1024;
+		float f2 = f1 / 1024;
 		
-		float length3 = f2;
-		float f3 = length3 / 1024;
+		float f3 = f2 / 1024;
 		
 		if (f < 1024)
 		{
@@ -789,16 +783,12 @@ public static class Extensions
 	{
 		// Treats the epoch as local time and then adds 8 hours. The result is UTC+8 wall-clock
 		// time no matter what the device time zone is.
-		DateTime dt = new DateTime(1970, 1, 1).AddMilliseconds(longTime).AddHours(8);
-		
-		return dt;
+		return new DateTime(1970, 1, 1).AddMilliseconds(longTime).AddHours(8);
 	}
 	
 	public static DateTime SecondsToDateTime(this long seconds)
 	{
-		DateTime dt = new DateTime(1970, 1, 1).AddSeconds(seconds).AddHours(8);
-
-		return dt;
+		return new DateTime(1970, 1, 1).AddSeconds(seconds).AddHours(8);
 	}
 
 	public static long GetTimestamp(this DateTime time)
